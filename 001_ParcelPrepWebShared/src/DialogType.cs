@@ -1,0 +1,11 @@
+namespace ParcelPrep.Web.Shared
+{
+    /// <summary>
+    /// Kind of dialog to show.
+    /// </summary>
+    public enum DialogType
+    {
+        Confirm = 0,
+        Delete = 1
+    }
+}

@@ -1,0 +1,9 @@
+namespace ParcelPrep.Web.Shared.Models
+{
+    /// <summary>
+    /// Has no members yet.
+    /// </summary>
+    public class EvsCodesVM
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace ParcelPrep.Web.Shared
+{
+    /// <summary>
+    /// Toast severity, in order from Info to Error.
+    /// </summary>
+    public enum ToastLevel
+    {
+        Info,
+        Success,
+        Warning,
+        Error
+    }
+}

@@ -1,0 +1,8 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+
+namespace ParcelPrep.Reports.Data.Migrations;
+
+
+public partial class ModifyRateEstimateGroupsTable : Migration {}

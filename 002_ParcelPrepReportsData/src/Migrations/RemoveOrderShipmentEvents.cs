@@ -1,0 +1,11 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace ParcelPrep.Reports.Data.Migrations
+{
+    /// <inheritdoc />
+    public partial class RemoveOrderShipmentEvents : Migration
+    {
+    }
+}

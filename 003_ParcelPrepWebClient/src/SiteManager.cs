@@ -1,0 +1,93 @@
+using Microsoft.Extensions.Logging;
+using ParcelPrep.Web.Domain.Models;
+using System.Net.Http.Json;
+using TecMailingCore.Common.Models;
+
+namespace ParcelPrep.Web.Client
+{
+    /// <summary>
+    /// Client for site endpoints, including site-local time conversions. The logger is stored but
+    /// never used in these methods.
+    /// </summary>
+    public class SiteManager
+    {
+        private readonly HttpClient httpClient;
+        private readonly ILogger<SiteManager> logger;
+        public SiteManager(HttpClient httpClient, ILogger<SiteManager> logger)
+        {
+            this.httpClient = httpClient;
+            this.logger = logger;
+        }
+        /// <summary>
+        /// siteName is concatenated without URL encoding.
+        /// </summary>
+        public async Task<DateTime> GetSiteLocalTime(string siteName)
+        {
+            var query = $"siteName=" + siteName;
+
+            var response = await httpClient.GetAsync($"site/GetSiteLocalTime?" + query);
+            // The body is a bare DateTime, not wrapped in a Result.
+            return await response.Content.ReadFromJsonAsync<DateTime>();
+        }
+
+        /// <summary>
+        /// localDate is formatted with the current culture's DateTime.ToString, so the server must
+        /// parse that same format. The value is not URL encoded, and its spaces and '/' go into the
+        /// query as written.
+        /// </summary>
+        public async Task<DateTime> GetSiteLocalTimeStartOfDayInUtc(string siteName, DateTime localDate)
+        {
+            var query = $"siteName={siteName}&localDate={localDate}";
+            var response = await httpClient.GetAsync($"site/GetSiteLocalTimeStartOfDayInUtc?" + query);
+            return await response.Content.ReadFromJsonAsync<DateTime>();
+        }
+
+        /// <summary>
+        /// Sends the same query format as the start-of-day call, so the same culture and encoding
+        /// caveats apply.
+        /// </summary>
+        public async Task<DateTime> GetSiteLocalTimeEndOfDayInUtc(string siteName, DateTime localDate)
+        {
+            var query = $"siteName={siteName}&localDate={localDate}";
+            var response = await httpClient.GetAsync($"site/GetSiteLocalTimeEndOfDayInUtc?" + query);
+            return await response.Content.ReadFromJsonAsync<DateTime>();
+        }
+
+        public async Task<Result> Publish(SitePublishRequest vm)
+        {
+            var response = await this.httpClient.PostAsJsonAsync($"Site/Publish", vm);
+            return await response.Content.ReadFromJsonAsync<Result>();
+        }
+
+        public async Task<Result> InsertSite(SiteVM vm)
+        {
+            var response = await this.httpClient.PostAsJsonAsync($"Site/InsertSite", vm);
+            return await response.Content.ReadFromJsonAsync<Result>();
+        }
+
+        /// <summary>
+        /// JsonContent.Create plus PutAsync gives the same JSON PUT that PutAsJsonAsync produces.
+        /// </summary>
+        public async Task<Result> UpdateSite(SiteVM vm)
+        {
+            var json = JsonContent.Create(vm);
+            var response = await httpClient.PutAsync($"Site/UpdateSite", json);
+            return await response.Content.ReadFromJsonAsync<Result>();
+        }
+
+        public async Task<Result<List<SiteVM>>> GetSites(int clientId)
+        {
+            var response = await this.httpClient.GetAsync($"Site/GetSites?clientId={clientId}");
+            return await response.Content.ReadFromJsonAsync<Result<List<SiteVM>>>();
+        }
+
+        /// <summary>
+        /// The method name is part of the route, so it has to stay "GetSiteByIdAsync".
+        /// </summary>
+        public async Task<Result<SiteVM>> GetSiteByIdAsync(int siteId)
+        {
+            var response = await this.httpClient.GetAsync($"Site/GetSiteByIdAsync?siteId={siteId}");
+            return await response.Content.ReadFromJsonAsync<Result<SiteVM>>();
+        }
+    }
+}
