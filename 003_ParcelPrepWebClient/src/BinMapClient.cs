@@ -1,8 +1,8 @@
 using ParcelPrep.Web.Domain.Models;
 using System.Net.Http.Json;
 using System.Text.Json;
-using TecMailingCore.Common.Extensions;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Extensions;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Client
 {

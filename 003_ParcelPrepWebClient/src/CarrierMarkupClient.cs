@@ -3,8 +3,8 @@ using System;
 using System.IO;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
-using TecMailingCore.Common.TypeExtensions;
+using DaldeZoCore.Common.Models;
+using DaldeZoCore.Common.TypeExtensions;
 using Microsoft.JSInterop;
 
 namespace ParcelPrep.Web.Client

@@ -2,7 +2,7 @@ using ParcelPrep.Web.Shared.Models;
 using System;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Client
 {

@@ -2,7 +2,7 @@ using System.Net.Http;
 using System.Net.Http.Json;
 using ParcelPrep.Web.Shared;
 using ParcelPrep.Web.Shared.Models;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Client
 {

@@ -4,8 +4,8 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 
 using System.Net.Http.Json;
-using TecMailingCore.Common.Models;
-using TecMailingCore.ParcelPrepExtensions.Models.Integration;
+using DaldeZoCore.Common.Models;
+using DaldeZoCore.ParcelPrepExtensions.Models.Integration;
 using System.Net.Http;
 using System;
 

@@ -1,5 +1,5 @@
 using System.Net.Http.Json;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Client
 {

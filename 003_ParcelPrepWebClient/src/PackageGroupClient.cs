@@ -1,7 +1,7 @@
 using Microsoft.JSInterop;
 using ParcelPrep.Web.Domain.Models;
 using System.Net.Http.Json;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Client
 {

@@ -2,7 +2,7 @@ using Microsoft.JSInterop;
 using ParcelPrep.Web.Domain.Models;
 using System.IO;
 using System.Net.Http.Json;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Client
 {

@@ -2,8 +2,8 @@ using Microsoft.JSInterop;
 using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Shared;
 using System.Net.Http.Json;
-using TecMailingCore.Common.Models;
-using static TecMailingCore.ParcelPrepExtensions.Constants;
+using DaldeZoCore.Common.Models;
+using static DaldeZoCore.ParcelPrepExtensions.Constants;
 
 namespace ParcelPrep.Web.Client
 {

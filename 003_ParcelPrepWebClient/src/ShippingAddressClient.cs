@@ -4,7 +4,7 @@ using ParcelPrep.Web.Client.Internal;
 using ParcelPrep.Web.Domain.Models;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Client
 {

@@ -2,7 +2,7 @@ using ParcelPrep.Web.Shared.Models;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Reflection;
-using TecMailingCore.Common.Utilities;
+using DaldeZoCore.Common.Utilities;
 
 namespace ParcelPrep.Web.Shared.Attributes
 {

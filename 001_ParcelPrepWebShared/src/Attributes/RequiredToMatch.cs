@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Reflection;
-using TecMailingCore.Common.Utilities;
+using DaldeZoCore.Common.Utilities;
 
 namespace ParcelPrep.Web.Shared.Attributes
 {

@@ -1,4 +1,4 @@
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Shared.Models
 {

@@ -1,4 +1,3 @@
-using DaldeZoCore.Common.Models.Enums;
 using DaldeZoCore.ParcelPrepExtensions.Utilities;
 
 namespace ParcelPrep.Web.Shared.Utility

@@ -6,8 +6,8 @@ namespace ParcelPrep.Reports.Data.Migrations
     using Microsoft.EntityFrameworkCore;
     using Microsoft.EntityFrameworkCore.Infrastructure;
     using Microsoft.EntityFrameworkCore.Migrations;
-    using TecMailingCore.Common;
-    using TecMailingCore.ParcelPrepExtensions;
+    using DaldeZoCore.Common;
+    using DaldeZoCore.ParcelPrepExtensions;
 
     /// <summary>
     /// This EndDateForActiveGroups class is an instance of a database table migration which can

@@ -3,7 +3,7 @@ using Microsoft.Extensions.Logging;
 using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Models;
 using System.Data;
-using TecMailingCore.Common.Utilities;
+using DaldeZoCore.Common.Utilities;
 
 namespace ParcelPrep.Reports.Data.Repositories
 {

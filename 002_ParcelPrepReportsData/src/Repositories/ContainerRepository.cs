@@ -3,7 +3,7 @@ using ParcelPrep.Reports.Data;
 using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Models;
 using Microsoft.Extensions.Logging;
-using TecMailingCore.ParcelPrepExtensions.Constants;
+using static DaldeZoCore.ParcelPrepExtensions.Constants;
 
 namespace ParcelPrep.Reports.Data.Repositories
 {

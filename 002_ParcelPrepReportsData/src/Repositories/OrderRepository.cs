@@ -5,10 +5,10 @@ using Microsoft.EntityFrameworkCore;
 using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Models;
 using Microsoft.Extensions.Logging;
-using MileTia.Common.Utilities;
+using DaldeZoCore.Common.Utilities;
 using System;
 using System.Collections.Generic;
-using MileTia.ParcelPrepExtensions.Models.Integration;
+using DaldeZoCore.ParcelPrepExtensions.Models.Integration;
 
 namespace ParcelPrep.Reports.Data.Repositories
 {

@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Logging;
 using ParcelPrep.Reports.Data.Models;
 using ParcelPrep.Reports.Data.Interfaces;
-using ParcelPrep.Web.Domain.Interfaces;
 
 namespace ParcelPrep.Reports.Data.Repositories;
 

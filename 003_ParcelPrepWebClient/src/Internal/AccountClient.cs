@@ -1,6 +1,6 @@
 using System.Net.Http.Json;
 using ParcelPrep.Web.Domain.Models.Account;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Client.Internal
 {

@@ -1,6 +1,6 @@
 using ParcelPrep.Web.Domain.Models;
 using System.Net.Http.Json;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Client.Internal
 {

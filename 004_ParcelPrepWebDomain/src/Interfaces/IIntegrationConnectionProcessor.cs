@@ -3,7 +3,7 @@ namespace ParcelPrep.Web.Domain.Interfaces;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Models;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 /// <summary>
 /// Manages links to outside systems; connection ids feed the remove and test calls.

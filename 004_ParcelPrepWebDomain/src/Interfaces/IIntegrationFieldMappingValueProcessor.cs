@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using ParcelPrep.Web.Domain.Models;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 using ParcelPrep.Web.Domain.Models.IntegrationConfiguration;
 
 namespace ParcelPrep.Web.Domain.Interfaces;

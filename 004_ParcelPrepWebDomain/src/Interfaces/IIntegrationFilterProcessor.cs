@@ -2,7 +2,7 @@ namespace ParcelPrep.Web.Domain.Interfaces;
 
 using System.Threading.Tasks;
 using Models;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 using Models.IntegrationConfiguration;
 
 /// <summary>

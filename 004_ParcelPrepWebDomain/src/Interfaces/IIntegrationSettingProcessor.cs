@@ -1,6 +1,6 @@
 using ParcelPrep.Web.Domain.Models.IntegrationConfiguration;
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Domain.Interfaces
 {

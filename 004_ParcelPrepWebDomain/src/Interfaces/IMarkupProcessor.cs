@@ -2,7 +2,7 @@ using ParcelPrep.Reports.Data;
 using ParcelPrep.Web.Domain.Models.Markup;
 using System.Linq;
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Domain.Interfaces
 {

@@ -1,8 +1,8 @@
 using ParcelPrep.Web.Domain.Models.OrderIntegrations;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
-using TecMailingCore.ParcelPrepExtensions.Models.Integration;
+using DaldeZoCore.Common.Models;
+using DaldeZoCore.ParcelPrepExtensions.Models.Integration;
 
 namespace ParcelPrep.Web.Domain.Interfaces
 {

@@ -1,10 +1,10 @@
 using ParcelPrep.Web.Domain.Models.OrderIntegrations;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
-using TecMailingCore.Integrations.Models.PrintSmithVision;
-using TecMailingCore.ParcelPrepExtensions;
-using TecMailingCore.ParcelPrepExtensions.Models.Integration;
+using DaldeZoCore.Common.Models;
+using DaldeZoCore.Integrations.Models.PrintSmithVision;
+using DaldeZoCore.ParcelPrepExtensions;
+using DaldeZoCore.ParcelPrepExtensions.Models.Integration;
 
 namespace ParcelPrep.Web.Domain.Interfaces
 {

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using ParcelPrep.Web.Domain.Models.OrderIntegrations;
 using ParcelPrep.Web.Domain.Models.Orders;
-using TecMailingCore.Integrations.Models.PrintSmithVision;
-using TecMailingCore.Common.Models;
-using TecMailingCore.ParcelPrepExtensions.Models.Integration;
+using DaldeZoCore.Integrations.Models.PrintSmithVision;
+using DaldeZoCore.Common.Models;
+using DaldeZoCore.ParcelPrepExtensions.Models.Integration;
 
 namespace ParcelPrep.Web.Domain.Interfaces
 {

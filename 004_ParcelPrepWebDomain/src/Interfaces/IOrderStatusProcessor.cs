@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 using ParcelPrep.Web.Domain;
 
 namespace ParcelPrep.Web.Domain.Interfaces

@@ -1,7 +1,7 @@
 using ParcelPrep.Web.Domain.Models;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Domain.Interfaces
 {

@@ -5,7 +5,7 @@ using ParcelPrep.Web.Domain.Models.VerifyAndConfirm;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Domain.Interfaces
 {

@@ -1,4 +1,4 @@
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Domain;
 using System;

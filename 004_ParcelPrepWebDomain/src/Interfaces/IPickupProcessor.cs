@@ -3,7 +3,7 @@ using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Domain.Models.Pickups;
 using System.Linq;
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Domain.Interfaces
 {

@@ -1,7 +1,7 @@
 using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Domain.Models.RateEstimates;
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Domain.Interfaces
 {

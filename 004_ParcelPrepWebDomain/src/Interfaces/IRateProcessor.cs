@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 
 using ParcelPrep.Web.Domain.Models;
 
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Domain.Interfaces
 {

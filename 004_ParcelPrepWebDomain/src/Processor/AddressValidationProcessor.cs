@@ -2,11 +2,11 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using ParcelPrep.Web.Domain.Interfaces;
 using System.Threading.Tasks;
-using TecMailingCore.Integrations.Interfaces;
-using TecMailingCore.Integrations.Models.VerifyConfirm;
+using DaldeZoCore.Integrations.Interfaces;
+using DaldeZoCore.Integrations.Models.VerifyConfirm;
 using VerifyConfirm.API.Data.Models;
 using System.Collections.Generic;
-using IAddress = TecMailingCore.Integrations.Models.VerifyConfirm.IAddress;
+using IAddress = DaldeZoCore.Integrations.Models.VerifyConfirm.IAddress;
 
 namespace ParcelPrep.Web.Domain.Processor
 {

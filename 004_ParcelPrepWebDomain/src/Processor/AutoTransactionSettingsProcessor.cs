@@ -6,7 +6,7 @@ using ParcelPrep.Web.Domain.Models.Financials;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Domain.Processor
 {

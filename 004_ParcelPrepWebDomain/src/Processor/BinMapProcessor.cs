@@ -7,8 +7,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
-using TecMailingCore.Common.Utilities;
+using DaldeZoCore.Common.Models;
+using DaldeZoCore.Common.Utilities;
 
 namespace ParcelPrep.Web.Domain.Processor
 {

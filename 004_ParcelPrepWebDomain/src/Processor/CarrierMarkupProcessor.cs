@@ -9,10 +9,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using TecMailingCore.AzureExtensions.Interfaces;
-using TecMailingCore.Common.Models;
-using TecMailingCore.Common.Utilities;
-using TecMailingCore.ParcelPrepExtensions.Models.JsonDtos;
+using DaldeZoCore.AzureExtensions.Interfaces;
+using DaldeZoCore.Common.Models;
+using DaldeZoCore.Common.Utilities;
+using DaldeZoCore.ParcelPrepExtensions.Models.JsonDtos;
 
 namespace ParcelPrep.Web.Domain.Processor
 {

@@ -16,7 +16,7 @@ using System.Net.Http.Json;
 using System.Threading.Tasks;
 using DaldeZoCore.Common.Models;
 using DaldeZoCore.Common.Utilities;
-using DaldeZoCore.ParcelPrepExtensions.Constants;
+using static DaldeZoCore.ParcelPrepExtensions.Constants;
 using DaldeZoCore.ParcelPrepExtensions.Interfaces;
 using DaldeZoCore.RecurlyExtensions.Interfaces;
 using DaldeZoCore.RecurlyExtensions.Models;

@@ -6,8 +6,8 @@ using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Models;
 using ParcelPrep.Web.Domain.Interfaces;
 using ParcelPrep.Web.Domain.Models.OrderIntegrations;
-using TecMailingCore.Common.Models;
-using TecMailingCore.ParcelPrepExtensions.Models.Integration;
+using DaldeZoCore.Common.Models;
+using DaldeZoCore.ParcelPrepExtensions.Models.Integration;
 
 /// <summary>
 /// Links a sub-client, looked up by name, to the API user name it uses for one integration type;

@@ -18,10 +18,10 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Linq.Expressions;
 using System.IO;
-using TecMailingCore.AzureExtensions.Interfaces;
-using TecMailingCore.Common.Models;
-using TecMailingCore.Common.Utilities;
-using TecMailingCore.LabelExtensions.Interfaces;
+using DaldeZoCore.AzureExtensions.Interfaces;
+using DaldeZoCore.Common.Models;
+using DaldeZoCore.Common.Utilities;
+using DaldeZoCore.LabelExtensions.Interfaces;
 using Microsoft.EntityFrameworkCore.Internal; 
 using ParcelPrep.Web.Domain.Models.Package;
 

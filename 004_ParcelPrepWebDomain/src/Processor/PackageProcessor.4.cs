@@ -1,6 +1,6 @@
 using AutoMapper;
-using TecMailingCore.AzureExtensions;
-using TecMailingCore.Integrations;
+using DaldeZoCore.AzureExtensions;
+using DaldeZoCore.Integrations;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using System;
@@ -9,7 +9,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using ParcelPrep.Web.Domain.Interfaces;
 using ParcelPrep.Web.Domain.Models.Package;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 using System.Linq.Expressions;
 using ParcelPrep.Reports.Data;
 using Microsoft.EntityFrameworkCore;

@@ -21,7 +21,7 @@ using DaldeZoCore.Common.Enums;
 using DaldeZoCore.Common.Extensions;
 using DaldeZoCore.Common.Models;
 using DaldeZoCore.Integration;
-using DaldeZoCore.ParcelPrepExtensions.Constants;
+using static DaldeZoCore.ParcelPrepExtensions.Constants;
 using DaldeZoCore.ParcelPrepExtensions.Enums;
 using DaldeZoCore.ParcelPrepExtensions.Integration;
 using DaldeZoCore.RecurlyExtensions.Integration;

@@ -8,15 +8,15 @@ using ParcelPrep.Web.Domain.Services;
 using ClosedXML.Excel;
 using ParcelPrep.Web.Domain.Models.Customer;
 using ParcelPrep.Web.Shared.Enums;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using ParcelPrep.Web.Domain.Models.Printing;
 using ParcelPrep.Web.Shared.Models;
 using ParcelPrep.Reports.Data.Models;
-using TecMailingCore.Communications.AzureSpecific.Models;
-using TecMailingCore.Integrations;
-using TecMailingCore.Integrations.Generics;
+using DaldeZoCore.Communications.AzureSpecific.Models;
+using DaldeZoCore.Integrations;
+using DaldeZoCore.Integrations.Generics;
 using System.Linq.Expressions;
 
 namespace ParcelPrep.Web.Domain.Processor

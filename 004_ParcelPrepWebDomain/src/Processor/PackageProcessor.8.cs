@@ -9,8 +9,8 @@ using ParcelPrep.Web.Domain.Models;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
-using TecMailingCore.Common.Utilities;
+using DaldeZoCore.Common.Models;
+using DaldeZoCore.Common.Utilities;
 
 namespace ParcelPrep.Web.Domain.Processor
 {

@@ -15,8 +15,8 @@ using System.Net.Http;
 using System.Net.Http.Json;
 using System.Text.Json;
 using System.Threading.Tasks;
-using MileTia.Common.Models;
-using MileTia.Common.Utilities;
+using DaldeZoCore.Common.Models;
+using DaldeZoCore.Common.Utilities;
 
 namespace ParcelPrep.Web.Domain.Processor
 {

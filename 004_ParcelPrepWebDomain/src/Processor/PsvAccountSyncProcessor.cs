@@ -7,7 +7,7 @@ using ParcelPrep.Web.Domain.Models.OrderIntegrations;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using MileTia.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Domain.Processor
 {

@@ -7,7 +7,7 @@ using ParcelPrep.Web.Domain.Models.OrderIntegrations;
 using System;
 using System.Text.Json;
 using System.Threading.Tasks;
-using MileTia.AzureExtensions.Interfaces;
+using DaldeZoCore.AzureExtensions.Interfaces;
 
 namespace ParcelPrep.Web.Domain.Processor
 {

@@ -6,8 +6,8 @@ using ParcelPrep.Reports.Data.Models;
 using ParcelPrep.Web.Domain.Interfaces;
 using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Shared.Models;
-using TecMailingCore.AzureExtensions.Interfaces;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.AzureExtensions.Interfaces;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Domain.Processor
 {

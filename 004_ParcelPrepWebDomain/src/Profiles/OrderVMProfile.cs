@@ -1,7 +1,7 @@
 using AutoMapper;
 using ParcelPrep.Web.Domain.Models.Orders;
-using TecMailingCore.Integrations.Models.PrintSmithVision;
-using TecMailingCore.Common.Utilities;
+using DaldeZoCore.Integrations.Models.PrintSmithVision;
+using DaldeZoCore.Common.Utilities;
 
 namespace ParcelPrep.Web.Domain.Profiles
 {
@@ -48,7 +48,7 @@ namespace ParcelPrep.Web.Domain.Profiles
                 .ForMember(dst => dst.Title, opt => opt.MapFrom(src => src.Title))
                 .ForMember(dst => dst.OrderNumber, opt => opt.MapFrom(src => src.InvoiceNumber))
                 .ForMember(dst => dst.ExternalCreateDate, opt => opt.MapFrom(src => src.OrderedDate))
-                .ForMember(dst => dst.IntegrationType, opt => opt.MapFrom(src => TecMailingCore.ParcelPrepExtensions.Models.Integration.IntegrationType.None))
+                .ForMember(dst => dst.IntegrationType, opt => opt.MapFrom(src => DaldeZoCore.ParcelPrepExtensions.Models.Integration.IntegrationType.None))
 
                 .ForMember(dst => dst.AccountName, opt => opt.MapFrom(src => src.Account.AccountName))
                 .ForMember(dst => dst.Carrier, opt => opt.MapFrom(src => src.ShippingMethod.Name))

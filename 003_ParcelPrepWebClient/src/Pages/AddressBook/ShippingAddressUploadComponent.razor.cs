@@ -6,7 +6,7 @@ using ParcelPrep.Web.Client.Managers;
 using ParcelPrep.Web.Client.Pages.Core;
 using ParcelPrep.Web.Domain.Models;
 using System.Net.Http.Headers;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Client.Pages.AddressBook
 {

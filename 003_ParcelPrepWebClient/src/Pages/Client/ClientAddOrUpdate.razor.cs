@@ -5,7 +5,7 @@ using ParcelPrep.Web.Client.Pages.Core;
 using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Shared;
 using ParcelPrep.Web.Client.Internal;
-using MileTia.Common.Models;
+using DaldeZoCore.Common.Models;
 using Microsoft.AspNetCore.Components.Web;
 using ParcelPrep.Web.Client.Managers;
 

@@ -16,7 +16,7 @@ using ParcelPrep.Web.Client.Managers;
 using ParcelPrep.Web.Shared.Models;
 using ParcelPrep.Web.Client.Extensions;
 using ParcelPrep.Web.Client.Internal;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Client.Pages.Common
 {

@@ -6,7 +6,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using TecMailingCore.Common.Utilities;
+using DaldeZoCore.Common.Utilities;
 using VerifyConfirm.API.Data.Models;
 using ParcelPrep.Web.Client.Managers;
 using DevExpress.Blazor;

@@ -6,7 +6,7 @@ using Microsoft.AspNetCore.Components;
 using ParcelPrep.Web.Client.Managers;
 using ParcelPrep.Web.Domain.Models;
 using System.Net.Http;
-using TecMailingCore.Common.Utilities;
+using DaldeZoCore.Common.Utilities;
 using Microsoft.AspNetCore.Components.Routing;
 
 namespace ParcelPrep.Web.Client.Pages.Container;

@@ -11,12 +11,12 @@ using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Domain.Models.Markup;
 using ParcelPrep.Web.Domain.Models.OrderIntegrations;
 using ParcelPrep.Web.Shared;
-using TecMailingCore.Common.Models;
-using TecMailingCore.Common.Utilities;
-using TecMailingCore.ParcelPrepExtensions;
-using TecMailingCore.ParcelPrepExtensions.Constants;
-using TecMailingCore.ParcelPrepExtensions.Models.Integration;
-using TecMailingCore.ParcelPrepExtensions.Models.Markup;
+using DaldeZoCore.Common.Models;
+using DaldeZoCore.Common.Utilities;
+using DaldeZoCore.ParcelPrepExtensions;
+using static DaldeZoCore.ParcelPrepExtensions.Constants;
+using DaldeZoCore.ParcelPrepExtensions.Models.Integration;
+using DaldeZoCore.ParcelPrepExtensions.Models.Markup;
 
 namespace ParcelPrep.Web.Client.Pages.Markups
 {

@@ -11,7 +11,7 @@ using ParcelPrep.Web.Domain.Models.Orders;
 using ParcelPrep.Web.Shared;
 using ParcelPrep.Web.Shared.Models;
 using System.Security.Claims;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 using Blazored.Typeahead;
 using DevExpress.Blazor;
 

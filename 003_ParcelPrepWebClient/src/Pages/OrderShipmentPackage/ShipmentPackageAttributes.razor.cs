@@ -25,7 +25,7 @@ using ParcelPrep.Web.Shared.Models;
 using ParcelPrep.Web.Shared.Utility;
 
 using DaldeZoCore.Common.Utilities;
-using DaldeZoCore.ParcelPrepExtensions.Constants;
+using static DaldeZoCore.ParcelPrepExtensions.Constants;
 
 namespace ParcelPrep.Web.Client.Pages.OrderShipmentPackage;
 

@@ -16,10 +16,10 @@ using ParcelPrep.Web.Shared;
 using ParcelPrep.Web.Shared.Models;
 using static System.String;
 using Blazored.Typeahead;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 using static System.Int32;
 using ParcelPrep.Web.Client.Managers.Interfaces;
-using TecMailingCore.Common.Utilities;
+using DaldeZoCore.Common.Utilities;
 
 namespace ParcelPrep.Web.Client.Pages.Package
 {

@@ -20,8 +20,8 @@ using ParcelPrep.Web.Shared.Utility;
 using System;
 using System.Threading.Tasks;
 using ParcelPrep.Web.Client.Managers;
-using TecMailingCore.ParcelPrepExtensions.Models.JsonDtos.ImportPackage;
-using TecMailingCore.ParcelPrepExtensions.Utilities;
+using DaldeZoCore.ParcelPrepExtensions.Models.JsonDtos.ImportPackage;
+using DaldeZoCore.ParcelPrepExtensions.Utilities;
 using Utility;
 
 /// <summary>

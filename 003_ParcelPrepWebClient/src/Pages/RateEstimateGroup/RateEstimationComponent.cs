@@ -11,13 +11,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using TecMailingCore.Common.Models;
-using TecMailingCore.ParcelPrepExtensions;
-using TecMailingCore.ParcelPrepExtensions.Extensions;
-using TecMailingCore.ParcelPrepExtensions.Models.Dtos.Reports;
-using TecMailingCore.ParcelPrepExtensions.Models.JsonDtos.ImportPackage;
-using TecMailingCore.ParcelPrepExtensions.Utilities;
-using static TecMailingCore.ParcelPrepExtensions.Constants;
+using DaldeZoCore.Common.Models;
+using DaldeZoCore.ParcelPrepExtensions;
+using DaldeZoCore.ParcelPrepExtensions.Extensions;
+using DaldeZoCore.ParcelPrepExtensions.Models.Dtos.Reports;
+using DaldeZoCore.ParcelPrepExtensions.Models.JsonDtos.ImportPackage;
+using DaldeZoCore.ParcelPrepExtensions.Utilities;
+using static DaldeZoCore.ParcelPrepExtensions.Constants;
 
 namespace ParcelPrep.Web.Client.Pages.RateEstimateGroup
 {

@@ -27,7 +27,7 @@ namespace ParcelPrep.Web.Client.Pages.Site
             // Clears any error from the previous submit.
             ErrorMessage = string.Empty;
 
-            var result = new TecMailingCore.Common.Models.Result();
+            var result = new DaldeZoCore.Common.Models.Result();
 
             // A null or zero Id both mean a new site, matching the markup's GetValueOrDefault(0)
             // check that picks the Add or Edit heading and button.

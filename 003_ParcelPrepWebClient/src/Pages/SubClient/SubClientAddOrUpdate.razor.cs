@@ -1,5 +1,5 @@
 using System.Linq.Expressions;
-using TecMailingCore.Common.Models;
+using DaldeZoCore.Common.Models;
 using ParcelPrep.Web.Client.Extensions;
 using ParcelPrep.Web.Client.Pages.Core;
 using ParcelPrep.Web.Client.Internal;

@@ -10,7 +10,7 @@ using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Shared;
 using System.Security.Claims;
 using DevExpress.Blazor;
-using TecMailingCore.ParcelPrepExtensions.Models.Integration;
+using DaldeZoCore.ParcelPrepExtensions.Models.Integration;
 
 namespace ParcelPrep.Web.Client.Pages.SubClient;
 

@@ -13,7 +13,7 @@ using ParcelPrep.Web.Client.Pages.Core;
 using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Shared;
 using ParcelPrep.Web.Shared.Models;
-using TecMailingCore.Common.Utilities;
+using DaldeZoCore.Common.Utilities;
 
 namespace ParcelPrep.Web.Client.Pages.TrackNotificationConfiguration
 {

@@ -1,0 +1,10 @@
+using Microsoft.EntityFrameworkCore;
+using ParcelPrep.Reports.Data.Models;
+
+namespace ParcelPrep.Reports.Data.Interfaces
+{
+    public interface IEmailServerConfigurationRepository : IBaseRepository<EmailServerConfiguration>
+    {
+        Task<List<EmailServerConfiguration>> GetAll();
+    }
+}

@@ -1,0 +1,9 @@
+using Microsoft.EntityFrameworkCore;
+using ParcelPrep.Reports.Data.Models;
+
+namespace ParcelPrep.Reports.Data.Interfaces
+{
+    public interface IPackageEventRepository : IBaseRepository<PackageEvent>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using ParcelPrep.Reports.Data.Models;
+
+namespace ParcelPrep.Reports.Data.Interfaces
+{
+    public interface IPickupEventsRepository : IBaseRepository<PickupEvent>
+    {
+    }
+}
