@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Authentication.JwtBearer;
 using ParcelPrep.Reports.Data;
 using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Repositories;
@@ -15,6 +16,14 @@ namespace ParcelPrep.Web.Server
             services.AddScoped(typeof(IBulkRepository<>), typeof(BulkRepository<>));
             AddImplementations(services, typeof(ReportsDbContext).Assembly, "Repository");
 
+            services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme).AddJwtBearer(options =>
+            {
+                options.Authority = builder.Configuration["Auth0:Authority"];
+                options.Audience = builder.Configuration["Auth0:Audience"];
+                options.RequireHttpsMetadata = !builder.Environment.IsDevelopment();
+                options.TokenValidationParameters.NameClaimType = "name";
+            });
+            services.AddAuthorization();
             services.AddControllers();
 
             var app = builder.Build();
@@ -25,7 +34,12 @@ namespace ParcelPrep.Web.Server
                 context.Database.EnsureCreated();
             }
 
+            app.UseBlazorFrameworkFiles();
+            app.UseStaticFiles();
+            app.UseAuthentication();
+            app.UseAuthorization();
             app.MapControllers();
+            app.MapFallbackToFile("index.html");
             app.Run();
         }
 

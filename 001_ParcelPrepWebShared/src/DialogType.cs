@@ -6,6 +6,10 @@ namespace ParcelPrep.Web.Shared
     public enum DialogType
     {
         Confirm = 0,
-        Delete = 1
+        Delete = 1,
+        Default = 2,
+        Confirmation = Confirm,
+        PRIMARY = Confirm,
+        DANGER = Delete
     }
 }

@@ -304,7 +304,7 @@ namespace ParcelPrep.Web.Shared
         /// Returns the Text of the first item whose Value matches exactly, or an empty string if
         /// none matches. A null list throws.
         /// </summary>
-        public static string GetDisplayValueForDropDown(List<SelectItemVM> items, string dropDownValue)
+        public static string GetDisplayValueForDropDown(this List<SelectItemVM> items, string dropDownValue)
         {
             if (items.FirstOrDefault(x => x.Value == dropDownValue) != null)
             {

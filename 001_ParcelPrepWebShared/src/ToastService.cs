@@ -20,7 +20,7 @@ namespace ParcelPrep.Web.Shared
         /// </summary>
         private ToastVerticle _defaultVerticle;
 
-        public void ShowToast(string message, ToastLevel level)
+        public void ShowToast(string message, ToastLevel level = ToastLevel.Info)
         {
             OnShow?.Invoke(message, level, _defaultHorizontal, _defaultVerticle);
             StartCountdown();

@@ -42,7 +42,7 @@ namespace ParcelPrep.Web.Client
         /// Returns an empty list when the fetch does not succeed, so callers cannot tell a failure
         /// from having no matches.
         /// </summary>
-        public async Task<List<SelectItemVM>> GetServiceTypes(string carrier, RateType rateType, bool isContainerType, bool isEnabledOnly)
+        public async Task<List<SelectItemVM>> GetServiceTypes(string carrier, RateType rateType = RateType.None, bool isContainerType = false, bool isEnabledOnly = true)
         {
             var result = new List<SelectItemVM>();
 

@@ -1,7 +1,6 @@
 using DaldeZoCore.Common.Models;
 using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Domain.Models.Infrastructure;
-using ParcelPrep.Web.Domain.Models.UserVM;
 
 namespace ParcelPrep.Web.Client
 {

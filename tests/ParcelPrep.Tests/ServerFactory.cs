@@ -1,22 +1,63 @@
+using System.Net.Http.Headers;
+using System.Net.Http.Json;
+using System.Text.Json;
+using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace ParcelPrep.Tests
 {
     /// <summary>
-    /// The server as it starts in Development, on a Sqlite file of its own.
+    /// The server as it starts in Development, on a Sqlite file of its own, with the sign-in
+    /// stand-in running in process as its token authority.
     /// </summary>
     public class ServerFactory : WebApplicationFactory<ParcelPrep.Web.Server.Program>
     {
         private readonly string folder = Directory.CreateTempSubdirectory("parcelprep-tests").FullName;
+        private readonly WebApplicationFactory<Program> standIn = new WebApplicationFactory<Program>();
 
         protected override void ConfigureWebHost(IWebHostBuilder builder)
         {
             builder.UseEnvironment("Development");
             builder.UseSetting("ConnectionStrings:ReportsDbContext", $"Data Source={Path.Combine(this.folder, "reports.db")}");
+            builder.UseSetting("DataFolder", this.folder);
+            builder.ConfigureTestServices(services => services.Configure<JwtBearerOptions>(
+                JwtBearerDefaults.AuthenticationScheme, o => o.BackchannelHttpHandler = this.standIn.Server.CreateHandler()));
         }
 
         public T Get<T>(IServiceScope scope) => scope.ServiceProvider.GetRequiredService<T>();
+
+        /// <summary>
+        /// Signs in through the stand-in's form and returns a client of the server that sends the
+        /// access token it issued.
+        /// </summary>
+        public async Task<HttpClient> SignInAsync(string role, string client = "ALL", string site = "ALL", string subClient = "ALL")
+        {
+            var signIn = this.standIn.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            const string redirect = "http://127.0.0.1:5080/authentication/login-callback";
+            var form = await signIn.PostAsync("/authorize", new FormUrlEncodedContent(new Dictionary<string, string>
+            {
+                ["client_id"] = "parcelprep-web", ["redirect_uri"] = redirect, ["state"] = "s", ["scope"] = "openid profile",
+                ["audience"] = "parcelprep-api", ["email"] = "user@example.com", ["name"] = "Test User", ["role"] = role,
+                ["client"] = client, ["site"] = site, ["subclient"] = subClient,
+            }));
+            var code = System.Web.HttpUtility.ParseQueryString(form.Headers.Location.Query)["code"];
+            var token = await signIn.PostAsync("/oauth/token", new FormUrlEncodedContent(new Dictionary<string, string>
+            {
+                ["grant_type"] = "authorization_code", ["client_id"] = "parcelprep-web", ["redirect_uri"] = redirect, ["code"] = code,
+            }));
+            var accessToken = (await token.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("access_token").GetString();
+            var api = this.CreateClient();
+            api.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+            return api;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            this.standIn.Dispose();
+            base.Dispose(disposing);
+        }
     }
 }

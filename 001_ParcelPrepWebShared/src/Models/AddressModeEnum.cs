@@ -9,6 +9,8 @@ namespace ParcelPrep.Web.Shared.Models
         /// Address mode, standard or shipment.
         /// </summary>
         Standard = 0,
-        Shipment = 1
+        Shipment = 1,
+        Edit = 2,
+        GiftWithEmail = 3
     }
 }

@@ -13,7 +13,10 @@ namespace ParcelPrep.Web.Shared.Models
         CurrentWeek = 5,
         LastWeek = 6,
         CurrentMonth = 7,
-        LastMonth = 8
+        LastMonth = 8,
+        Today = 9,
+        Month = 10,
+        CustomRange = 11
 
     }
 }

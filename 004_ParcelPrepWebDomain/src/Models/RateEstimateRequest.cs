@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using DaldeZoCore.ParcelPrepExtensions.Models.JsonDtos.ImportPackage;
 
 namespace ParcelPrep.Web.Domain.Models
 {

@@ -1,4 +1,3 @@
-using DaldeZoCore.ParcelPrepExtensions.Models.JsonDtos.ImportPackage;
 
 namespace ParcelPrep.Web.Domain.Models
 {

@@ -1,4 +1,3 @@
-using ParcelPrep.Reports.Data.Enums;
 using ParcelPrep.Web.Shared;
 using System.ComponentModel.DataAnnotations;
 

@@ -11,8 +11,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using DaldeZoCore.AzureExtensions.Interfaces;
 using DaldeZoCore.Common.Constants;
-using DaldeZoCore.Common.Enums;
-using DaldeZoCore.Common.Extensions;
 using DaldeZoCore.Common.Models;
 using DaldeZoCore.Common.Utilities;
 

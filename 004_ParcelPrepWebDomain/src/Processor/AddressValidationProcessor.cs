@@ -4,7 +4,6 @@ using ParcelPrep.Web.Domain.Interfaces;
 using System.Threading.Tasks;
 using DaldeZoCore.Integrations.Interfaces;
 using DaldeZoCore.Integrations.Models.VerifyConfirm;
-using VerifyConfirm.API.Data.Models;
 using System.Collections.Generic;
 using IAddress = DaldeZoCore.Integrations.Models.VerifyConfirm.IAddress;
 

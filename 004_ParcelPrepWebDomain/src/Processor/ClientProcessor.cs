@@ -18,12 +18,12 @@ namespace ParcelPrep.Web.Domain.Processor
 
         private readonly IConfiguration _configuration;
         private readonly IFileHelper _fileHelper;
-        private readonly ILogger<PackageProcessor> _logger;
+        private readonly ILogger<ClientProcessor> _logger;
         private readonly IMapper _mapper;
         private readonly IWebJobRepository _webJobRepository;
 
         public ClientProcessor(IClientRepository clientRepository,
-            ILogger<PackageProcessor> logger,
+            ILogger<ClientProcessor> logger,
             IConfiguration configuration,
             IFileHelper fileHelper,
             IMapper mapper, IWebJobRepository webJobRepository)

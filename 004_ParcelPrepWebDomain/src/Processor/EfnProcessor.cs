@@ -14,10 +14,10 @@ namespace ParcelPrep.Web.Domain.Processor
     public class EfnProcessor : IEfnProcessor
     {
         private readonly IEfnRepository efnRepository;
-        private readonly ILogger<PackageProcessor> logger;
+        private readonly ILogger<EfnProcessor> logger;
         private readonly IScanFormProcessor scanFormProcessor;
         public EfnProcessor(
-            IEfnRepository efnRepository, ILogger<PackageProcessor> logger, IScanFormProcessor scanFormProcessor)
+            IEfnRepository efnRepository, ILogger<EfnProcessor> logger, IScanFormProcessor scanFormProcessor)
         {
             this.efnRepository = efnRepository;
             this.logger = logger;

@@ -6,7 +6,6 @@ using ParcelPrep.Web.Domain.Interfaces;
 using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Domain.Models.Account;
 using ParcelPrep.Web.Domain.Models.Financials;
-using ParcelPrep.Web.Shared.Constants;
 using ParcelPrep.Web.Shared.Models;
 using Recurly.Resources;
 using System;
@@ -17,7 +16,6 @@ using System.Threading.Tasks;
 using DaldeZoCore.Common.Models;
 using DaldeZoCore.Common.Utilities;
 using static DaldeZoCore.ParcelPrepExtensions.Constants;
-using DaldeZoCore.ParcelPrepExtensions.Interfaces;
 using DaldeZoCore.RecurlyExtensions.Interfaces;
 using DaldeZoCore.RecurlyExtensions.Models;
 

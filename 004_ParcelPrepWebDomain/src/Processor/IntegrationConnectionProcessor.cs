@@ -14,12 +14,9 @@ using ParcelPrep.Web.Domain.Models.OrderIntegrations;
 using System.Text.Json;
 
 using DaldeZoCore.AzureExtensions.Interfaces;
-using DaldeZoCore.Common.Interfaces;
 using DaldeZoCore.Common.Models;
 using DaldeZoCore.Common.Utilities;
 using DaldeZoCore.Integrations.Interfaces;
-using DaldeZoCore.Integrations.UpsShipping.Models;
-using DaldeZoCore.ParcelPrepExtensions.Interfaces;
 using DaldeZoCore.ParcelPrepExtensions.Models;
 using DaldeZoCore.ParcelPrepExtensions.Models.Integration;
 using DaldeZoCore.ParcelPrepExtensions.Models.JsonDtos;

@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Logging;
 using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Web.Domain.Interfaces;
-using ParcelPrep.Web.Domain.Models.Common;
 using ParcelPrep.Web.Domain.Models.IntegrationConfiguration;
 using ParcelPrep.Web.Domain.Models.Orders;
 using System;

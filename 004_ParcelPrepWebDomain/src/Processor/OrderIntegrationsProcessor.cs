@@ -6,7 +6,6 @@ using ParcelPrep.Web.Domain.Models.IntegrationConfiguration;
 using ParcelPrep.Web.Domain.Models.OrderIntegrations;
 using ParcelPrep.Web.Domain.Models.Orders;
 using ParcelPrep.Web.Domain.Models.OrderShipments;
-using DaldeZoCore.Common.Exceptions;
 using DaldeZoCore.Common.Models;
 using DaldeZoCore.Common.Utilities;
 using DaldeZoCore.Integrations.Interfaces;

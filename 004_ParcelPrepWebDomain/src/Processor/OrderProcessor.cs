@@ -9,9 +9,7 @@ using ParcelPrep.Web.Domain.Interfaces;
 using ParcelPrep.Web.Domain.Models.OrderIntegrations;
 using ParcelPrep.Web.Domain.Models.OrderShipments;
 using ParcelPrep.Web.Domain.Models.Orders;
-using ParcelPrep.Web.Domain.Models.Shared;
 using DaldeZoCore.AzureExtensions.Interfaces;
-using DaldeZoCore.Common.Interfaces;
 using DaldeZoCore.Common.Models;
 using DaldeZoCore.ParcelPrepExtensions.Models.Integration;
 
@@ -572,7 +570,7 @@ public class OrderProcessor : IOrderProcessor
         try
         {
             var orders = await orderRepository.QueryAsync<Order>(
-                o => o.IntegrationType == (int)integrationType && o.SubClientName == subClientName,
+                o => o.IntegrationType == integrationType && o.SubClientName == subClientName,
                 o => new Order
                 {
                     AccountName = o.AccountName

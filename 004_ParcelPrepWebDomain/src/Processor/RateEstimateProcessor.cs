@@ -6,7 +6,6 @@ using ParcelPrep.Reports.Data.Models;
 using ParcelPrep.Web.Domain.Interfaces;
 using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Domain.Models.RateEstimates;
-using ParcelPrep.Web.Domain.Models.ShipEngine.Requests;
 using System.Net.Http.Json;
 using DaldeZoCore.AzureExtensions.Interfaces;
 using DaldeZoCore.Common.Models;

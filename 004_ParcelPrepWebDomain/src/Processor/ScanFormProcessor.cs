@@ -1,3 +1,4 @@
+using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Models;
 using ParcelPrep.Web.Domain.Interfaces;
 using DaldeZoCore.LabelExtensions.Interfaces;

@@ -22,7 +22,7 @@ public class ShippingAddressProcessor : IShippingAddressProcessor
     private readonly IConfiguration configuration;
     private readonly IExcelProcessor excelProcessor;
     private readonly IFileHelper fileHelper;
-    private readonly ILogger<PackageProcessor> logger;
+    private readonly ILogger<ShippingAddressProcessor> logger;
     private readonly IMapper mapper;
     private readonly IShippingAddressRepository shippingAddressRepository;
 
@@ -32,7 +32,7 @@ public class ShippingAddressProcessor : IShippingAddressProcessor
         IConfiguration configuration,
         IExcelProcessor excelProcessor,
         IFileHelper fileHelper,
-        ILogger<PackageProcessor> logger,
+        ILogger<ShippingAddressProcessor> logger,
         IMapper mapper,
         IShippingAddressRepository shippingAddressRepository)
     {

@@ -17,7 +17,6 @@ using System.Runtime.CompilerServices;
 using System.Security.AccessControl;
 using System.Text.Json;
 using System.Threading.Tasks;
-using VerifyConfirm.API.Data.Models;
 using DaldeZoCore.AzureExtensions.Interfaces;
 using DaldeZoCore.Common.Utilities;
 using DaldeZoCore.ParcelPrepExtensions.Models.JsonDtos;
@@ -231,7 +230,7 @@ namespace ParcelPrep.Web.Domain.Processor
 
                 // .Value is safe in the filter because rows with a null FkSubClientId cannot equal
                 // the requested id.
-                var markups = await subClientMarkupRepository.QueryAsync(x => x.FkSubClientId.Value == request.SubClientId);
+                var markups = await subClientMarkupRepository.QueryAsync(x => x.FkSubClientId == request.SubClientId);
 
                 var siteName = await subClientRepository.GetSiteNameBySubClientId(request.SubClientId);
                

@@ -98,7 +98,7 @@ namespace ParcelPrep.Web.Domain.Profiles
 
             // Address parts are joined with single spaces; a null part leaves a doubled space.
             CreateMap<Package, PackageSearchSimpleResultVM>()
-                .ForMember(x => x.AddressFormat, opt => opt.MapFrom(x => string.Format("{0} {1} {2} {3}",x.ToAddressLine1,x.ToCity,x.ToState,x.ToZip5)));
+                .ForMember(x => x.AddressFormat, opt => opt.MapFrom(x => string.Format("{0} {1} {2} {3}", new object[] { x.ToAddressLine1, x.ToCity, x.ToState, x.ToZip5 })));
             
 
             

@@ -1,4 +1,6 @@
 // Stand-in for the maker's common library: string helpers.
+using System.Text;
+
 namespace DaldeZoCore.Common.Utilities
 {
     public static class StringUtility
@@ -17,6 +19,22 @@ namespace DaldeZoCore.Common.Utilities
         public static bool HasNoValue(this string value)
         {
             return string.IsNullOrWhiteSpace(value);
+        }
+
+        /// <summary>
+        /// The UTF-8 bytes of the string in base 64; null stays null.
+        /// </summary>
+        public static string ConvertToBase64(this string value)
+        {
+            return value == null ? null : Convert.ToBase64String(Encoding.UTF8.GetBytes(value));
+        }
+
+        /// <summary>
+        /// Reads base 64 back into the UTF-8 string; null stays null.
+        /// </summary>
+        public static string ConvertFromFromBase64(string value)
+        {
+            return value == null ? null : Encoding.UTF8.GetString(Convert.FromBase64String(value));
         }
     }
 }

@@ -8,5 +8,25 @@ namespace DaldeZoCore.ParcelPrepExtensions
             public const string ClosedStatus = "CLOSED";
             public const string ManifestedStatus = "MANIFESTED";
         }
+
+        public static class CarrierConstants
+        {
+            /// <summary>
+            /// The carriers packages can be shipped with.
+            /// </summary>
+            public static readonly IEnumerable<string> ValidPackageCarriers = new[] { "USPS", "UPS", "FEDEX" };
+        }
+
+        public static class PackageContainerTypeConstants
+        {
+            /// <summary>
+            /// True for the carriers' flat rate containers (envelopes and boxes), whose
+            /// measurements are fixed.
+            /// </summary>
+            public static bool IsPackageContainerTypeFlatRate(string packageContainerType)
+            {
+                return packageContainerType != null && packageContainerType.Contains("FLAT_RATE", StringComparison.OrdinalIgnoreCase);
+            }
+        }
     }
 }

@@ -39,7 +39,7 @@ namespace ParcelPrep.Web.Client.Pages.AddressBook
         private ShippingAddressClient _shippingAddressClient { get; set; }
 
         [Inject]
-        private Shared.ToastService toast { get; set; }
+        private ParcelPrep.Web.Shared.ToastService toast { get; set; }
 
         private string _clientName;
         private string _filter;
@@ -118,10 +118,10 @@ namespace ParcelPrep.Web.Client.Pages.AddressBook
         }
         private async Task DownloadXLSXTemplate()
         {
-            Result result = await _shippingAddressClient.DownloadTemplateAsync();
+            IResult result = await _shippingAddressClient.DownloadTemplateAsync();
             if (!result.Succeeded)
             {
-                toast.ShowToast("Could not download shipping address import template file", Shared.ToastLevel.Error);
+                toast.ShowToast("Could not download shipping address import template file", ToastLevel.Error);
             }
         }
         private async Task OnImportClick()

@@ -11,7 +11,6 @@ using BlazorTable;
 using AutoMapper;
 using ParcelPrep.Web.Shared;
 using System.Net.Http.Json;
-using BlazorApplicationInsights;
 using ParcelPrep.Web.Client.Managers;
 using ParcelPrep.Web.Shared.Models;
 using ParcelPrep.Web.Client.Extensions;

@@ -1,7 +1,6 @@
 namespace ParcelPrep.Web.Client.Pages.Common
 {
     using AutoMapper;
-    using BlazorApplicationInsights.Interfaces;
     using DevExpress.Blazor;
     using Microsoft.AspNetCore.Authorization;
     using Microsoft.AspNetCore.Components;

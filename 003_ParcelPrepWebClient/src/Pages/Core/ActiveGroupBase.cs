@@ -18,7 +18,6 @@ using System.Threading.Tasks;
 using DaldeZoCore.Common.Models;
 using DaldeZoCore.VerifyConfirm.API.Data.ViewModels;
 using Microsoft.AspNetCore.Authorization;
-using BlazorApplicationInsights.Interfaces;
 using ParcelPrep.Web.Client.Extensions;
 
 namespace ParcelPrep.Web.Client.Pages.Core

@@ -72,13 +72,13 @@ namespace ParcelPrep.Web.Client.Pages.Markups
         private ParcelPrep.Web.Client.Internal.MarkupClient markupClient { get; set; }
 
         [Microsoft.AspNetCore.Components.Inject]
-        private ParcelPrep.Web.Client.Internal.OrderIntegrationsClient orderIntegrationsClient { get; set; }
+        private ParcelPrep.Web.Client.OrderIntegrationsClient orderIntegrationsClient { get; set; }
 
         [Microsoft.AspNetCore.Components.Inject]
         private ParcelPrep.Web.Client.Internal.PackageContainerTypeClient packageContainerTypeClient { get; set; }
 
         [Microsoft.AspNetCore.Components.Inject]
-        private ParcelPrep.Web.Client.Internal.ServiceTypesClient serviceTypesClient { get; set; }
+        private ParcelPrep.Web.Client.ServiceTypesClient serviceTypesClient { get; set; }
 
         [Microsoft.AspNetCore.Components.Inject]
         private ParcelPrep.Web.Client.Managers.SessionStorageAccessor _sessionStorageAccessor { get; set; }
@@ -255,7 +255,7 @@ namespace ParcelPrep.Web.Client.Pages.Markups
             List<ParcelPrep.Web.Shared.SelectItemVM>? types = await this.serviceTypesClient.GetServiceTypes(
                 this.markupVM?.Carrier ?? string.Empty,
                 RateType.Unknown,
-                isCrossBorder: false,
+                isContainerType: false,
                 true
                 );
 

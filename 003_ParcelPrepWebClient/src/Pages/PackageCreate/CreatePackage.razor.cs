@@ -1,6 +1,5 @@
 using AutoMapper;
 using Blazored.Typeahead;
-using BlazorApplicationInsights.Interfaces;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;

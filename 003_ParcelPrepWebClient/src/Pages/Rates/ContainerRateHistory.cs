@@ -8,7 +8,7 @@ namespace ParcelPrep.Web.Client.Pages.Rates
     using Microsoft.AspNetCore.Components;
     using Microsoft.AspNetCore.Components.Rendering;
     using Microsoft.AspNetCore.Components.Web;
-    using RateClient = ParcelPrep.Web.Client.Internal.RatesClient;
+    using RateClient = ParcelPrep.Web.Client.RatesClient;
     using System.Threading.Tasks;
 
     /// <summary>

@@ -11,7 +11,6 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using ParcelPrep.Web.Client.Managers;
 using ParcelPrep.Web.Client.Model;
-using ParcelPrep.Web.Shared.Permissions;
 using Microsoft.AspNetCore.Components.Web;
 using DevExpress.Blazor;
 

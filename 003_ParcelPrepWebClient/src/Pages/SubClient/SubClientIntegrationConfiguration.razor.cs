@@ -39,7 +39,7 @@ public class SubClientIntegrationConfiguration : ComponentBase
     private IntegrationConfigurationClient integrationConfigurationClient { get; set; } = null!;
 
     [Inject]
-    private Client.Internal.IntegrationManager integrationManager { get; set; } = null!;
+    private Internal.IntegrationManager integrationManager { get; set; } = null!;
     
     [Inject]
     private OrderIntegrationsClient orderIntegrationsClient { get; set; } = null!;

@@ -17,7 +17,7 @@ using DaldeZoCore.Common.Utilities;
 
 namespace ParcelPrep.Web.Client.Pages.TrackNotificationConfiguration
 {
-    [Authorize(Roles = $"{Roles.System_Administrator},{Roles.Regular},{Roles.NoFinInfo}")]
+    [Authorize(Roles = $"{Roles.System_Administrator},{Roles.Regular},{Roles.NoFinancialInfo}")]
     [Route(ClientPages.TrackNotificationConfigurationEdit)]
     public partial class EditTrackNotificationConfiguration : ComponentBase
     {

@@ -1,4 +1,4 @@
-using ParcelPrep.Web.Domain.Attributes;
+using ParcelPrep.Web.Shared.Attributes;
 using ParcelPrep.Web.Domain.Models.OrderIntegrations;
 using ParcelPrep.Web.Domain.Models.OrderShipments;
 using DaldeZoCore.ParcelPrepExtensions.Models;
@@ -29,15 +29,15 @@ public class OrderVM
     public string SubClientName { get; set; }
 
     /// <summary>
-    /// OrderNumber and Title each name the other through nameof in RequiredIfOtherPropertyEmpty.
+    /// OrderNumber and Title each name the other through nameof in RequiredIfOtherEmpty.
     /// Renaming either property updates both rules together.
     /// </summary>
-    [RequiredIfOtherPropertyEmpty(nameof(Title))]
+    [RequiredIfOtherEmpty(nameof(Title))]
     [DisplayName("Order Number")]
     [StringLength(120)]
     public string OrderNumber { get; set; }
 
-    [RequiredIfOtherPropertyEmpty(nameof(OrderNumber))]
+    [RequiredIfOtherEmpty(nameof(OrderNumber))]
     [DisplayName("Description")]
     [StringLength(120)]
     public string Title { get; set; }

@@ -1,5 +1,4 @@
 using ParcelPrep.Web.Shared.Models;
-using DaldeZoCore.ParcelPrepExtensions.Models.JsonDtos.ImportPackage;
 
 namespace ParcelPrep.Web.Domain.Models.VerifyAndConfirm
 {
