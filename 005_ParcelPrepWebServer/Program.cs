@@ -1,7 +1,16 @@
+using Auth0.ManagementApi;
+using DaldeZoCore.AzureExtensions.Interfaces;
+using DaldeZoCore.Communications.Interfaces;
+using DaldeZoCore.Integrations.Interfaces;
+using DaldeZoCore.Integrations.Models.VerifyConfirm;
+using DaldeZoCore.LabelExtensions.Interfaces;
+using DaldeZoCore.RecurlyExtensions.Interfaces;
+using DaldeZoCore.Services;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 using ParcelPrep.Reports.Data;
 using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Repositories;
+using ParcelPrep.Web.Domain.Processor;
 
 namespace ParcelPrep.Web.Server
 {
@@ -15,6 +24,26 @@ namespace ParcelPrep.Web.Server
             services.AddSingleton<IReportsDbContextFactory, ReportsDbContextFactory>();
             services.AddScoped(typeof(IBulkRepository<>), typeof(BulkRepository<>));
             AddImplementations(services, typeof(ReportsDbContext).Assembly, "Repository");
+            AddImplementations(services, typeof(BinProcessor).Assembly, "Processor");
+            services.AddAutoMapper(typeof(BinProcessor).Assembly);
+
+            // Stand-ins for the maker's services (stubs/DaldeZoCore/Services) and user management.
+            services.AddSingleton<IFileHelper, FileHelper>();
+            services.AddSingleton<IQueueHelper, QueueHelper>();
+            services.AddSingleton<IExcelProcessor, ExcelProcessor>();
+            services.AddSingleton<IDistributedLockManager, DistributedLockManager>();
+            services.AddSingleton<IEmailService, EmailService>();
+            services.AddSingleton<ILabelGeneratorService, LabelGeneratorService>();
+            services.AddSingleton<IVerifyConfirmApiClient, VerifyConfirmApiClient>();
+            services.AddSingleton<IPrintSmithVisionApiClient, PrintSmithVisionApiClient>();
+            services.AddHttpClient<IFedExTokenProcessor, FedExTokenProcessor>();
+            services.AddHttpClient<IUpsSharedTokenProcessor, UpsSharedTokenProcessor>();
+            services.AddHttpClient<IUspsTokenProcessor, UspsTokenProcessor>();
+            services.AddSingleton<IUSPSShippingProcessor, UspsShippingProcessor>();
+            services.AddSingleton<IRecurlyService, RecurlyService>();
+            services.AddSingleton<IManagementApiClient, ManagementApiClient>();
+            // FinancialProcessor takes a JS runtime that it never calls; the framework's server-side one.
+            services.AddRazorComponents();
 
             services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme).AddJwtBearer(options =>
             {

@@ -1,6 +1,6 @@
 using System.Net.Http.Json;
 using System.Text.Json;
-using VerifyConfirm.API.Data.Models;
+using DaldeZoCore.Integrations.Models.VerifyConfirm;
 using Microsoft.Extensions.Logging;
 
 namespace ParcelPrep.Web.Client

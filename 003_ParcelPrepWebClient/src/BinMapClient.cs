@@ -1,7 +1,6 @@
 using ParcelPrep.Web.Domain.Models;
 using System.Net.Http.Json;
 using System.Text.Json;
-using DaldeZoCore.Common.Extensions;
 using DaldeZoCore.Common.Models;
 
 namespace ParcelPrep.Web.Client

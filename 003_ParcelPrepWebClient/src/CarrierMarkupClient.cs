@@ -4,7 +4,6 @@ using System.IO;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
 using DaldeZoCore.Common.Models;
-using DaldeZoCore.Common.TypeExtensions;
 using Microsoft.JSInterop;
 
 namespace ParcelPrep.Web.Client

@@ -1,10 +1,10 @@
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text.Json;
-using Microsoft.AspNetCore.Authentication.JwtBearer;
+using System.Net;
+using System.Net.Sockets;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace ParcelPrep.Tests
@@ -16,15 +16,31 @@ namespace ParcelPrep.Tests
     public class ServerFactory : WebApplicationFactory<ParcelPrep.Web.Server.Program>
     {
         private readonly string folder = Directory.CreateTempSubdirectory("parcelprep-tests").FullName;
-        private readonly WebApplicationFactory<Program> standIn = new WebApplicationFactory<Program>();
+        private readonly WebApplicationFactory<Program> standIn;
+        private readonly string standInUrl;
+
+        public ServerFactory()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            this.standInUrl = $"http://127.0.0.1:{port}";
+            this.standIn = new WebApplicationFactory<Program>().WithWebHostBuilder(b => b
+                .UseSetting("Urls", this.standInUrl)
+                .UseSetting("Issuer", this.standInUrl + "/")
+                .UseSetting("DataFolder", Path.Combine(this.folder, "stand-in")));
+            this.standIn.UseKestrel();
+            this.standIn.StartServer();
+        }
 
         protected override void ConfigureWebHost(IWebHostBuilder builder)
         {
             builder.UseEnvironment("Development");
             builder.UseSetting("ConnectionStrings:ReportsDbContext", $"Data Source={Path.Combine(this.folder, "reports.db")}");
             builder.UseSetting("DataFolder", this.folder);
-            builder.ConfigureTestServices(services => services.Configure<JwtBearerOptions>(
-                JwtBearerDefaults.AuthenticationScheme, o => o.BackchannelHttpHandler = this.standIn.Server.CreateHandler()));
+            builder.UseSetting("Auth0:Authority", this.standInUrl + "/");
+            builder.UseSetting("CreatePackageApiURL", this.standInUrl);
         }
 
         public T Get<T>(IServiceScope scope) => scope.ServiceProvider.GetRequiredService<T>();
@@ -35,7 +51,7 @@ namespace ParcelPrep.Tests
         /// </summary>
         public async Task<HttpClient> SignInAsync(string role, string client = "ALL", string site = "ALL", string subClient = "ALL")
         {
-            var signIn = this.standIn.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            using var signIn = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { BaseAddress = new Uri(this.standInUrl) };
             const string redirect = "http://127.0.0.1:5080/authentication/login-callback";
             var form = await signIn.PostAsync("/authorize", new FormUrlEncodedContent(new Dictionary<string, string>
             {

@@ -8,12 +8,9 @@ using DevExpress.Blazor;
 using Microsoft.JSInterop;
 using ParcelPrep.Web.Domain.Models.Account;
 using ParcelPrep.Web.Domain.Models.Financials;
-using DaldeZoCore.Common.models;
 using DaldeZoCore.Common.Models;
 using DaldeZoCore.Common.Utilities;
 using DaldeZoCore.RecurlyExtensions.Models;
-using DaldeZoCore.RecurlyExtensions.Models.InvoiceModels;
-using DaldeZoCore.RecurlyExtensions.Models.TransactionModels;
 
 namespace ParcelPrep.Web.Client.Internal;
 

@@ -1,3 +1,4 @@
+using ParcelPrep.Web.Domain.Models.VerifyAndConfirm;
 using ParcelPrep.Web.Shared.Models;
 using System.ComponentModel.DataAnnotations;
 
@@ -39,7 +40,7 @@ namespace ParcelPrep.Web.Domain.Models
         public DateTime CreateDateUTC { get; set; }
         public string LocalCreatedDate { get; set; }
         public string Timezone { get; set; }
-        public string AddressData { get; set; }
+        public List<AddressValidationResponseVM> AddressData { get; set; }
         public UploadRequest FileToProcess { get; set; }
         public TransformUploadRequest Request { get; set; }
         public FromShippingAddress FromShippingAddress { get; set; }

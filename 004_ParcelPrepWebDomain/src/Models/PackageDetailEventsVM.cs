@@ -6,7 +6,7 @@ namespace ParcelPrep.Web.Domain.Models
     public class PackageDetailEventsVM
     {
         public string EventCode { get; set; }
-        public DateTime EventDate { get; set; }
+        public DateTime? EventDate { get; set; }
         public DateTime? LocalEventDate { get; set; }
         public string EventDescription { get; set; }
         public string EventLocation { get; set; }

@@ -21,7 +21,7 @@ namespace ParcelPrep.Web.Domain.Models
         public decimal Charge { get; set; }
         public string ShipDate { get; set; }
         public int? FkImportPackageGroupId { get; set; }
-        public DateTime LocalCreateDateCosmos { get; set; }
+        public DateTime? LocalCreateDateCosmos { get; set; }
         public string Base64Label { get; set; }
         public string Zpl { get; set; }
     }

@@ -13,8 +13,8 @@ namespace ParcelPrep.Web.Domain.Models
         public decimal Cost { get; set; }
         public decimal Charge { get; set; }
         public int Zone { get; set; }
-        public string UspsCubicTier { get; set; }
-        public string EstimatedDelivery { get; set; }
+        public decimal? UspsCubicTier { get; set; }
+        public DateTime? EstimatedDelivery { get; set; }
         public bool IsCheapest { get; set; }
         public bool IsFastest { get; set; }
     }

@@ -7,32 +7,17 @@ using Microsoft.Extensions.Logging;
 using ParcelPrep.Reports.Data;
 using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Models;
-using ParcelPrep.Reports.Data.Models.Responses;
 using ParcelPrep.Web.Domain.Interfaces;
 using ParcelPrep.Web.Domain.Models;
-using ParcelPrep.Web.Domain.StampsDotCom;
-using ParcelPrep.Web.Domain.Utility;
 using ParcelPrep.Web.Shared;
-using ParcelPrep.Web.Shared.Extensions;
 using ParcelPrep.Web.Shared.Models;
-using RedLockNet;
 using Recurly;
 using System.Data;
 using System.Linq;
 using System.Net.Http.Json;
 using DaldeZoCore.Common;
-using DaldeZoCore.Common.Data;
-using DaldeZoCore.Common.Extensions;
 using DaldeZoCore.Common.Models;
-using DaldeZoCore.Common.Models.Config;
 using DaldeZoCore.Integrations.Interfaces;
-using DaldeZoCore.Integrations.Rates.Models;
-using DaldeZoCore.Integrations.Shipping.Ontrac.Models;
-using DaldeZoCore.Integrations.Shipping.Parcel.Models;
-using DaldeZoCore.Integrations.Shipping.Stamps.Models;
-using DaldeZoCore.Integrations.Tracking.AfterShip.Models;
-using RecurlyResult = Recurly.Resources.Result;
-using DaldeZoCore.Common.Utility;
 using DaldeZoCore.LabelExtensions;
 
 namespace ParcelPrep.Web.Domain.Processor
@@ -121,6 +106,10 @@ namespace ParcelPrep.Web.Domain.Processor
             }
         }
 
+        // Left out of the build: written against a data model 002 does not have (Package.ScanDate,
+        // FkPackageBatch, FkManifestGroup, address and delivery columns, ImportPackageGroup.Site and
+        // .Client). GetPackageDetailReport (PackageProcessor.Search.cs) is the package detail report.
+#if PACKAGE_BATCH_MODEL
         public async Task<IQueryable<PackageDetailVM>> GetPackageDetail(DateTime startDate, DateTime endDate, string siteNames, string subClientNames, ReportsDbContext context)
         {
             try
@@ -187,5 +176,6 @@ namespace ParcelPrep.Web.Domain.Processor
                 return null;
             }
         }
+#endif
     }
 }

@@ -158,6 +158,10 @@ namespace ParcelPrep.Web.Domain.Processor
                     string.Empty;
     }
 
+    // Left out of the build: PackageProcessor.10.cs defines the same member over the carrier
+    // tracking records of 002's model; this one needs Package.IsUsps and repository queries that
+    // nothing else uses.
+#if OLDER_PACKAGE_DETAIL_EVENTS
     public async Task<IResult<List<PackageDetailEventsVM>>> GetTrackingEventsForPackageDetail(int fkPackageId)
     {
       var events = await this.packageRepository.GetTrackingEventsForPackageDetail(fkPackageId);
@@ -186,7 +190,12 @@ namespace ParcelPrep.Web.Domain.Processor
 
       return Result<List<PackageDetailEventsVM>>.Success(mappedList);
     }
+#endif
 
+    // Left out of the build: written against a data model 002 does not have (PackageGroupingRules,
+    // SubClient.IsActive/AccountId, postage statement columns, Database.ExecuteReader).
+    // PackageProcessor.Fields.cs answers this member from the import groups (PackageProcessor.8.cs).
+#if PACKAGE_GROUPING_RULES
     public async Task<IQueryable<ImportPackageGroupVM>> GetPackageGroups(ReportsDbContext context, string subClientName)
     {
       // Returns null when no sub-client matches the description exactly. Callers must handle null
@@ -271,6 +280,7 @@ and [Package].FkPackagePostageStatementId IS NULL
 
       return result.AsQueryable();
     }
+#endif
 
     public async Task<IResult<PackageDeliverySummaryExport>> ExportPackageDeliverySummary(
         string siteNames, string subClientNames, DateTime startDate, DateTime endDate, bool useAcceptanceScan)
@@ -361,6 +371,10 @@ and [Package].FkPackagePostageStatementId IS NULL
       return Result<BaseDownloadResponse>.Fail();
     }
 
+    // Left out of the build: written against a data model 002 does not have (CarrierServiceTypes,
+    // Package.FkLatestPackageEvent) and summary members PackageDeliverySummaryVM no longer has.
+    // PackageProcessor.Fields.cs forwards these members to PackageProcessor.6, .7 and .12.
+#if CARRIER_SERVICE_TYPES
     public async Task<IResult<List<PackageDeliverySummaryVM>>> GetPackageDeliverySummary(ReportsDbContext context,
         string siteNames, string subClientNames, DateTime startDate, DateTime endDate, bool useAcceptanceScan)
     {
@@ -541,6 +555,7 @@ and [Package].FkPackagePostageStatementId IS NULL
       }
 
     }
+#endif
 
     public async Task<decimal> GetPackageProcessedSystemChargeSum(int subClientId, string carrier, DateTime lookbackDateUtc)
     {

@@ -14,10 +14,6 @@ using System.Linq.Expressions;
 using ParcelPrep.Reports.Data;
 using Microsoft.EntityFrameworkCore;
 using ParcelPrep.Web.Shared.Utility;
-using VerifyConfirm.API.Data;
-using ParcelPrep.Web.Domain.Mapping.Package;
-using ParcelPrep.Web.Domain.Models.Carrier;
-using ParcelPrep.Web.Domain.Models.ExtraService;
 
 namespace ParcelPrep.Web.Domain.Processor
 {
@@ -75,6 +71,10 @@ namespace ParcelPrep.Web.Domain.Processor
             }
         }
 
+        // Left out of the build: rows per date and carrier need a ProcessedDate that
+        // NestedInvoiceExpenseSummaryByCarrierVM does not have; the per-carrier summary of
+        // PackageProcessor.5.cs fits the view model.
+#if NESTED_SUMMARY_BY_DATE_AND_CARRIER
         /// <summary>
         /// Same as the daily summary, but each row totals one date and carrier pair.
         /// </summary>
@@ -123,5 +123,6 @@ namespace ParcelPrep.Web.Domain.Processor
                 return Result<List<NestedInvoiceExpenseSummaryByCarrierVM>>.Success(new List<NestedInvoiceExpenseSummaryByCarrierVM>());
             }
         }
+#endif
     }
 }

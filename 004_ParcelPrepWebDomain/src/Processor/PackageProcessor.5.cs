@@ -27,7 +27,7 @@ namespace ParcelPrep.Web.Domain.Processor
         /// <returns>
         /// Summary of package costs by carrier or an empty list if no data is found or an error occurs.
         /// </returns>
-        public async Task<IResult<List<NestedInvoiceExpenseSummaryByCarrierVM>?>> GetNestedInvoiceExpenseSummary(DateTime startDate, DateTime endDate, bool hideCosts, string siteNames, string subClientNames, ReportsDbContext context)
+        public async Task<IResult<List<NestedInvoiceExpenseSummaryByCarrierVM>?>> GetNestedInvoiceExpenseSummaryByCarrier(DateTime startDate, DateTime endDate, bool hideCosts, string siteNames, string subClientNames, ReportsDbContext context)
         {
             try
             {
@@ -83,7 +83,7 @@ namespace ParcelPrep.Web.Domain.Processor
                         Cost = hideCosts ? 0 : Math.Round(costAverageAll, 4),
                         Charge = Math.Round(chargeAverageAll, 4),
                         ExtraServiceFee = Math.Round(extraServiceFee, 4),
-                        PackagesPerCarrier = grp.Count()
+                        Count = grp.Count()
                     });
                 }
                 );

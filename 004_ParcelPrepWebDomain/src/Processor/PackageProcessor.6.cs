@@ -10,27 +10,13 @@ using ParcelPrep.Reports.Data;
 using Microsoft.EntityFrameworkCore;
 using ParcelPrep.Web.Domain.Interfaces;
 using ParcelPrep.Web.Domain.Models;
-using ParcelPrep.Web.Domain.Models.Admin;
 using ParcelPrep.Web.Domain.Models.Account;
-using ParcelPrep.Web.Domain.Models.Auth0;
-using ParcelPrep.Web.Domain.Models.Email;
-using ParcelPrep.Web.Domain.Models.LabelQueue;
-using ParcelPrep.Web.Shared.Enums;
-using DaldeZoCore.Common.Contants;
 using DaldeZoCore.Common.Enums;
-using DaldeZoCore.Common.Extensions;
 using DaldeZoCore.Common.Models;
-using DaldeZoCore.Integration;
 using static DaldeZoCore.ParcelPrepExtensions.Constants;
-using DaldeZoCore.ParcelPrepExtensions.Enums;
-using DaldeZoCore.ParcelPrepExtensions.Integration;
-using DaldeZoCore.RecurlyExtensions.Integration;
 using DaldeZoCore.ParcelPrepExtensions.Models;
-using ParcelPrep.Web.Shared.Constants;
 using Recurly;
 using ParcelPrep.Web.Domain.Models.Package;
-using ParcelPrep.Web.Domain.Models.ScanPackage;
-using BolPool = ParcelPrep.Reports.Data.Pools.BolPool;
 
 namespace ParcelPrep.Web.Domain.Processor;
 

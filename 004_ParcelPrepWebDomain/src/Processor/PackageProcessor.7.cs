@@ -3,20 +3,13 @@ using System.Text.Json;
 using ParcelPrep.Reports.Data;
 using ParcelPrep.Web.Domain.Interfaces;
 using ParcelPrep.Web.Domain.Models.Package;
-using ParcelPrep.Web.Domain.Models.Session;
-using ParcelPrep.Web.Domain.Services;
 using ClosedXML.Excel;
-using ParcelPrep.Web.Domain.Models.Customer;
-using ParcelPrep.Web.Shared.Enums;
 using DaldeZoCore.Common.Models;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
-using ParcelPrep.Web.Domain.Models.Printing;
 using ParcelPrep.Web.Shared.Models;
 using ParcelPrep.Reports.Data.Models;
-using DaldeZoCore.Communications.AzureSpecific.Models;
 using DaldeZoCore.Integrations;
-using DaldeZoCore.Integrations.Generics;
 using System.Linq.Expressions;
 
 namespace ParcelPrep.Web.Domain.Processor
@@ -62,8 +55,9 @@ namespace ParcelPrep.Web.Domain.Processor
                 // Grouping runs in memory after the query, so a null carrier forms its own group.
                 var summary = packageDeliverySummaryDetails
                     .GroupBy(p => p.Carrier)
-                    .Select(p => new PackageDeliverySummaryVM
+                    .Select(p => new PackageDeliverySummaryVM(p)
                     {
+                        Carrier = p.Key, StartDate = startDate, EndDate = endDate, UseAcceptanceScan = useAcceptanceScan
                     })
                     .ToList();
 

@@ -3,7 +3,6 @@ using Microsoft.EntityFrameworkCore;
 using ParcelPrep.Reports.Data;
 using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Models;
-using ParcelPrep.Web.Domain.Helpers;
 using ParcelPrep.Web.Domain.Interfaces;
 using ParcelPrep.Web.Domain.Models;
 using System;

@@ -4,29 +4,14 @@ using Microsoft.Extensions.Logging;
 using ParcelPrep.Reports.Data;
 using ParcelPrep.Reports.Data.Models;
 using ParcelPrep.Web.Domain.Interfaces;
-using ParcelPrep.Web.Domain.Models.Barcode;
-using ParcelPrep.Web.Domain.Models.PackageInvoiceDetails;
-using ParcelPrep.Web.Domain.Models.VerifyConfirm;
 using ParcelPrep.Web.Domain.Models;
-using ParcelPrep.Web.Shared.Extensions;
 using ParcelPrep.Web.Shared.Models;
-using RedLockNet;
-using DaldeZoCore.Common.Enum;
 using DaldeZoCore.Common.Models;
 using DaldeZoCore.Integrations.Interfaces;
-using DaldeZoCore.LabelExtensions.Models;
-using VerifyConfirm.API.Data;
-using VerifyConfirm.API.Data.Common.Enum;
-using VerifyConfirm.API.Data.Models.Package;
-using VerifyConfirm.API.Data.Models.PackageEvent;
-using VerifyConfirm.API.Data.Models.TrackPackage;
-using VerifyConfirm.API.Data.Models.User;
 using Auth0.ManagementApi.Models;
 using Package = ParcelPrep.Reports.Data.Models.Package;
 using PackageEvent = ParcelPrep.Reports.Data.Models.PackageEvent;
-using Permission = VerifyConfirm.API.Data.Models.User.Permission;
 using DaldeZoCore.AzureExtensions;
-using Microsoft.Azure.Cosmos.Serialization.HybridRow;
 using ParcelPrep.Web.Domain.Models.Package;
 using System.Linq.Expressions;
 
@@ -45,7 +30,7 @@ namespace ParcelPrep.Web.Domain.Processor
                 var subClientNameList = subClientNames.Split(',');
                 // The lookup is loaded once, before the query, so the projection's display mapping
                 // works from this in-memory map for every row.
-                var serviceTypeMap = (await serviceTypeProcessor.GetServiceTypeLookup()).Data;
+                var serviceTypeMap = (await serviceTypeProcessor.GetServiceTypeLookup(false)).Data;
                 // The query is deferred and runs only when the caller enumerates it, so database
                 // errors surface there, not in the catch below. Only processed packages with no
                 // DELETED event are kept. FIRST_CLASS packages are kept even without a tracking

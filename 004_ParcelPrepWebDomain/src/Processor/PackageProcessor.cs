@@ -6,11 +6,8 @@ using ParcelPrep.Reports.Data;
 using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Models;
 using ParcelPrep.Web.Domain.Enums.Package;
-using ParcelPrep.Web.Domain.Extensions;
 using ParcelPrep.Web.Domain.Interfaces;
 using ParcelPrep.Web.Domain.Models.Package;
-using ParcelPrep.Web.Shared.Models.Exception;
-using ParcelPrep.Web.Shared.Models.Package;
 using DaldeZoCore.AzureExtensions.Interfaces;
 using DaldeZoCore.Common.Models;
 using DaldeZoCore.Common.Utilities;
@@ -20,6 +17,7 @@ using DaldeZoCore.Integrations.Models.UPS;
 using System.Net.Http.Json;
 using System.Text.Json;
 using DaldeZoCore.Common.Enums.Express1;
+using ServiceType = DaldeZoCore.Common.Enums.Express1.ServiceType;
 using ParcelPrep.Web.Shared.Models;
 
 namespace ParcelPrep.Web.Domain.Processor
@@ -55,7 +53,7 @@ namespace ParcelPrep.Web.Domain.Processor
                 // A package that came from an external integration, with either a parent or a
                 // record id set, is refused before any carrier is called. A null id counts as
                 // zero, so only a nonzero value blocks the delete.
-                if ((package.FkOrderShipment.IntegrationParentId ?? 0) != 0 || (package.FkOrderShipment.IntegrationRecordId ?? 0) != 0)
+                if ((package.FkOrderShipment?.IntegrationParentId ?? 0) != 0 || (package.FkOrderShipment?.IntegrationRecordId ?? 0) != 0)
                 {
                     return Result<DeletePackageResponse>.Fail("Cannot delete a package from an external system at this time");
                 }
@@ -245,10 +243,15 @@ namespace ParcelPrep.Web.Domain.Processor
             }
         }
 
+        // Left out of the build: written against ReportsDbContext query methods that 002 does not
+        // have. PackageProcessor.Fields.cs forwards these members to the overloads that take the
+        // context last.
+#if REPORTS_CONTEXT_QUERY_METHODS
         public async Task<IQueryable<Models.PackageDetailVM>> GetUspsUnusedLabels(ReportsDbContext context, string siteNames, string subClientNames, DateTime startDate, DateTime endDate)
         {
             return await context.GetUspsUnusedLabelsQuery(siteNames, subClientNames, startDate, endDate);
         }
+#endif
 
         public async Task<IResult<UspsUnusedLabelsExport>> ExportUspsUnusedLabels(string siteNames, string subClientNames, DateTime startDate, DateTime endDate)
         {
@@ -277,6 +280,10 @@ namespace ParcelPrep.Web.Domain.Processor
             }
         }
 
+        // Left out of the build: written against ReportsDbContext query methods that 002 does not
+        // have. PackageProcessor.Fields.cs forwards these members to the overloads that take the
+        // context last.
+#if REPORTS_CONTEXT_QUERY_METHODS
         public async Task<IQueryable<PackageInvoiceExpenseSummaryVM>> GetPackageInvoiceExpenseSummary(ReportsDbContext context, string siteNames, string subClientNames, DateTime startDate, DateTime endDate, string carrier, bool hideCosts)
         {
             return await context.GetPackageInvoiceExpenseSummaryQuery(siteNames, subClientNames, startDate, endDate, carrier);
@@ -315,6 +322,7 @@ namespace ParcelPrep.Web.Domain.Processor
 
             return Result<List<NestedInvoiceExpenseSummaryByCarrierVM>>.Success(summaryByCarrierList.ToList());
         }
+#endif
 
         public async Task<IResult<PackageInvoiceExpenseSummaryExport>> ExportPackageInvoiceExpenseSummary(string siteNames, string subClientNames, DateTime startDate, DateTime endDate, bool hideCosts)
         {

@@ -34,9 +34,29 @@ namespace DaldeZoCore.Integrations.Models.VerifyConfirm
     public class ProcessAddressResponse
     {
         public string Name { get; set; }
-        public string CASS { get; set; }
-        public string DEL_IDX { get; set; }
+        public CassResult CASS { get; set; }
+        /// <summary>
+        /// 54 and above: the address is acceptable (54: no ZIP+4 found).
+        /// </summary>
+        public int DEL_IDX { get; set; }
         public string MSG3_ERROR_STAT { get; set; }
+    }
+
+    /// <summary>
+    /// The certified address. ErrStat is empty when the address passed; RDI_Indicator "Y" marks a
+    /// residence, Address_Type "P" a post office box.
+    /// </summary>
+    public class CassResult
+    {
+        public string ErrStat { get; set; }
+        public string Primary_Address { get; set; }
+        public string Secondary_Address { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Zip5 { get; set; }
+        public string Zip4 { get; set; }
+        public string RDI_Indicator { get; set; }
+        public string Address_Type { get; set; }
     }
 
     public class ProcessAddressGroupRequest

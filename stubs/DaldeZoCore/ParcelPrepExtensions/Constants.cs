@@ -3,6 +3,19 @@ namespace DaldeZoCore.ParcelPrepExtensions
 {
     public static class Constants
     {
+        /// <summary>
+        /// The kinds of rate a service type can be priced by: a service type's RateTypesMask sets
+        /// bit (int)kind for each kind it offers. None (also NONE, Unknown) names no kind, and
+        /// selects every service type.
+        /// </summary>
+        public enum RateType
+        {
+            None = 0,
+            NONE = None,
+            Unknown = None,
+            Other = 1
+        }
+
         public static class ContainerConstants
         {
             public const string ClosedStatus = "CLOSED";

@@ -7,7 +7,6 @@ namespace ParcelPrep.Web.Client.Pages.BinManagement
     using Microsoft.AspNetCore.Components;
     using Core;
     using ParcelPrep.Web.Domain.Models;
-    using ParcelPrep.Web.Domain.Options;
     using ParcelPrep.Web.Shared;
     using DaldeZoCore.Common.Models;
 

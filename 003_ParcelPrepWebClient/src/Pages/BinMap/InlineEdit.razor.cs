@@ -1,20 +1,16 @@
 using BlazorTable;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
-using ParcelPrep.Web.Client.Authentication;
 using ParcelPrep.Web.Client.Managers;
 using ParcelPrep.Web.Client.Pages.ActiveGroup;
 using ParcelPrep.Web.Client.Pages.Core;
-using ParcelPrep.Web.Domain.Extensions;
 using ParcelPrep.Web.Domain.Models;
-using ParcelPrep.Web.Domain.Validators;
 using ParcelPrep.Web.Shared;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Web;
-using DaldeZoCore.Common.Interfaces;
 
 namespace ParcelPrep.Web.Client.Pages.BinMap
 {

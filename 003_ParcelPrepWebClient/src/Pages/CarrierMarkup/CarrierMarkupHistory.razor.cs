@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using ParcelPrep.Web.Client.Clients;
 using ParcelPrep.Web.Client.Managers;
 using ParcelPrep.Web.Client.Pages.Core;
 using ParcelPrep.Web.Domain.Models;

@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Shared.Constants.Role;
-using ParcelPrepWeb.Client.Models;
 using ParcelPrep.Web.Client.Managers;
 using ParcelPrep.Web.Client.Extensions;
 

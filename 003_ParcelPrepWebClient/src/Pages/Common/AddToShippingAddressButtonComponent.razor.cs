@@ -8,12 +8,9 @@ using DevExpress.Blazor;
 using ParcelPrep.Web.Client.Extensions;
 using ParcelPrep.Web.Client.Internal;
 using ParcelPrep.Web.Client.Managers;
-using ParcelPrep.Web.Client.Models;
 using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Shared;
-using ParcelPrep.Web.Shared.Extensions;
 using ParcelPrep.Web.Shared.Models;
-using ParcelPrep.Web.Shared.Services;
 using System.Threading.Tasks;
 using ParcelPrep.Web.Client.Pages.Common;
 

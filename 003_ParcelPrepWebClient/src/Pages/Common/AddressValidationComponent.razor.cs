@@ -7,7 +7,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using DaldeZoCore.Common.Utilities;
-using VerifyConfirm.API.Data.Models;
+using DaldeZoCore.Integrations.Models.VerifyConfirm;
 using ParcelPrep.Web.Client.Managers;
 using DevExpress.Blazor;
 using ParcelPrep.Web.Domain.Models;

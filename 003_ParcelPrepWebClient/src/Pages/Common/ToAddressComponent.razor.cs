@@ -10,7 +10,6 @@ namespace ParcelPrep.Web.Client.Pages.Common
     using ParcelPrep.Web.Client.Pages.Core;
     using ParcelPrep.Web.Client.Shared;
     using ParcelPrep.Web.Domain.Models;
-    using ParcelPrep.Web.Domain.Services;
     using ParcelPrep.Web.Shared;
     using ParcelPrep.Web.Shared.Models;
     using System.ComponentModel.DataAnnotations;

@@ -4,10 +4,8 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Logging;
-using ParcelPrep.Web.Client.Components;
 using ParcelPrep.Web.Client.Managers;
 using ParcelPrep.Web.Domain.Models;
-using ParcelPrep.Web.Domain.ViewModels;
 using ParcelPrep.Web.Shared;
 using System;
 using System.Collections.Generic;
@@ -16,7 +14,6 @@ using System.Security.Claims;
 using System.Text.Json;
 using System.Threading.Tasks;
 using DaldeZoCore.Common.Models;
-using DaldeZoCore.VerifyConfirm.API.Data.ViewModels;
 using Microsoft.AspNetCore.Authorization;
 using ParcelPrep.Web.Client.Extensions;
 

@@ -3,7 +3,6 @@ using DaldeZoCore.Common.Models;
 using DaldeZoCore.ParcelPrepExtensions;
 using ParcelPrep.Web.Client.Extensions;
 using ParcelPrep.Web.Client.Internal;
-using ParcelPrep.Web.Domain.Models.Integrations;
 using ParcelPrep.Web.Domain.Models.OrderIntegrations;
 using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Domain.Models.Orders;

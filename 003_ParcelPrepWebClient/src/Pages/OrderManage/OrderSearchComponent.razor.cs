@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using ParcelPrep.Web.Client.Managers;
-using ParcelPrep.Web.Domain.Models.Customers;
 using ParcelPrep.Web.Domain.Models.Orders;
 
 namespace ParcelPrep.Web.Client.Pages.OrderManage;
@@ -72,7 +71,7 @@ public class OrderSearchComponent : ComponentBase
             columnsBuilder.AddAttribute(18, "Width", "150");
             columnsBuilder.CloseComponent();
             columnsBuilder.OpenComponent<DxListEditorColumn>(19);
-            columnsBuilder.AddAttribute(20, "FieldName", nameof(Customer.Title));
+            columnsBuilder.AddAttribute(20, "FieldName", nameof(OrderVM.Title));
             columnsBuilder.AddAttribute(21, "Caption", "Description");
             columnsBuilder.CloseComponent();
         }));

@@ -10,7 +10,6 @@ using ParcelPrep.Web.Domain.Models.OrderShipmentPackages;
 using ParcelPrep.Web.Domain.Models.OrderShipments;
 using ParcelPrep.Web.Shared;
 using ParcelPrep.Web.Shared.Models;
-using ParcelPrep.Web.Shared.Shared.Constants;
 using System.ComponentModel.DataAnnotations;
 using System.Diagnostics.CodeAnalysis;
 using DaldeZoCore.Common.Models;

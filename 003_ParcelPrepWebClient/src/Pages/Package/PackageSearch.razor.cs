@@ -18,7 +18,6 @@ using static System.String;
 using Blazored.Typeahead;
 using DaldeZoCore.Common.Models;
 using static System.Int32;
-using ParcelPrep.Web.Client.Managers.Interfaces;
 using DaldeZoCore.Common.Utilities;
 
 namespace ParcelPrep.Web.Client.Pages.Package

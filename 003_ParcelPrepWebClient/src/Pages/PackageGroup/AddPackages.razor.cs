@@ -11,7 +11,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using ParcelPrep.Web.Client.Utility;
 using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Domain.Models.VerifyAndConfirm;
 using ParcelPrep.Web.Shared;
@@ -20,9 +19,7 @@ using ParcelPrep.Web.Shared.Utility;
 using System;
 using System.Threading.Tasks;
 using ParcelPrep.Web.Client.Managers;
-using DaldeZoCore.ParcelPrepExtensions.Models.JsonDtos.ImportPackage;
 using DaldeZoCore.ParcelPrepExtensions.Utilities;
-using Utility;
 
 /// <summary>
 /// Page where a spreadsheet of packages is imported as one package group. The form model, its

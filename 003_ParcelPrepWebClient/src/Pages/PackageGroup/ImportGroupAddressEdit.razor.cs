@@ -7,10 +7,7 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Web;
 using ParcelPrep.Web.Client.Managers;
 using ParcelPrep.Web.Client.Pages.Core;
-using ParcelPrep.Web.Client.Services;
-using ParcelPrep.Web.Domain.Extensions;
 using ParcelPrep.Web.Domain.Models;
-using ParcelPrep.Web.Domain.Models.LockBoxHistory;
 using ParcelPrep.Web.Domain.Models.VerifyAndConfirm;
 
 namespace ParcelPrep.Web.Client.Pages.PackageGroup

@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
-using static VerifyConfirm.API.Constants.Global;
 
 using ParcelPrep.Web.Domain.Models;
 

@@ -487,7 +487,7 @@ namespace ParcelPrep.Web.Client.Pages.Pickups
                 // the state.
                 options.AddMarkupContent(0, "<option>--- Select Option ---</option>");
                 // Each state string serves as both the option value and its label.
-                foreach (string state in ParcelPrep.Web.Shared.State.States)
+                foreach (string state in DaldeZoCore.Common.Models.State.States)
                 {
                     options.OpenElement(1, "option");
                     options.AddAttribute(2, "value", state);

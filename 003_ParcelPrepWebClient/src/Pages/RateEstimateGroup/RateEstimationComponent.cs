@@ -13,9 +13,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using DaldeZoCore.Common.Models;
 using DaldeZoCore.ParcelPrepExtensions;
-using DaldeZoCore.ParcelPrepExtensions.Extensions;
-using DaldeZoCore.ParcelPrepExtensions.Models.Dtos.Reports;
-using DaldeZoCore.ParcelPrepExtensions.Models.JsonDtos.ImportPackage;
 using DaldeZoCore.ParcelPrepExtensions.Utilities;
 using static DaldeZoCore.ParcelPrepExtensions.Constants;
 

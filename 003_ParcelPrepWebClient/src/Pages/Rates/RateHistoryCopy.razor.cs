@@ -12,7 +12,6 @@ using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Shared;
 using System.Linq.Expressions;
 using DaldeZoCore.Common.Models;
-using DaldeZoCore.ParcelPrepExtensions.Model;
 
 namespace ParcelPrep.Web.Client.Pages.Rates
 {

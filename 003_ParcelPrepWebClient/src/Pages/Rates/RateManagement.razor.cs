@@ -12,12 +12,9 @@ using ParcelPrep.Web.Client.Pages.Core;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using DaldeZoCore.Common.Enums;
-using DaldeZoCore.Common.Extensions;
 using DaldeZoCore.Common.Models;
 using ParcelPrep.Web.Client.Pages.ActiveGroup;
 using ParcelPrep.Web.Shared;
-using ParcelPrep.Web.Client.Clients;
 using ParcelPrep.Web.Client.Managers;
 
 namespace ParcelPrep.Web.Client.Pages.Rates;

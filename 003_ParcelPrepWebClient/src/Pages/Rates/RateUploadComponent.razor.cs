@@ -1,4 +1,3 @@
-using ParcelPrep.Web.Domain.AccountModels;
 using System;
 using System.IO;
 using System.Linq;

@@ -4,13 +4,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ParcelPrep.Web.Domain.Models.Package;
-using ParcelPrep.Web.Domain.Models.Shipments;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using ParcelPrep.Web.Client.Managers;
-using ParcelPrep.Web.Client.Model;
 using Microsoft.AspNetCore.Components.Web;
 using DevExpress.Blazor;
 

@@ -16,8 +16,6 @@ using System.Linq.Expressions;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using DaldeZoCore.Common.Models;
-using DaldeZoCore.ParcelPrepExtensions.Managers;
-using ParcelPrep.Web.Domain.Settings;
 using ParcelPrep.Web.Client.Pages.Core;
 
 namespace ParcelPrep.Web.Client.Pages.ServiceRules

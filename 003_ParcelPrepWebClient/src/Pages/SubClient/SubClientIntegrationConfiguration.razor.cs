@@ -17,7 +17,6 @@ using System.Linq.Expressions;
 using System.Net.Http.Json;
 using System.Security.Claims;
 using System.Text.Json;
-using DaldeZoCore.Common.Extensions;
 using DaldeZoCore.Common.Models;
 using DaldeZoCore.Common.Utilities;
 using DaldeZoCore.ParcelPrepExtensions.Models.Integration;

@@ -22,9 +22,12 @@ namespace ParcelPrep.Web.Domain.Models.OrderShipmentPackages
         public decimal? WidthMeasurement { get; set; }
         public decimal? LengthMeasurement { get; set; }
         public decimal? HeightMeasurement { get; set; }
-        public decimal? Width { get; set; }
-        public decimal? Length { get; set; }
-        public decimal? Height { get; set; }
+        /// <summary>
+        /// Width, Length and Height are the measurements as text (null when not measured).
+        /// </summary>
+        public string Width => WidthMeasurement == null ? null : WidthMeasurement + "";
+        public string Length => LengthMeasurement == null ? null : LengthMeasurement + "";
+        public string Height => HeightMeasurement == null ? null : HeightMeasurement + "";
         public decimal? WeightInOunces { get; set; }
         public bool IsOrmd { get; set; }
         public bool SignatureRequired { get; set; }

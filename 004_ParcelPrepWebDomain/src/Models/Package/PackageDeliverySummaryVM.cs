@@ -7,6 +7,35 @@ namespace ParcelPrep.Web.Domain.Models.Package
     /// </summary>
     public class PackageDeliverySummaryVM : ServiceTypeDisplayVM
     {
+        public PackageDeliverySummaryVM()
+        {
+        }
+
+        /// <summary>
+        /// Counts the delivery days of the packages; site and sub client come from the first one.
+        /// Day1Pkgs also takes same-day deliveries and Day7Pkgs seven days or more; AvgDays averages
+        /// over delivered packages only.
+        /// </summary>
+        public PackageDeliverySummaryVM(IEnumerable<PackageDeliverySummaryDetailsVM> details)
+        {
+            var list = details.ToList();
+            var delivered = list.Where(p => p.DeliveryDate.HasValue && p.DeliveryDays.HasValue).ToList();
+            this.Site = list.FirstOrDefault()?.SiteName;
+            this.SubClient = list.FirstOrDefault()?.SubClientName;
+            this.SubClientDescription = list.FirstOrDefault()?.SubClientDescription;
+            this.PackageCount = list.Count;
+            this.Day1Pkgs = list.Count(p => p.DeliveryDays <= 1);
+            this.Day2Pkgs = list.Count(p => p.DeliveryDays == 2);
+            this.Day3Pkgs = list.Count(p => p.DeliveryDays == 3);
+            this.Day4Pkgs = list.Count(p => p.DeliveryDays == 4);
+            this.Day5Pkgs = list.Count(p => p.DeliveryDays == 5);
+            this.Day6Pkgs = list.Count(p => p.DeliveryDays == 6);
+            this.Day7Pkgs = list.Count(p => p.DeliveryDays >= 7);
+            this.DeliveredPkgs = list.Count(p => p.DeliveryDate.HasValue);
+            this.AvgDays = delivered.Count == 0 ? 0 : (decimal)delivered.Sum(p => p.DeliveryDays.Value) / delivered.Count;
+            this.NoSTCPkgs = list.Count(p => !p.DeliveryDate.HasValue);
+        }
+
         public string Site { get; set; }
         public string SubClient { get; set; }
         public string SubClientDescription { get; set; }

@@ -1,0 +1,62 @@
+using System.Net.Http.Json;
+using System.Security.Cryptography;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection;
+using ParcelPrep.Reports.Data.Interfaces;
+using ParcelPrep.Reports.Data.Models;
+using ParcelPrep.Web.Domain.Models;
+using DaldeZoCore.Common.Models;
+
+namespace ParcelPrep.Tests
+{
+    public class IntegrationConnectionTests : IClassFixture<ServerFactory>, IDisposable
+    {
+        private readonly ServerFactory factory;
+        private readonly WebApplicationFactory<Program> carriers = new WebApplicationFactory<Program>();
+
+        public IntegrationConnectionTests(ServerFactory factory)
+        {
+            this.factory = factory;
+        }
+
+        [Fact]
+        public async Task FedExConnectionIsListedTestedAndRemoved()
+        {
+            // The server's outgoing calls (the FedEx token request) go to the carrier stand-in.
+            var server = this.factory.WithWebHostBuilder(b => b
+                .UseSetting("FedExApi:GetTokenUri", "http://127.0.0.1:5090/carrier/fedex/oauth/token")
+                .UseSetting("UpsApis:Crypto:Key", Convert.ToBase64String(RandomNumberGenerator.GetBytes(32)))
+                .UseSetting("UpsApis:Crypto:IV", Convert.ToBase64String(RandomNumberGenerator.GetBytes(16)))
+                .ConfigureTestServices(s => s.ConfigureHttpClientDefaults(h => h.ConfigurePrimaryHttpMessageHandler(() => this.carriers.Server.CreateHandler()))));
+            using (var scope = server.Services.CreateScope())
+            {
+                var client = await this.factory.Get<IClientRepository>(scope).InsertAsync(new Client { Name = "ShipCo", IsPublished = true });
+                var site = await this.factory.Get<ISiteRepository>(scope).InsertAsync(new Site { FkClientId = client.Id, Name = "ShipSite", IsPublished = true, TimeZone = "Eastern Standard Time" });
+                await this.factory.Get<ISubClientRepository>(scope).InsertAsync(new SubClient { FkSiteId = site.Id, Name = "ShipSub", IsPublished = true, TimeZone = "Eastern Standard Time" });
+            }
+
+            var api = server.CreateClient();
+            api.DefaultRequestHeaders.Authorization = (await this.factory.SignInAsync("System Administrator")).DefaultRequestHeaders.Authorization;
+            var connect = await api.PostAsJsonAsync("IntegrationConnection/ConnectIntegration",
+                new IntegrationConnectionVM { SubClientName = "ShipSub", Type = "FedEx", OAuthClientId = "fedex-client", OAuthSecret = "fedex-secret" });
+            var listed = await api.GetFromJsonAsync<Result<List<IntegrationConnectionVM>>>("IntegrationConnection/GetConnections?subClientName=ShipSub");
+            var id = Assert.Single(listed.Data).Id;
+            var tested = await api.GetFromJsonAsync<Result<bool>>($"IntegrationConnection/TestConnection?id={id}&baseUrl=");
+            var removed = await api.GetFromJsonAsync<Result<bool>>($"IntegrationConnection/RemoveConnection?id={id}");
+            var after = await api.GetFromJsonAsync<Result<List<IntegrationConnectionVM>>>("IntegrationConnection/GetConnections?subClientName=ShipSub");
+
+            Assert.True((await connect.Content.ReadFromJsonAsync<Result<string>>()).Succeeded);
+            Assert.Equal(("FedEx", "fedex-client"), (listed.Data[0].Type, listed.Data[0].OAuthClientId));
+            Assert.True(tested.Succeeded && tested.Data);
+            Assert.True(removed.Succeeded && removed.Data);
+            Assert.Empty(after.Data);
+        }
+
+        public void Dispose()
+        {
+            this.carriers.Dispose();
+        }
+    }
+}
