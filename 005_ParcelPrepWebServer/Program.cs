@@ -18,6 +18,8 @@ namespace ParcelPrep.Web.Server
     {
         public static void Main(string[] args)
         {
+            // Tokens validate into plain ClaimsIdentity, whose role claim UserExtensions.GetRole reads.
+            AppContext.SetSwitch("Microsoft.IdentityModel.Tokens.UseClaimsIdentityType", true);
             var builder = WebApplication.CreateBuilder(args);
             var services = builder.Services;
 
@@ -53,7 +55,7 @@ namespace ParcelPrep.Web.Server
                 options.TokenValidationParameters.NameClaimType = "name";
             });
             services.AddAuthorization();
-            services.AddControllers();
+            services.AddControllers(o => o.SuppressAsyncSuffixInActionNames = false);
 
             var app = builder.Build();
 
@@ -61,6 +63,9 @@ namespace ParcelPrep.Web.Server
             {
                 using var context = app.Services.GetRequiredService<IReportsDbContextFactory>().CreateDbContext();
                 context.Database.EnsureCreated();
+                var seedPath = Path.Combine(app.Environment.ContentRootPath, "seed.json");
+                Seed.LoadIfEmpty(context, seedPath);
+                Seed.WriteTemplatesIfMissing(app.Services.GetRequiredService<IFileHelper>(), app.Configuration, seedPath).GetAwaiter().GetResult();
             }
 
             app.UseBlazorFrameworkFiles();

@@ -7,16 +7,14 @@ using ParcelPrep.Reports.Data.Models;
 namespace ParcelPrep.Web.Server
 {
     /// <summary>
-    /// Reference rows that no screen creates (service types and package container types), read
+    /// Reference rows that no screen creates (service types, package container types and tracking-notification categories), read
     /// from a JSON file such as seed.json, and the rate import template built from its columns.
     /// </summary>
     public static class Seed
     {
-        private const string RateTemplateName = "RateImportTemplate.xlsx";
-
         /// <summary>
-        /// Inserts the file's service types when the ServiceTypes table is empty, and its package
-        /// container types when the PackageContainerTypes table is empty.
+        /// Inserts each kind of row of the file (service types, package container types,
+        /// tracking-notification categories) when its table is empty.
         /// </summary>
         public static void LoadIfEmpty(ReportsDbContext context, string path)
         {
@@ -31,36 +29,52 @@ namespace ParcelPrep.Web.Server
                 context.PackageContainerTypes.AddRange(seed.PackageContainerTypes ?? new List<PackageContainerType>());
             }
 
+            if (!context.TrackNotificationCategories.Any())
+            {
+                context.TrackNotificationCategories.AddRange(seed.TrackNotificationCategories ?? new List<TrackNotificationCategory>());
+            }
+
             context.SaveChanges();
         }
 
         /// <summary>
-        /// Stores RateImportTemplate.xlsx (a header row of the columns the rate import reads) in the
-        /// ExcelTemplateStorageBlob container when it is not there yet.
+        /// Stores each import template of the file (a header row of the columns its import reads)
+        /// in the container its setting names, when it is not there yet.
         /// </summary>
-        public static async Task WriteRateTemplateIfMissing(IFileHelper fileHelper, IConfiguration configuration, string path)
+        public static async Task WriteTemplatesIfMissing(IFileHelper fileHelper, IConfiguration configuration, string path)
         {
-            var container = configuration["ExcelTemplateStorageBlob"];
-            try
+            foreach (var template in Read(path).Templates ?? new List<Template>())
             {
-                await fileHelper.DownloadBlobAsByteArrayAsync(container, RateTemplateName);
-                return;
-            }
-            catch (FileNotFoundException)
-            {
-            }
+                var container = configuration[template.Container];
+                try
+                {
+                    await fileHelper.DownloadBlobAsByteArrayAsync(container, template.FileName);
+                    continue;
+                }
+                catch (FileNotFoundException)
+                {
+                }
 
-            var columns = Read(path).RateImportColumns ?? new List<string>();
-            using var workbook = new XLWorkbook();
-            var sheet = workbook.Worksheets.Add("Rates");
-            for (var i = 0; i < columns.Count; i++)
-            {
-                sheet.Cell(1, i + 1).Value = columns[i];
-            }
+                using var memory = new MemoryStream();
+                if (template.FileName.EndsWith(".csv"))
+                {
+                    memory.Write(System.Text.Encoding.UTF8.GetBytes(string.Join(",", template.Columns) + "\r\n"));
+                }
+                else
+                {
+                    using var workbook = new XLWorkbook();
+                    var sheet = workbook.Worksheets.Add("Sheet1");
+                    for (var i = 0; i < template.Columns.Count; i++)
+                    {
+                        sheet.Cell(1, i + 1).Value = template.Columns[i];
+                    }
 
-            using var memory = new MemoryStream();
-            workbook.SaveAs(memory);
-            await fileHelper.UploadStreamToBlobAsync(memory, container, RateTemplateName);
+                    workbook.SaveAs(memory);
+                }
+
+                memory.Position = 0;
+                await fileHelper.UploadStreamToBlobAsync(memory, container, template.FileName);
+            }
         }
 
         private static SeedFile Read(string path)
@@ -72,7 +86,15 @@ namespace ParcelPrep.Web.Server
         {
             public List<ServiceType> ServiceTypes { get; set; }
             public List<PackageContainerType> PackageContainerTypes { get; set; }
-            public List<string> RateImportColumns { get; set; }
+            public List<TrackNotificationCategory> TrackNotificationCategories { get; set; }
+            public List<Template> Templates { get; set; }
+        }
+
+        private class Template
+        {
+            public string Container { get; set; }
+            public string FileName { get; set; }
+            public List<string> Columns { get; set; }
         }
     }
 }
