@@ -42,6 +42,8 @@ namespace ParcelPrep.Web.Server
             services.AddHttpClient<IUpsSharedTokenProcessor, UpsSharedTokenProcessor>();
             services.AddHttpClient<IUspsTokenProcessor, UspsTokenProcessor>();
             services.AddSingleton<IUSPSShippingProcessor, UspsShippingProcessor>();
+            services.AddSingleton<IUpsIntegrationShippingProcessor, UpsIntegrationShippingProcessor>();
+            services.AddSingleton<IFedExIntegrationShippingProcessor, FedExIntegrationShippingProcessor>();
             services.AddSingleton<IRecurlyService, RecurlyService>();
             services.AddSingleton<IManagementApiClient, ManagementApiClient>();
             // FinancialProcessor takes a JS runtime that it never calls; the framework's server-side one.

@@ -23,7 +23,6 @@ namespace ParcelPrep.Web.Server.Controllers
         }
 
         [HttpPost]
-        [ActionName("GetImportOrdersAsync")]
         public async Task<IActionResult> GetImportOrdersAsync(IntegrationOrdersRequest request)
         {
             return this.Ok((object)await this.orderIntegrationsProcessor.GetImportOrdersAsync(request));

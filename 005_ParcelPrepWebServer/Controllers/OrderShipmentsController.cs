@@ -9,8 +9,7 @@ namespace ParcelPrep.Web.Server.Controllers
 {
     /// <summary>
     /// Shipments of an order: create, edit, delete, copy, read, list, ship and the labels zip.
-    /// The generic client's ShipAsync has no processor method and is not served. Action names keep
-    /// their Async suffix (ActionName), as the client writes them.
+    /// The generic client's ShipAsync has no processor method and is not served.
     /// </summary>
     [Authorize]
     [ApiController]
@@ -25,21 +24,18 @@ namespace ParcelPrep.Web.Server.Controllers
         }
 
         [HttpPost]
-        [ActionName("CreateAsync")]
         public async Task<IActionResult> CreateAsync(OrderShipmentRequest request)
         {
             return this.Ok((object)await this.orderShipmentProcessor.CreateAsync(request));
         }
 
         [HttpPost]
-        [ActionName("UpdateAsync")]
         public async Task<IActionResult> UpdateAsync(OrderShipmentRequest request)
         {
             return this.Ok((object)await this.orderShipmentProcessor.UpdateAsync(request));
         }
 
         [HttpPost]
-        [ActionName("DeleteAsync")]
         public async Task<IActionResult> DeleteAsync(OrderShipmentRequest request)
         {
             return this.Ok((object)await this.orderShipmentProcessor.DeleteAsync(request));
@@ -49,7 +45,6 @@ namespace ParcelPrep.Web.Server.Controllers
         /// CopyAsync is on the processor class only, not on IOrderShipmentProcessor.
         /// </summary>
         [HttpPost]
-        [ActionName("CopyAsync")]
         public async Task<IActionResult> CopyAsync(OrderShipmentRequest request)
         {
             return this.Ok(this.orderShipmentProcessor is OrderShipmentProcessor processor
@@ -61,21 +56,18 @@ namespace ParcelPrep.Web.Server.Controllers
         /// The client's GetByIdAsync posts here.
         /// </summary>
         [HttpPost]
-        [ActionName("GetAllByIdAsync")]
         public async Task<IActionResult> GetAllByIdAsync(OrderShipmentRequest request)
         {
             return this.Ok((object)await this.orderShipmentProcessor.GetById(request));
         }
 
         [HttpPost]
-        [ActionName("GetAllBySubClientNameAsync")]
         public async Task<IActionResult> GetAllBySubClientNameAsync(OrderShipmentRequest request)
         {
             return this.Ok((object)await this.orderShipmentProcessor.GetAllBySubClientNameAsync(request));
         }
 
         [HttpGet]
-        [ActionName("GetAllByOrderIdAsync")]
         public async Task<IActionResult> GetAllByOrderIdAsync(int orderId)
         {
             return this.Ok((object)await this.orderShipmentProcessor.GetAllByOrderIdAsync(orderId));
@@ -94,7 +86,6 @@ namespace ParcelPrep.Web.Server.Controllers
         /// The output file name arrives as a bare JSON string; the zip is returned as a file, or 404.
         /// </summary>
         [HttpPost]
-        [ActionName("GetOrderShipmentLabelsAsync")]
         public async Task<IActionResult> GetOrderShipmentLabelsAsync([FromBody] string outputFileName)
         {
             var bytes = await this.orderShipmentProcessor.GetOrderShipmentLabelsAsync(outputFileName);

@@ -8,8 +8,7 @@ using DaldeZoCore.Common.Models;
 namespace ParcelPrep.Web.Server.Controllers
 {
     /// <summary>
-    /// Orders of a sub-client: create, edit, delete, copy, read, list and ship. Action names keep their
-    /// Async suffix (ActionName), as the client writes them.
+    /// Orders of a sub-client: create, edit, delete, copy, read, list and ship.
     /// </summary>
     [Authorize]
     [ApiController]
@@ -24,21 +23,18 @@ namespace ParcelPrep.Web.Server.Controllers
         }
 
         [HttpPost]
-        [ActionName("CreateAsync")]
         public async Task<IActionResult> CreateAsync(OrderRequest request)
         {
             return this.Ok((object)await this.orderProcessor.CreateAsync(request));
         }
 
         [HttpPost]
-        [ActionName("UpdateAsync")]
         public async Task<IActionResult> UpdateAsync(OrderRequest request)
         {
             return this.Ok((object)await this.orderProcessor.UpdateAsync(request));
         }
 
         [HttpPost]
-        [ActionName("DeleteAsync")]
         public async Task<IActionResult> DeleteAsync(OrderRequest request)
         {
             return this.Ok((object)await this.orderProcessor.DeleteAsync(request));
@@ -48,7 +44,6 @@ namespace ParcelPrep.Web.Server.Controllers
         /// CopyAsync is on the processor class only, not on IOrderProcessor.
         /// </summary>
         [HttpPost]
-        [ActionName("CopyAsync")]
         public async Task<IActionResult> CopyAsync(OrderRequest request)
         {
             return this.Ok(this.orderProcessor is OrderProcessor processor
@@ -60,21 +55,18 @@ namespace ParcelPrep.Web.Server.Controllers
         /// The client's GetByIdAsync posts here.
         /// </summary>
         [HttpPost]
-        [ActionName("GetAllByIdAsync")]
         public async Task<IActionResult> GetAllByIdAsync(OrderRequest request)
         {
             return this.Ok((object)await this.orderProcessor.GetByIdAsync(request));
         }
 
         [HttpPost]
-        [ActionName("GetAllBySubClientNameAsync")]
         public async Task<IActionResult> GetAllBySubClientNameAsync(OrderRequest request)
         {
             return this.Ok((object)await this.orderProcessor.GetAllBySubClientNameAsync(request));
         }
 
         [HttpPost]
-        [ActionName("ShipAsync")]
         public async Task<IActionResult> ShipAsync(OrderRequest request)
         {
             return this.Ok((object)await this.orderProcessor.Ship(request));

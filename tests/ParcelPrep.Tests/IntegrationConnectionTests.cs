@@ -24,9 +24,9 @@ namespace ParcelPrep.Tests
         [Fact]
         public async Task FedExConnectionIsListedTestedAndRemoved()
         {
-            // The server's outgoing calls (the FedEx token request) go to the carrier stand-in.
+            // The server's outgoing calls (the FedEx token request) go to the carrier stand-in; the
+            // secrets are encrypted with a key of the test's own.
             var server = this.factory.WithWebHostBuilder(b => b
-                .UseSetting("FedExApi:GetTokenUri", "http://127.0.0.1:5090/carrier/fedex/oauth/token")
                 .UseSetting("UpsApis:Crypto:Key", Convert.ToBase64String(RandomNumberGenerator.GetBytes(32)))
                 .UseSetting("UpsApis:Crypto:IV", Convert.ToBase64String(RandomNumberGenerator.GetBytes(16)))
                 .ConfigureTestServices(s => s.ConfigureHttpClientDefaults(h => h.ConfigurePrimaryHttpMessageHandler(() => this.carriers.Server.CreateHandler()))));
