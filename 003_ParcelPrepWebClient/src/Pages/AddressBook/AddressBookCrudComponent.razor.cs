@@ -56,6 +56,9 @@ namespace ParcelPrep.Web.Client.Pages.AddressBook
             // Fields are read-only only for Delete; Create and Update leave them editable.
             _isInputDisabled = operation == Operation.Delete;
             _header = SetHeader(operation, shippingAddress.Type);
+            // The dialog's header and form are parameters built here, so this component renders
+            // before the dialog shows.
+            StateHasChanged();
             await _addressBookCrudDialog.ShowModal();
         }
 

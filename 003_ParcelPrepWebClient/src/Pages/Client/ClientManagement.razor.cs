@@ -40,8 +40,9 @@ namespace ParcelPrep.Web.Client.Pages.Client
             if (firstRender)
             {
                 // @ref fields are assigned only after rendering, so the handler is attached on the
-                // first render. After that, a successful publish reloads the list.
+                // first render. After that, a successful save or publish reloads the list.
                 _publish.OnModalSubmit += addOrUpdateDialog_OnModalSubmit;
+                _addOrUpdateDialog.OnModalSubmit += addOrUpdateDialog_OnModalSubmit;
             }
         }
 

@@ -113,9 +113,10 @@ public class AddressValidationComponent : ComponentBase
         // always starts unchecked here.
         IsPoBox = false;
         
-        // The address is built from ShippingAddressVM only when no From address was supplied. One
-        // of the two must be non-null, because the request below dereferences FromShippingAddress.
-        if (FromShippingAddress == null && ShippingAddressVM != null)
+        // A given ShippingAddressVM is read afresh on each run, so an edited form is not checked
+        // against the address of an earlier run. Otherwise FromShippingAddress must be supplied,
+        // because the request below dereferences it.
+        if (ShippingAddressVM != null)
         {
             FromShippingAddress = new FromShippingAddress
             {
@@ -195,9 +196,9 @@ public class AddressValidationComponent : ComponentBase
         IsPoBox = false;
 
         
-        // The address is built from ShippingAddressVM only when no To address was supplied. One of
-        // the two must be non-null.
-        if (ToShippingAddress == null && ShippingAddressVM != null)
+        // As on the From path, a given ShippingAddressVM is read afresh on each run; otherwise
+        // ToShippingAddress must be supplied.
+        if (ShippingAddressVM != null)
         {
             ToShippingAddress = new ToShippingAddress
             {

@@ -458,8 +458,8 @@ public class RateManagement : ComponentBase
     }
 
     /// <summary>
-    /// The row menu offers only View. The row's data item is cast to RateVM, so the grid data must
-    /// hold RateVM items.
+    /// The row menu offers View, and Edit and Delete while the group is unpublished. The row's data
+    /// item is cast to RateVM, so the grid data must hold RateVM items.
     /// </summary>
     private void AddActionColumn(RenderTreeBuilder builder, int sequence)
     {
@@ -483,21 +483,42 @@ public class RateManagement : ComponentBase
                 itemsBuilder.AddAttribute(1, "IconCssClass", "oi oi-ellipses text-primary");
                 itemsBuilder.AddAttribute(2, "Items", (RenderFragment)(subItemsBuilder =>
                 {
-                    subItemsBuilder.OpenComponent<DxMenuItem>(0);
-                    subItemsBuilder.AddAttribute(1, "Template", (RenderFragment<IMenuItemInfo>)(menu => buttonBuilder =>
+                    var rate = (RateVM)context.DataItem;
+                    // Edit and Delete are offered only while the group is unpublished.
+                    var editable = _currentActiveGroup != null && !_currentActiveGroup.IsPublished;
+                    if (editable)
                     {
-                        buttonBuilder.OpenElement(0, "button");
-                        buttonBuilder.AddAttribute(1, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ViewRate((RateVM)context.DataItem)));
-                        buttonBuilder.AddAttribute(2, "class", "btn dropdown-item");
-                        buttonBuilder.AddAttribute(3, "type", "button");
-                        buttonBuilder.AddMarkupContent(4, "<span class=\"oi oi-eye text-primary me-2\"></span> View");
-                        buttonBuilder.CloseElement();
-                    }));
-                    subItemsBuilder.CloseComponent();
+                        AddActionItem(subItemsBuilder, 0, "oi-pencil text-primary", "Edit", () => EditRate(rate));
+                    }
+                    AddActionItem(subItemsBuilder, 1, "oi-eye text-primary", "View", () => ViewRate(rate));
+                    if (editable)
+                    {
+                        AddActionItem(subItemsBuilder, 2, "oi-trash text-danger", "Delete", () => DeleteRate(rate));
+                    }
                 }));
                 itemsBuilder.CloseComponent();
             }));
             menuBuilder.CloseComponent();
+        }));
+        builder.CloseComponent();
+        builder.CloseRegion();
+    }
+
+    /// <summary>
+    /// Adds one button to a row's action menu; iconCss and text are literal values from this class.
+    /// </summary>
+    private void AddActionItem(RenderTreeBuilder builder, int sequence, string iconCss, string text, Func<Task> onClick)
+    {
+        builder.OpenRegion(sequence);
+        builder.OpenComponent<DxMenuItem>(0);
+        builder.AddAttribute(1, "Template", (RenderFragment<IMenuItemInfo>)(menu => buttonBuilder =>
+        {
+            buttonBuilder.OpenElement(0, "button");
+            buttonBuilder.AddAttribute(1, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, onClick));
+            buttonBuilder.AddAttribute(2, "class", "btn dropdown-item");
+            buttonBuilder.AddAttribute(3, "type", "button");
+            buttonBuilder.AddMarkupContent(4, $"<span class=\"oi {iconCss} me-2\"></span> {text}");
+            buttonBuilder.CloseElement();
         }));
         builder.CloseComponent();
         builder.CloseRegion();

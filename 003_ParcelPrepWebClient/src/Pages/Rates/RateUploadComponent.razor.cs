@@ -120,12 +120,13 @@ namespace ParcelPrep.Web.Client.Pages.Rates
         }
 
         /// <summary>
-        /// Used for a site upload; IsSystemRates only changes the submit button's caption.
+        /// Used for a sub-client upload; IsSystemRates picks the group type and the submit button's caption.
         /// </summary>
         public void Load(ActiveGroupSearch currentSubClient, bool IsSystemRates)
         {
             _currentSubClient = currentSubClient;
             _isSystemRates = IsSystemRates;
+            rateForm.Type = IsSystemRates ? "SYSTEMRATES" : "RATES";
         }
         /// <summary>
         /// Wraps the global group in an ActiveGroupSearch so OnValidSubmit sees a non-null site. It
