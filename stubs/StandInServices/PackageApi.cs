@@ -1,6 +1,7 @@
 // Stands in for the maker's package API (the setting CreatePackageApiURL, key CreatePackageApiKey): create package
 // with its ZPL label, single rate estimate, schedule and cancel pickup, delete package. Every answer is computed from
-// the request: tracking and confirmation numbers from a checksum of its contents, rates from weight and zone.
+// the request: tracking and confirmation numbers from a checksum of its contents and a new GUID (so two equal
+// requests get two numbers, as from the real API), rates from weight and zone.
 using System.Globalization;
 using System.Numerics;
 using System.Security.Cryptography;
@@ -264,7 +265,7 @@ namespace StandInServices
         {
             var body = await new StreamReader(request.Body).ReadToEndAsync();
             var value = string.IsNullOrWhiteSpace(body) ? new T() : JsonSerializer.Deserialize<T>(body, JsonSerializerOptions.Web) ?? new T();
-            return (value, SHA256.HashData(Encoding.UTF8.GetBytes(body)));
+            return (value, SHA256.HashData(Encoding.UTF8.GetBytes(body + Guid.NewGuid())));
         }
 
         private static string Zip3(string zip)

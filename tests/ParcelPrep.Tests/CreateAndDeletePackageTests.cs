@@ -46,7 +46,7 @@ namespace ParcelPrep.Tests
 
             Assert.True(created.Data.IsSuccessful, created.Data.Message);
             Assert.Equal(created.Data.TrackingNumber, Assert.Single(suggested.Data).TrackingNumber);
-            Assert.Equal(("PRIORITY_MAIL", "12 Elm St"), (found.Data.ServiceType, found.Data.ToAddressLine1));
+            Assert.Equal(("PRIORITY_MAIL", "12 Elm St", "PROCESSED"), (found.Data.ServiceType, found.Data.ToAddressLine1, found.Data.Status));
             Assert.True(deleted.Succeeded && deleted.Data.IsSuccessful, string.Join(";", deleted.Messages) + deleted.Data?.Message);
             Assert.Equal("DELETED", foundAgain.Data.Status);
         }

@@ -2,6 +2,7 @@ using System.Net.Http.Json;
 using Microsoft.Extensions.DependencyInjection;
 using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Models;
+using ParcelPrep.Web.Domain.Models.OrderShipmentPackages;
 using ParcelPrep.Web.Domain.Models.OrderShipments;
 using ParcelPrep.Web.Domain.Models.Orders;
 using DaldeZoCore.Common.Models;
@@ -18,7 +19,7 @@ namespace ParcelPrep.Tests
         }
 
         [Fact]
-        public async Task OrderCreatedWithAShipmentIsReadBack()
+        public async Task OrderWithAShipmentAndAPackageIsShipped()
         {
             using (var scope = this.factory.Services.CreateScope())
             {
@@ -33,18 +34,27 @@ namespace ParcelPrep.Tests
 
             var created = await Read<OrderResponse>(await api.PostAsJsonAsync("orders/CreateAsync", request));
             var orderId = (await Read<OrderResponse>(await api.PostAsJsonAsync("orders/GetAllBySubClientNameAsync", request))).Data.Orders.Single().Id;
-            var shipment = await Read<OrderShipmentResponse>(await api.PostAsJsonAsync("ordershipments/CreateAsync", new OrderShipmentRequest
+            await api.PostAsJsonAsync("ordershipments/CreateAsync", new OrderShipmentRequest
             {
                 OrderId = orderId, ClientName = "OrdersCo", SiteName = "OrdersSite", SubClientName = "OrdersSub",
                 OrderShipment = new OrderShipmentVM { OrderId = orderId, ClientName = "OrdersCo", SiteName = "OrdersSite", SubClientName = "OrdersSub", OrderShipmentNumber = "PO-1001-1", ToName = "Ann Lee", Quantity = 1 },
+            });
+            var shipmentId = (await api.GetFromJsonAsync<Result<List<OrderShipmentVM>>>($"ordershipments/GetAllByOrderIdAsync?orderId={orderId}")).Data.Single().Id.Value;
+            var package = await Read<int>(await api.PostAsJsonAsync("OrderShipmentPackage/CreateOrderShipmentPackage", new OrderShipmentPackageVM
+            {
+                OrderShipmentId = shipmentId, ClientName = "OrdersCo", SiteName = "OrdersSite", SubClientName = "OrdersSub", Carrier = "USPS",
+                ServiceType = "GROUND_ADVANTAGE", PackageContainerType = "PACKAGE", Weight = 24, WeightInOunces = 24, LengthMeasurement = 10, WidthMeasurement = 8, HeightMeasurement = 4,
             }));
+            var shipped = await Read<bool>(await api.PostAsJsonAsync("ordershipments/ShipOrderShipment", shipmentId));
             var order = await Read<OrderResponse>(await api.PostAsJsonAsync("orders/GetAllByIdAsync", new OrderRequest { Id = orderId }));
             var shipments = await api.GetFromJsonAsync<Result<List<OrderShipmentVM>>>($"ordershipments/GetAllByOrderIdAsync?orderId={orderId}");
 
             Assert.True(created.Succeeded && created.Data.IsSuccessful);
-            Assert.True(shipment.Data.IsSuccessful);
-            Assert.Equal("PO-1001", order.Data.Order.OrderNumber);
-            Assert.Equal("PO-1001-1", Assert.Single(shipments.Data).OrderShipmentNumber);
+            Assert.True(package.Succeeded && package.Data > 0);
+            Assert.True(shipped.Succeeded && shipped.Data);
+            // A shipped shipment is handed on for its labels; its order is then in progress.
+            Assert.Equal(("PO-1001", "INPROGRESS"), (order.Data.Order.OrderNumber, order.Data.Order.OrderStatus));
+            Assert.Equal("PROCESSING", Assert.Single(shipments.Data).OrderShipmentStatus);
         }
 
         private static async Task<Result<T>> Read<T>(HttpResponseMessage response)

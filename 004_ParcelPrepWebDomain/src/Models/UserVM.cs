@@ -1,3 +1,5 @@
+using System.ComponentModel.DataAnnotations;
+
 namespace ParcelPrep.Web.Domain.Models
 {
     /// <summary>
@@ -20,6 +22,7 @@ namespace ParcelPrep.Web.Domain.Models
         public class Edit
         {
             public string UserId { get; set; }
+            [Required(ErrorMessage = "Please provide an email")]
             public string Email { get; set; }
             public string FullName { get; set; }
             public bool? Blocked { get; set; }

@@ -6,6 +6,7 @@ using ParcelPrep.Reports.Data.Models;
 using ParcelPrep.Web.Domain.Interfaces;
 using ParcelPrep.Web.Domain.Models;
 using DaldeZoCore.Common.Models;
+using ParcelPrep.Web.Shared;
 
 namespace ParcelPrep.Web.Domain.Processor
 {
@@ -23,7 +24,9 @@ namespace ParcelPrep.Web.Domain.Processor
             // to ServiceRuleVM and back; any other type pair fails at run time.
             mapper = new MapperConfiguration(mapperConfig =>
             {
-                mapperConfig.CreateMap<ServiceRule, ServiceRuleVM>().ReverseMap();
+                mapperConfig.CreateMap<ServiceRule, ServiceRuleVM>()
+                    .ForMember(d => d.ServiceTypeDisplay, o => o.MapFrom(s => DisplayModelUtility.GetServiceTypeDisplayValue(s.ServiceType)))
+                    .ReverseMap();
             }).CreateMapper();
         }
 

@@ -252,8 +252,8 @@ namespace ParcelPrep.Web.Client.Pages.AddressBook
 
         /// <summary>
         /// Sender counterpart of ValidToShippingAddressChanged. The sender model copies neither the
-        /// email nor the residential flag, so both end up at their defaults, as does IsDefault,
-        /// which is not carried over either.
+        /// email nor the residential flag, so both end up at their defaults. IsDefault, which the
+        /// form's "Use as default" box sets, is carried over from the current model.
         /// </summary>
         private async Task ValidFromShippingAddressChanged(FromShippingAddress shippingAddress)
         {
@@ -271,6 +271,7 @@ namespace ParcelPrep.Web.Client.Pages.AddressBook
                 Zip5 = shippingAddress.FromZip5,
                 IsPoBox = shippingAddress.FromIsPoBox,
                 Phone = shippingAddress.FromPhone,
+                IsDefault = _shippingAddressVM.IsDefault,
             };
 
             // With an inactive validation component, nothing is saved and no message is shown.

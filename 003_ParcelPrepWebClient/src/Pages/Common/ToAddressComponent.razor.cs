@@ -148,11 +148,12 @@ namespace ParcelPrep.Web.Client.Pages.Common
                 ToShippingAddress = new ToShippingAddress();
             }
 
-            // The EditContext is created only once per component, or after ClearEditContext sets
+            // The EditContext is created once per address instance, or after ClearEditContext sets
             // it to null. Rebuilding it on every parameter set would drop field state and attach
-            // the handler again.
-            if (_editContext == null)
+            // the handler again; a parent that hands in a new address gets a context on it.
+            if (_editContext == null || _editContext.Model != ToShippingAddress)
             {
+                this.Dispose();
                 _editContext = new EditContext(ToShippingAddress);
 
                 _editContext.OnFieldChanged += EditContextOnFieldChanged;

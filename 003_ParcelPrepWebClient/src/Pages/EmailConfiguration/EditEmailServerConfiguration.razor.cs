@@ -137,7 +137,7 @@ public class EditEmailServerConfiguration : ComponentBase
 
             // Closing through the cascading dialog on success gives the hosting page its submit
             // notification. A failure leaves the form open with the error shown.
-            Dialog.SubmitModal();
+            Dialog?.SubmitModal();
         }
         else if (result.Messages.Count > 0)
             ErrorMessage = $"The email server configuration information could not be saved: {result.Messages.First()}.";

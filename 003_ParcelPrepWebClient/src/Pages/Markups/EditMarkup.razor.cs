@@ -688,6 +688,8 @@ namespace ParcelPrep.Web.Client.Pages.Markups
             builder.OpenElement(86, "button");
             builder.AddAttribute(87, "class", "m-2 btn btn-secondary text-white text-nowrap");
             builder.AddAttribute(88, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, this.Cancel));
+            // A button in a form submits it unless told otherwise, which would save the rule.
+            builder.AddAttribute(96, "type", "button");
             builder.AddContent(89, "Cancel");
             builder.CloseElement();
 

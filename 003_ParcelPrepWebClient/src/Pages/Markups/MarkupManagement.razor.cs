@@ -542,6 +542,9 @@ namespace ParcelPrep.Web.Client.Pages.Markups
                 dialog.AddAttribute(2, "ChildContent", (RenderFragment)(content =>
                 {
                     content.OpenComponent<EditMarkup>(0);
+                    // The dialog body stays rendered while hidden and EditMarkup copies its Markup
+                    // only once, so each rule that AddRow or EditRow hands over gets a fresh form.
+                    content.SetKey(editMarkupVM);
                     content.AddAttribute(1, "Markup", editMarkupVM);
                     content.AddAttribute(2, "OnSave", EventCallback.Factory.Create<MarkupVM>(this, OnSaveMarkup));
                     content.AddAttribute(3, "OnCancel", EventCallback.Factory.Create<MarkupVM>(this, OnCancelMarkup));

@@ -128,8 +128,9 @@ public partial class CreateShipmentPackage
         _toShippingAddress = _mapper.Map<ToShippingAddress>(ShipmentPackage);
         _orderShipmentPackageAttributes = _mapper.Map<OrderShipmentPackageAttributes>(ShipmentPackage);
         // loadingConnection keeps an overlapping parameter update from starting a second
-        // connection lookup while one is in flight.
-        if (OrderShipment.IntegrationType.HasValue && !loadingConnection)
+        // connection lookup while one is in flight. A popup rendered before its shipment is
+        // picked has no shipment yet.
+        if (OrderShipment?.IntegrationType.HasValue == true && !loadingConnection)
         {
             loadingConnection = true;
             var response = await integrationManager.GetConnections(OrderShipment?.SubClientName ?? string.Empty);
@@ -478,7 +479,7 @@ public partial class CreateShipmentPackage
 
         // The label request is built from form after the package is saved, so the stored package
         // and the label always share the same addresses and service. The ship date is today's
-        // local date in MM/dd/yyyy form.
+        // local date in MM/dd/yyyy form, and as the date the package API checks.
         var createPackageResult = await packageManager.GetSinglePackageResponse(new CreatePackageRequest
         {
             ClientConsolidationFacility = form.SubClientName,
@@ -515,6 +516,7 @@ public partial class CreateShipmentPackage
             LengthMeasurement = form.LengthMeasurement,
             HeightMeasurement = form.HeightMeasurement,
             ShipDate = DateTime.Today.ToString("MM/dd/yyyy"),
+            ShipDateSelection = DateTime.Today,
             CustomerReferenceNumber = form.CustomerReferenceNumber,
             CustomerReferenceNumber2 = form.CustomerReferenceNumber2,
             SignatureRequired = form.SignatureRequired

@@ -471,7 +471,8 @@ namespace ParcelPrep.Web.Client.Pages.Package
             builder.AddAttribute(56, "ChildContent", (RenderFragment)(content =>
             {
                 content.AddMarkupContent(57, "Are you sure you want to delete the package with tracking number ");
-                content.AddContent(58, currentPackageForDeletion.TrackingNumber);
+                // The dialog body renders while hidden too, before any package is chosen for deletion.
+                content.AddContent(58, currentPackageForDeletion?.TrackingNumber);
                 content.AddMarkupContent(59, "?");
             }));
             builder.AddComponentReferenceCapture(60, value => _confirmation = (DialogBase)value);

@@ -85,7 +85,8 @@ namespace ParcelPrep.Web.Client.Pages.Rates
                 else
                 {
 
-                    rateForm.ClientName = CurrentClientName;
+                    // A sub-client upload names no client, so the user's own client is taken.
+                    rateForm.ClientName = CurrentClientName ?? currentUser.Claims.GetCurrentUserClientName();
                     rateForm.SubClientName = _currentSubClient.SubclientName;
                     rateForm.SiteName = _currentSubClient.SiteName;
                 }

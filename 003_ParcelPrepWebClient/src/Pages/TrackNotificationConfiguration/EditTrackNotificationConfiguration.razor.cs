@@ -164,7 +164,7 @@ namespace ParcelPrep.Web.Client.Pages.TrackNotificationConfiguration
             if (result.Succeeded)
             {
                 _toastService.ShowToast("The track notification configuration information has been saved", ToastLevel.Success);
-                Dialog.SubmitModal();
+                Dialog?.SubmitModal();
             }
             else if (result.Messages.Count > 0)
             {
@@ -220,6 +220,8 @@ namespace ParcelPrep.Web.Client.Pages.TrackNotificationConfiguration
             _categories = (await client.GetTrackNotificationCategories()).Data;
             // A category is ticked only when its value is among the saved category names.
             _categories.ForEach(x => x.IsChecked = configuration.CategoryNames.Contains(x.Value));
+            // A logo shown for an earlier configuration is cleared, so it is not carried into this one.
+            RemoveCustomImage();
             if (trackNotificationConfiguration.LogoFileName.HasValue())
             {
                 var result = (await client.DownloadTrackingNotificationLogo(trackNotificationConfiguration.LogoFileName));

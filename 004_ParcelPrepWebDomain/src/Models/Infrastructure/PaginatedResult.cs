@@ -3,7 +3,9 @@ using DaldeZoCore.Common.Models;
 namespace ParcelPrep.Web.Domain.Models.Infrastructure
 {
     /// <summary>
-    /// One page of a list with where it stands in the whole list. CurrentPage counts from zero.
+    /// One page of a list with where it stands in the whole list. HasPreviousPage and HasNextPage
+    /// count CurrentPage from one, as the users page pages; the grid loaders, which give
+    /// skip / pageSize, read only Data and TotalCount.
     /// </summary>
     public class PaginatedResult<T> : Result<List<T>>
     {
@@ -12,9 +14,9 @@ namespace ParcelPrep.Web.Domain.Models.Infrastructure
         public int TotalCount { get; set; }
         public int TotalPages { get; set; }
 
-        public bool HasPreviousPage => this.CurrentPage > 0;
+        public bool HasPreviousPage => this.CurrentPage > 1;
 
-        public bool HasNextPage => this.CurrentPage + 1 < this.TotalPages;
+        public bool HasNextPage => this.CurrentPage < this.TotalPages;
 
         public static PaginatedResult<T> Success(List<T> data, int count, int page, int pageSize)
         {
