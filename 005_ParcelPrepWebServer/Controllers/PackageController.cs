@@ -220,6 +220,11 @@ namespace ParcelPrep.Web.Server.Controllers
                 CreateDateUtc = now,
                 CreateDateUtcCosmos = now,
                 LocalCreateDateCosmos = TimeZoneUtility.GetLocalTimeFromUTC(now, subClient.TimeZone),
+                // A package whose label was made counts as processed, as search and the reports read it.
+                FkPackageEvents = new List<PackageEvent>
+                {
+                    new PackageEvent { PackageIdCosmos = response.PackageId, Type = "CREATED", Status = "PROCESSED", Source = "WEB", Description = "Label created", CreateDateUtc = now }
+                },
             });
             using var stream = new MemoryStream(label);
             await this.fileHelper.UploadStreamToBlobAsync(stream, this.configuration["PackageLabelBlob"], $"{response.PackageId}.{response.OutputLabelType?.ToLower()}");
