@@ -43,6 +43,9 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
         private DxPopup orderShipmentDxPopup { get; set; }
         private DxPopup createShipmentPackageDxPopup { get; set; }
         private OrderShipmentPackageVM ShipmentPackage { get; set; } = new OrderShipmentPackageVM();
+        // The shipment the Shipment popup edits. The popup's form stays rendered while hidden and
+        // writes into the shipment it is given, so it gets only the one picked for Update Shipment.
+        private OrderShipmentVM? editOrderShipment { get; set; }
         private OrderShipmentPackageDetails orderShipmentPackageDetails { get; set; } = new OrderShipmentPackageDetails();
         private IMapper mapper;
         private PrintLabel printLabel { get; set; } = new PrintLabel();
@@ -211,6 +214,7 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
         {
             IsExistingShipment = true;
             this.OrderShipment = orderShipment;
+            this.editOrderShipment = orderShipment;
             // The add/update child receives PopUp and closes it itself, so PopUp must point at the
             // shipment popup before it opens.
             this.PopUp = orderShipmentDxPopup;
