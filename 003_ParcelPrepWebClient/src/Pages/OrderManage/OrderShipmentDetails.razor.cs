@@ -46,6 +46,9 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
         // The shipment the Shipment popup edits. The popup's form stays rendered while hidden and
         // writes into the shipment it is given, so it gets only the one picked for Update Shipment.
         private OrderShipmentVM? editOrderShipment { get; set; }
+        // The shipment a package is added to. Kept apart from the OrderShipment parameter, which
+        // the parent sets again whenever it renders while the package popup is open.
+        private OrderShipmentVM? packageOrderShipment { get; set; }
         private OrderShipmentPackageDetails orderShipmentPackageDetails { get; set; } = new OrderShipmentPackageDetails();
         private IMapper mapper;
         private PrintLabel printLabel { get; set; } = new PrintLabel();
@@ -118,7 +121,7 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
         {
             await orderShipmentPackageDetails.RefreshGrid();
             await createShipmentPackageDxPopup.CloseAsync();
-            await RefreshOrderShipment(OrderShipment!);
+            await RefreshOrderShipment(packageOrderShipment!);
         }
         
         private async Task ShipmentPackageEditCanceled()
@@ -241,6 +244,7 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
         public async Task AddOrderShipmentPackageAsync(OrderShipmentVM orderShipment)
         {
             OrderShipment = orderShipment;
+            packageOrderShipment = orderShipment;
             ShipmentPackage = new OrderShipmentPackageVM()
             {
                 OrderShipmentPackageId = 0,
@@ -402,7 +406,7 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
         {
             await orderShipmentPackageDetails.RefreshGrid();
             await createShipmentPackageDxPopup.CloseAsync();
-            await RefreshOrderShipment(OrderShipment!);
+            await RefreshOrderShipment(packageOrderShipment!);
 
             // FIRST_CLASS labels go through PrintPdf64 with the tracking number and package id.
             // Every other service type prints the Base64 content with an empty second argument.

@@ -42,6 +42,8 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
         [Parameter]
         public IEnumerable<OrderShipmentPackageVM> Data { get; set; }
         private OrderShipmentPackageVM orderShipmentPackage { get; set; }
+        // The package the edit popup shows; a package picked for deletion does not build the form.
+        private OrderShipmentPackageVM editOrderShipmentPackage { get; set; }
 
         private FromShippingAddress shipmentFromShippingAddress { get; set; }
         private ToShippingAddress shipmentToShippingAddress { get; set; }
@@ -113,6 +115,7 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
             orderShipmentPackage = mapper.Map<OrderShipmentPackageVM>(orderShipmentPackageVM);
             if (orderShipmentPackage != null)
             {
+                editOrderShipmentPackage = orderShipmentPackage;
                 await this.orderShipmentPackageDxPopup.ShowAsync();
             }
         }
