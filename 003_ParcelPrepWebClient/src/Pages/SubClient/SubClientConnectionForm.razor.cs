@@ -7,6 +7,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using Microsoft.JSInterop;
 using ParcelPrep.Web.Client.Internal;
 using ParcelPrep.Web.Client.Managers;
 using ParcelPrep.Web.Client.Pages.Core;
@@ -59,7 +60,8 @@ namespace ParcelPrep.Web.Client.Pages.SubClient
                     if (Form.Type == "UPS" || Form.Type == "USPS")
                     {
                         await CloseModal();
-                        await JSRuntime.InvokeAsync<object>("open", result.Data, "_blank");
+                        // The opened window is not read back: it cannot be passed to .NET.
+                        await JSRuntime.InvokeVoidAsync("open", result.Data, "_blank");
                     }
                     else
                         await PushSubmition.InvokeAsync();

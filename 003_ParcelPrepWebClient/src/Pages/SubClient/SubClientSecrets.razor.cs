@@ -225,12 +225,16 @@ public partial class SubClientSecrets : ComponentBase
 
     string subClientName { get; set; }
     IntegrationType integrationType { get; set; }
+    // A new key for each opening: the dialog's body stays rendered while hidden, and the
+    // configuration loads once, so each opening builds it afresh for the picked sub-client.
+    object configurationKey { get; set; } = new object();
     async Task OpenIntegrationConfiguration(IntegrationType integrationType)
     {
         // The name is copied before the dialog opens so SubClientIntegrationConfiguration receives
         // it as a parameter. ShowModal is not awaited here.
         subClientName = currentSearch.SubclientName;
         this.integrationType = integrationType;
+        configurationKey = new object();
         integrationConfigurationDialog.ShowModal();
     }
 
