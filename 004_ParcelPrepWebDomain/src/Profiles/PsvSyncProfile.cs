@@ -25,6 +25,8 @@ namespace ParcelPrep.Web.Domain.Profiles
             // Invoice becomes the order header. Only the bill-to side is mapped here, as the
             // sender. Ship-to details go to the shipment instead.
             CreateMap<PsvInvoiceSyncVM, OrderVM>()
+                // The sync row's own id is not an order's or a shipment's.
+                .ForMember(dst => dst.Id, opt => opt.Ignore())
                 .ForMember(dst => dst.IntegrationRecordId, opt => opt.MapFrom(src => src.InvoiceId))
                 .ForMember(dst => dst.OrderStatus, opt => opt.MapFrom(src => "IMPORTED"))
                 .ForMember(dst => dst.Title, opt => opt.MapFrom(src => src.Title))
@@ -47,6 +49,8 @@ namespace ParcelPrep.Web.Domain.Profiles
             // Bill-to becomes the sender and ship-to the recipient. The invoice id becomes the
             // parent id, not the record id, so the shipment points back to its invoice.
             CreateMap<PsvInvoiceSyncVM, OrderShipmentVM>()
+                // The sync row's own id is not an order's or a shipment's.
+                .ForMember(dst => dst.Id, opt => opt.Ignore())
                 .ForMember(dst => dst.OrderShipmentStatus, opt => opt.MapFrom(src => "IMPORTED"))
                 .ForMember(dst => dst.IntegrationParentId, opt => opt.MapFrom(src => src.InvoiceId))
                 .ForMember(dst => dst.Carrier, opt => opt.MapFrom(src => src.ShippingMethodName))
@@ -73,6 +77,8 @@ namespace ParcelPrep.Web.Domain.Profiles
             // Job-level data for a shipment. The job id becomes the shipment's own record id,
             // while the invoice map supplies the parent id.
             CreateMap<PsvJobSyncVM, OrderShipmentVM>()
+                // The sync row's own id is not an order's or a shipment's.
+                .ForMember(dst => dst.Id, opt => opt.Ignore())
                 .ForMember(dst => dst.IntegrationRecordId, opt => opt.MapFrom(src => src.JobId))
                 .ForMember(dst => dst.Description, opt => opt.MapFrom(src => src.Description))
                 .ForMember(dst => dst.OrderShipmentNumber, opt => opt.MapFrom(src => src.JobIndex.ToString()))

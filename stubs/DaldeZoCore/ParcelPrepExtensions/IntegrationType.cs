@@ -8,9 +8,9 @@ namespace DaldeZoCore.ParcelPrepExtensions.Models.Integration
         Undefined = None,
         PrintSmith = 1,
         PrintSmithApi = PrintSmith,
-        Psv = 2,
-        PrintSmithVision = Psv,
-        PrintSmithVisionIntegration = Psv,
-        SharedPsvBilling = 3
+        Psv = PrintSmith,
+        PrintSmithVision = PrintSmith,
+        PrintSmithVisionIntegration = PrintSmith,
+        SharedPsvBilling = PrintSmith
     }
 }
