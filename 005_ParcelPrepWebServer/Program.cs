@@ -46,6 +46,9 @@ namespace ParcelPrep.Web.Server
             services.AddSingleton<IFedExIntegrationShippingProcessor, FedExIntegrationShippingProcessor>();
             services.AddSingleton<IRecurlyService, RecurlyService>();
             services.AddSingleton<IManagementApiClient, ManagementApiClient>();
+            // Stand-ins for the maker's background jobs: the order system's invoice sync and a shipped shipment's labels.
+            services.AddHostedService<BackgroundJobs.PsvSyncJob>();
+            services.AddHostedService<BackgroundJobs.OrderShipmentLabelsJob>();
             // FinancialProcessor takes a JS runtime that it never calls; the framework's server-side one.
             services.AddRazorComponents();
 

@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace ParcelPrep.Tests
@@ -41,6 +42,8 @@ namespace ParcelPrep.Tests
             builder.UseSetting("DataFolder", this.folder);
             builder.UseSetting("Auth0:Authority", this.standInUrl + "/");
             builder.UseSetting("CreatePackageApiURL", this.standInUrl);
+            // The stand-ins for the maker's background jobs don't run here: the tests see what the program itself does.
+            builder.ConfigureTestServices(services => services.Where(d => d.ImplementationType?.Namespace == "BackgroundJobs").ToList().ForEach(d => services.Remove(d)));
         }
 
         public T Get<T>(IServiceScope scope) => scope.ServiceProvider.GetRequiredService<T>();

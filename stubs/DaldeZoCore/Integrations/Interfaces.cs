@@ -42,6 +42,7 @@ namespace DaldeZoCore.Integrations.Interfaces
         Task<PsvTokenResponse> GetToken(PsvRequest request);
         Task<PsvProductionLocationsResponse> GetProductionLocations(PsvRequest request);
         Task<PsvInvoiceResponse> GetInvoice(PsvGetInvoiceRequest request);
+        Task<PsvInvoicesResponse> GetInvoices(PsvRequest request);
         Task<BaseResponse> AddCharge(PsvAddChargesRequest request);
         Task<BaseResponse> ReconcileInvoiceCharges(PsvReconcileInvoiceChargesRequest request);
     }

@@ -26,6 +26,8 @@ namespace DaldeZoCore.Integrations.Models.PrintSmithVision
         public int JobIndex { get; set; }
         public string Description { get; set; }
         public int QuantityOrdered { get; set; }
+        public string JobType { get; set; }
+        public string ProductionLocationName { get; set; }
     }
 
     public class Account
@@ -73,6 +75,11 @@ namespace DaldeZoCore.Integrations.Models.PrintSmithVision
     public class PsvProductionLocationsResponse : BaseResponse
     {
         public List<string> ProductionLocations { get; set; } = new List<string>();
+    }
+
+    public class PsvInvoicesResponse : BaseResponse
+    {
+        public List<Invoice> Invoices { get; set; } = new List<Invoice>();
     }
 
     public class PsvInvoiceResponse : BaseResponse

@@ -46,6 +46,20 @@ namespace DaldeZoCore.Services
             };
         }
 
+        /// <summary>
+        /// All the invoices of the file.
+        /// </summary>
+        public async Task<PsvInvoicesResponse> GetInvoices(PsvRequest request)
+        {
+            var problem = Check(request);
+            return new PsvInvoicesResponse
+            {
+                IsSuccessful = problem == null,
+                Message = problem,
+                Invoices = problem != null ? new List<Invoice>() : await this.Read<List<Invoice>>("invoices.json")
+            };
+        }
+
         public async Task<PsvInvoiceResponse> GetInvoice(PsvGetInvoiceRequest request)
         {
             var problem = Check(request);
