@@ -46,9 +46,10 @@ namespace ParcelPrep.Web.Server
             services.AddSingleton<IFedExIntegrationShippingProcessor, FedExIntegrationShippingProcessor>();
             services.AddSingleton<IRecurlyService, RecurlyService>();
             services.AddSingleton<IManagementApiClient, ManagementApiClient>();
-            // Stand-ins for the maker's background jobs: the order system's invoice sync and a shipped shipment's labels.
+            // Stand-ins for the maker's background jobs: the order system's invoice sync, a shipped shipment's labels and rate-estimate pricing.
             services.AddHostedService<BackgroundJobs.PsvSyncJob>();
             services.AddHostedService<BackgroundJobs.OrderShipmentLabelsJob>();
+            services.AddHostedService<BackgroundJobs.RateEstimatePricingJob>();
             // FinancialProcessor takes a JS runtime that it never calls; the framework's server-side one.
             services.AddRazorComponents();
 
