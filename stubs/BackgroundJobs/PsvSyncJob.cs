@@ -11,6 +11,7 @@ using DaldeZoCore.ParcelPrepExtensions.Models.Integration;
 using DaldeZoCore.Services;
 using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Models;
+using ParcelPrep.Web.Domain;
 using ParcelPrep.Web.Domain.Interfaces;
 using ParcelPrep.Web.Domain.Models.IntegrationConfiguration;
 using ParcelPrep.Web.Domain.Models.OrderIntegrations;
@@ -26,7 +27,6 @@ namespace BackgroundJobs
     /// </summary>
     public class PsvSyncJob : BackgroundService
     {
-        private const string Invoice = "Invoice";
         private readonly IConfiguration configuration;
         private readonly ILogger<PsvSyncJob> logger;
         private readonly IServiceScopeFactory scopeFactory;
@@ -102,7 +102,7 @@ namespace BackgroundJobs
             }
 
             var statuses = services.GetRequiredService<IPsvSyncStatusRepository>();
-            var status = await statuses.GetSyncStatusForSubClientAndType(subClient.Id, Invoice);
+            var status = await statuses.GetSyncStatusForSubClientAndType(subClient.Id, Constants.InvoiceSyncSourceType.Invoice);
             status.Status = "SYNC_IN_PROGRESS";
             status.TotalRecords = response.Invoices.Count;
             status.ProcessedRecords = 0;

@@ -1,11 +1,11 @@
 // Stand-in for the maker's separate rate-estimate pricing job, which prices the files that a rate-estimate upload queues.
-using System.Text.Json;
 using ClosedXML.Excel;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using DaldeZoCore.AzureExtensions.Interfaces;
+using DaldeZoCore.Common.Utilities;
 using DaldeZoCore.ParcelPrepExtensions.Models.JsonDtos;
 using DaldeZoCore.Services;
 using ParcelPrep.Reports.Data.Interfaces;
@@ -25,7 +25,6 @@ namespace BackgroundJobs
     /// </summary>
     public class RateEstimatePricingJob : BackgroundService
     {
-        private static readonly JsonSerializerOptions Json = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
         private readonly IConfiguration configuration;
         private readonly ILogger<RateEstimatePricingJob> logger;
         private readonly IServiceScopeFactory scopeFactory;
@@ -46,7 +45,7 @@ namespace BackgroundJobs
                 {
                     try
                     {
-                        var request = JsonSerializer.Deserialize<RateEstimateFileJson>(await File.ReadAllTextAsync(file, stoppingToken), Json);
+                        var request = JsonUtility<RateEstimateFileJson>.Deserialize(await File.ReadAllTextAsync(file, stoppingToken));
                         using var scope = this.scopeFactory.CreateScope();
                         await this.PriceAsync(scope.ServiceProvider, request);
                     }
