@@ -50,6 +50,7 @@ namespace ParcelPrep.Web.Server
             services.AddHostedService<BackgroundJobs.PsvSyncJob>();
             services.AddHostedService<BackgroundJobs.OrderShipmentLabelsJob>();
             services.AddHostedService<BackgroundJobs.RateEstimatePricingJob>();
+            services.AddHostedService<BackgroundJobs.ImportPackageLabelsJob>();
             // FinancialProcessor takes a JS runtime that it never calls; the framework's server-side one.
             services.AddRazorComponents();
 

@@ -17,6 +17,7 @@ using DaldeZoCore.AzureExtensions.Interfaces;
 using DaldeZoCore.Common.Models;
 using DaldeZoCore.Common.Utilities;
 using DaldeZoCore.Integrations.Models.VerifyConfirm;
+using DaldeZoCore.ParcelPrepExtensions.Models.JsonDtos;
 
 namespace ParcelPrep.Web.Domain.Processor
 {
@@ -137,8 +138,9 @@ namespace ParcelPrep.Web.Domain.Processor
         /// <summary>
         /// Reads the uploaded file with the column mapping of the request, or takes the rows of its
         /// checked addresses (AddressData) with their saved address, and stores the group, its
-        /// packages and an IMPORTED group event. Weights are in ounces unless IsPounds is set; a
-        /// row's empty weight or measurements take the group's.
+        /// packages and an IMPORTED group event, then leaves the group in ImportPackageRequestBlob
+        /// for the package import job. Weights are in ounces unless IsPounds is set; a row's empty
+        /// weight or measurements take the group's.
         /// </summary>
         public async Task<IResult<int>> ImportPackagesAsync(ImportPackageGroupVM vm)
         {
@@ -198,6 +200,12 @@ namespace ParcelPrep.Web.Domain.Processor
                     Message = $"{packages.Count} packages imported, {failed} with errors"
                 });
 
+                // The group is handed on to the package import job, which makes its labels.
+                var groupJson = mapper.Map<ImportPackageGroupJson>(vm);
+                groupJson.Id = group.Id;
+                var requestContainer = configuration.GetSection("ImportPackageRequestBlob").Value ?? string.Empty;
+                await fileHelper.UploadStringToBlobAsync(JsonUtility<ImportPackageGroupJson>.Serialize(groupJson), requestContainer, $"importpackagegroup-{group.Id}.json");
+
                 return Result<int>.Success(group.Id);
             }
             catch (Exception ex)
@@ -238,6 +246,20 @@ namespace ParcelPrep.Web.Domain.Processor
                     foreach (var fileName in fileNames.Where(f => f.HasValue()).Distinct())
                     {
                         var contents = await fileHelper.DownloadBlobAsByteArrayAsync(containerName, fileName);
+                        if (Path.GetExtension(fileName) == ".zip")
+                        {
+                            // A zipped output file (the group's labels) gives its files as they are.
+                            using var output = new ZipArchive(new MemoryStream(contents));
+                            foreach (var file in output.Entries)
+                            {
+                                using var from = file.Open();
+                                using var to = zip.CreateEntry(file.Name).Open();
+                                await from.CopyToAsync(to);
+                            }
+
+                            continue;
+                        }
+
                         using var entry = zip.CreateEntry(Path.GetFileName(fileName)).Open();
                         await entry.WriteAsync(contents);
                     }
