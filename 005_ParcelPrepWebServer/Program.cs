@@ -51,6 +51,7 @@ namespace ParcelPrep.Web.Server
             services.AddHostedService<BackgroundJobs.OrderShipmentLabelsJob>();
             services.AddHostedService<BackgroundJobs.RateEstimatePricingJob>();
             services.AddHostedService<BackgroundJobs.ImportPackageLabelsJob>();
+            services.AddHostedService<BackgroundJobs.EvsManifestJob>();
             // FinancialProcessor takes a JS runtime that it never calls; the framework's server-side one.
             services.AddRazorComponents();
 
