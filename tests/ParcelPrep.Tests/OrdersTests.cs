@@ -2,10 +2,12 @@ using System.Net.Http.Json;
 using Microsoft.Extensions.DependencyInjection;
 using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Models;
+using ParcelPrep.Web.Domain.Models.OrderIntegrations;
 using ParcelPrep.Web.Domain.Models.OrderShipmentPackages;
 using ParcelPrep.Web.Domain.Models.OrderShipments;
 using ParcelPrep.Web.Domain.Models.Orders;
 using DaldeZoCore.Common.Models;
+using DaldeZoCore.ParcelPrepExtensions.Models.Integration;
 
 namespace ParcelPrep.Tests
 {
@@ -55,6 +57,38 @@ namespace ParcelPrep.Tests
             // A shipped shipment is handed on for its labels; its order is then in progress.
             Assert.Equal(("PO-1001", "INPROGRESS"), (order.Data.Order.OrderNumber, order.Data.Order.OrderStatus));
             Assert.Equal("PROCESSING", Assert.Single(shipments.Data).OrderShipmentStatus);
+        }
+
+        [Fact]
+        public async Task ImportedInvoiceIsReportedAsImportedAndNotImportedTwice()
+        {
+            using (var scope = this.factory.Services.CreateScope())
+            {
+                var client = await this.factory.Get<IClientRepository>(scope).InsertAsync(new Client { Name = "PsvCo", IsPublished = true });
+                var site = await this.factory.Get<ISiteRepository>(scope).InsertAsync(new Site { FkClientId = client.Id, Name = "PsvSite", IsPublished = true, TimeZone = "Eastern Standard Time" });
+                var subClient = await this.factory.Get<ISubClientRepository>(scope).InsertAsync(new SubClient { FkSiteId = site.Id, Name = "PsvSub", IsPublished = true, TimeZone = "Eastern Standard Time" });
+                await this.factory.Get<IMisIntegrationAssociationRepository>(scope).InsertAsync(new MisIntegrationAssociation { FkSubClientId = subClient.Id, ApiUserName = "psv-user", IntegrationType = IntegrationType.PrintSmithApi });
+                await this.factory.Get<IPsvInvoiceSyncRepository>(scope).InsertAsync(new PsvInvoiceSync { FkSubClientId = subClient.Id, InvoiceId = 5001, InvoiceNumber = "INV-5001", Title = "Flyers", Created = DateTime.UtcNow, BillToCompany = "Green Door Cafe" });
+            }
+
+            var api = await this.factory.SignInAsync("Regular", "PsvCo", "PsvSite", "PsvSub");
+            var list = new IntegrationOrdersRequest { SubClientName = "PsvSub", IntegrationType = IntegrationType.PrintSmith };
+            var offered = await Read<IntegrationOrdersResponse>(await api.PostAsJsonAsync("OrderIntegrations/GetImportOrdersAsync", list));
+            var import = new OrderRequest { ClientName = "PsvCo", SiteName = "PsvSite", SubClientName = "PsvSub", Orders = offered.Data.Orders };
+            import.Orders.ForEach(o => (o.ClientName, o.SiteName, o.SubClientName) = ("PsvCo", "PsvSite", "PsvSub"));
+            var imported = await Read<OrderResponse>(await api.PostAsJsonAsync("orders/UpdateAsync", import));
+            var reopened = await Read<IntegrationOrdersResponse>(await api.PostAsJsonAsync("OrderIntegrations/GetImportOrdersAsync", list));
+            import.Orders = reopened.Data.Orders;
+            await api.PostAsJsonAsync("orders/UpdateAsync", import);
+            var orders = await Read<OrderResponse>(await api.PostAsJsonAsync("orders/GetAllBySubClientNameAsync", new OrderRequest
+            {
+                ClientName = "PsvCo", SiteName = "PsvSite", SubClientName = "PsvSub", StartDate = DateTime.UtcNow.AddDays(-1), EndDate = DateTime.UtcNow.AddDays(1),
+            }));
+
+            Assert.False(Assert.Single(offered.Data.Orders).IsExistingOrder);
+            Assert.True(imported.Succeeded, string.Join(";", imported.Messages));
+            Assert.True(Assert.Single(reopened.Data.Orders).IsExistingOrder);
+            Assert.Equal("INV-5001", Assert.Single(orders.Data.Orders).OrderNumber);
         }
 
         private static async Task<Result<T>> Read<T>(HttpResponseMessage response)

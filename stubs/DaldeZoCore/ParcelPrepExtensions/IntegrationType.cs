@@ -4,13 +4,15 @@ namespace DaldeZoCore.ParcelPrepExtensions.Models.Integration
 {
     public enum IntegrationType
     {
-        None = 0,
-        Undefined = None,
+        Undefined = 0,
         PrintSmith = 1,
         PrintSmithApi = PrintSmith,
         Psv = PrintSmith,
         PrintSmithVision = PrintSmith,
         PrintSmithVisionIntegration = PrintSmith,
-        SharedPsvBilling = PrintSmith
+        SharedPsvBilling = PrintSmith,
+        // Imported orders are marked None, and the import list and the charge push-back find them
+        // by the order system's names.
+        None = PrintSmith
     }
 }
