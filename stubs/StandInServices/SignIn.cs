@@ -9,8 +9,8 @@ using System.Text.Json.Nodes;
 namespace StandInServices
 {
     /// <summary>
-    /// Maps the OpenID Connect endpoints. The user signs in by stating an e-mail, name, role and the client,
-    /// site and sub-client names (or ALL); the tokens carry them as claims.
+    /// Maps the OpenID Connect endpoints. The user signs in by stating an e-mail, name, role, the client name
+    /// and the site and sub-client names (or ALL); the tokens carry them as claims.
     /// </summary>
     public static class SignIn
     {
@@ -87,9 +87,10 @@ namespace StandInServices
 
                 var email = form["email"].ToString().Trim();
                 var role = form["role"].ToString();
-                if (!email.Contains('@') || !Roles.Contains(role))
+                var client = form["client"].ToString().Trim();
+                if (!email.Contains('@') || !Roles.Contains(role) || client.Length == 0)
                 {
-                    return Results.Content(FormHtml(request, "Enter an e-mail address and pick a role."), "text/html; charset=utf-8");
+                    return Results.Content(FormHtml(request, "Enter an e-mail address and a client name, and pick a role."), "text/html; charset=utf-8");
                 }
 
                 var user = new JsonObject
@@ -98,7 +99,7 @@ namespace StandInServices
                     ["email"] = email,
                     ["name"] = string.IsNullOrWhiteSpace(form["name"]) ? email : form["name"].ToString().Trim(),
                     [RoleClaim] = role,
-                    ["clientname"] = OrAll(form["client"]),
+                    ["clientname"] = client,
                     ["sitename"] = OrAll(form["site"]),
                     ["subclientname"] = OrAll(form["subclient"])
                 };
@@ -279,7 +280,7 @@ namespace StandInServices
 {hidden}<label for=""email"">E-mail</label><input id=""email"" name=""email"" type=""email"" required/>
 <label for=""name"">Name</label><input id=""name"" name=""name"" type=""text""/>
 <label for=""role"">Role</label><select id=""role"" name=""role"">{options}</select>
-<label for=""client"">Client</label><input id=""client"" name=""client"" type=""text"" value=""ALL""/>
+<label for=""client"">Client</label><input id=""client"" name=""client"" type=""text"" required/>
 <label for=""site"">Site</label><input id=""site"" name=""site"" type=""text"" value=""ALL""/>
 <label for=""subclient"">Sub-client</label><input id=""subclient"" name=""subclient"" type=""text"" value=""ALL""/>
 <button type=""submit"">Sign in</button>

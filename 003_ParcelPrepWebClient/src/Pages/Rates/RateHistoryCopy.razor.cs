@@ -176,6 +176,30 @@ namespace ParcelPrep.Web.Client.Pages.Rates
             await _confirmActiveGroupDeletion.ShowModal();
         }
 
+        protected override void OnAfterRender(bool firstRender)
+        {
+            if (firstRender)
+            {
+                // By the first render the reference capture holds the dialog the user sees.
+                _confirmActiveGroupDeletion.OnModalSubmit += OnActiveGroupDeleted;
+            }
+        }
+
+        /// <summary>
+        /// Runs when the delete dialog is confirmed, for the group DeleteDraftedActiveGroup stored,
+        /// and reloads the list of the current rate type.
+        /// </summary>
+        private async void OnActiveGroupDeleted()
+        {
+            var result = await _activeGroupClient.DeleteActiveGroup(_currentActiveGroupId);
+            if (result.Succeeded)
+            {
+                await (CurrentRateType == ClientRates || CurrentRateType == ClientZipListRates ? OnValidSubmit() : OnRateSearchSubmit());
+                _toastService.ShowToast("Rate group has been deleted", ToastLevel.Success);
+                StateHasChanged();
+            }
+        }
+
         /// <summary>
         /// Reloads the client list and fetches the sites for the chosen client. It does not run a
         /// search; that waits for the Search button.
