@@ -1,6 +1,7 @@
 using System.Net.Http.Json;
 using System.Text;
 using DaldeZoCore.Common.Models;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Models;
@@ -48,6 +49,9 @@ namespace ParcelPrep.Tests
             Assert.True(imported.Succeeded, string.Join(";", imported.Messages));
             var importedEvent = Assert.Single(events.Data);
             Assert.Equal(("IMPORTED", "2 packages imported, 0 with errors"), (importedEvent.Status, importedEvent.Message));
+            // The group is handed on to the package import job, which is left out here.
+            var configuration = this.factory.Services.GetRequiredService<IConfiguration>();
+            Assert.True(File.Exists(Path.Combine(configuration["DataFolder"], "blobs", configuration["ImportPackageRequestBlob"], $"importpackagegroup-{imported.Data}.json")));
         }
     }
 }
