@@ -6,7 +6,7 @@ namespace ParcelPrep.Web.Shared.Models
     public class PackageChartDataVM : ServiceTypeDisplayVM
     {
         public DateTime CreateDate { get; set; }
-        public string Carrier { get; set; } = null!;
+        public new string Carrier { get => base.Carrier!; set => base.Carrier = value; }
         public string PackageContainerType { get; set; } = null!;
         public string? PackageContainerTypeDisplay { get; set; }
         public decimal Cost { get; set; }
