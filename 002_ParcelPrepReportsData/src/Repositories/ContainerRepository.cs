@@ -196,9 +196,10 @@ namespace ParcelPrep.Reports.Data.Repositories
             {
                 // The newest event's status wins; when no row matches, an empty string is returned
                 // instead of null.
-                var status = await context.ContainerEvents
+                var status = await context.Containers
                                             .AsNoTracking()
                                             .Where(c => c.Id == containerId)
+                                            .SelectMany(c => c.FkContainerEvents)
                                             .OrderByDescending(e => e.CreateDateUtc)
                                             .Select(c => c.Status)
                                             .FirstOrDefaultAsync();
@@ -249,7 +250,8 @@ namespace ParcelPrep.Reports.Data.Repositories
                 var datasets = await context.Containers.AsNoTracking()
                                             .Include(c => c.FkContainerEvents)
                                             .Include(c => c.FkBin)
-                                            .Where(c => c.CreateDateUtcCosmos >= startDateUtc
+                                            .Where(c => c.SiteName == siteName
+                                            && c.CreateDateUtcCosmos >= startDateUtc
                                             && !c.FkContainerEvents.Any(ce => ce.Status == ContainerConstants.ManifestedStatus))
                                             .OrderBy(c => c.Id)
                                             .ThenBy(c => c.CreateDateUtcCosmos)
@@ -280,7 +282,8 @@ namespace ParcelPrep.Reports.Data.Repositories
             {
                 // Counts the same set that GetContainersForSummary pages through.
                 var total = await context.Containers.AsNoTracking()
-                                            .Where(c => c.CreateDateUtcCosmos >= startDateUtc
+                                            .Where(c => c.SiteName == siteName
+                                            && c.CreateDateUtcCosmos >= startDateUtc
                                             && !c.FkContainerEvents.Any(ce => ce.Status == ContainerConstants.ManifestedStatus))
                                             .CountAsync();
 
