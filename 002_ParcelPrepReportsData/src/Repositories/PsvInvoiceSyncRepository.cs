@@ -38,9 +38,9 @@ namespace ParcelPrep.Reports.Data.Repositories
                     {
                         if (psvInvoiceSync.Id != 0)
                         {
-                            // The row is loaded without its jobs, so its FkPsvJobSyncs holds only
-                            // jobs already tracked by this context, not the stored set.
-                            var dbPsvInvoiceSync = context.PsvInvoiceSyncs.Where(x => x.Id == psvInvoiceSync.Id).FirstOrDefault();
+                            // The row is loaded with its jobs, so its FkPsvJobSyncs holds the
+                            // stored set.
+                            var dbPsvInvoiceSync = context.PsvInvoiceSyncs.Include(x => x.FkPsvJobSyncs).Where(x => x.Id == psvInvoiceSync.Id).FirstOrDefault();
 
                             CopyToPsvInvoiceSync(dbPsvInvoiceSync, psvInvoiceSync);
 
@@ -48,9 +48,9 @@ namespace ParcelPrep.Reports.Data.Repositories
                             {
                                 if (psvJobSync.Id != 0)
                                 {
-                                    // This lookup searches the incoming collection, so it finds
-                                    // psvJobSync itself and the copy writes the job onto itself.
-                                    var dbPsvJobSync = psvInvoiceSync.FkPsvJobSyncs.Where(x => x.Id == psvJobSync.Id).FirstOrDefault();
+                                    // This lookup searches the stored collection, so the copy
+                                    // writes the incoming fields onto the stored job.
+                                    var dbPsvJobSync = dbPsvInvoiceSync.FkPsvJobSyncs.Where(x => x.Id == psvJobSync.Id).FirstOrDefault();
                                     CopyToPsvJobSync(dbPsvJobSync, psvJobSync);
                                 }
                                 else
