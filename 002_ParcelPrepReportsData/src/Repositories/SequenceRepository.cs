@@ -6,6 +6,8 @@ namespace ParcelPrep.Reports.Data.Repositories;
 
 public class SequenceRepository : BaseRepository<Sequence>, ISequenceRepository
 {
+    private static readonly SemaphoreSlim _sequenceLock = new SemaphoreSlim(1, 1);
+
     public SequenceRepository(IReportsDbContextFactory factory, ILogger<SequenceRepository> logger) : base(factory, logger)
     {
     }
@@ -19,18 +21,26 @@ public class SequenceRepository : BaseRepository<Sequence>, ISequenceRepository
     }
 
     /// <summary>
-    /// Read and write are separate steps, so two concurrent callers can read the same number and
-    /// both return the same value. If no row matches, the null sequence throws on the increment.
+    /// Read and write run under a lock shared within this process, so concurrent callers here
+    /// receive distinct numbers. If no row matches, the null sequence throws on the increment.
     /// </summary>
     public async Task<Sequence> GetNextSequenceAndUpdate(string name, string type)
     {
-        var sequence = await QueryFirstOrDefaultAsync(x => x.Name == name && x.Type == type);
+        await _sequenceLock.WaitAsync();
+        try
+        {
+            var sequence = await QueryFirstOrDefaultAsync(x => x.Name == name && x.Type == type);
 
-        // Returns the incremented number, so a stored 41 hands out 42.
-        sequence.Number += 1;
+            // Returns the incremented number, so a stored 41 hands out 42.
+            sequence.Number += 1;
 
-        await this.UpdateAsync(sequence);
+            await this.UpdateAsync(sequence);
 
-        return sequence;
+            return sequence;
+        }
+        finally
+        {
+            _sequenceLock.Release();
+        }
     }
 }
