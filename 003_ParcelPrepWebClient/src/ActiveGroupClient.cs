@@ -78,9 +78,8 @@ namespace ParcelPrep.Web.Client
     }
     public async Task<Result<IEnumerable<ActiveGroupGridItem>>> GetActiveGroupsBySite(string type, string siteName)
     {
-      // Values are joined into the query unencoded; a site name with & or spaces changes the
-      // request.
-      var httpResponse = await httpClient.GetAsync("ActiveGroup/GetActiveGroupsBySite?type=" + type + "&siteName=" + siteName);
+      // The site name is escaped before it is joined into the query.
+      var httpResponse = await httpClient.GetAsync("ActiveGroup/GetActiveGroupsBySite?type=" + type + "&siteName=" + Uri.EscapeDataString(siteName ?? string.Empty));
       return await httpResponse.Content.ReadFromJsonAsync<Result<IEnumerable<ActiveGroupGridItem>>>() ?? new();
     }
     public async Task<Result<IEnumerable<ActiveGroupGridItem>>> GetActiveGroupsByType(string type)
@@ -110,12 +109,12 @@ namespace ParcelPrep.Web.Client
     }
     public async Task<Result<IEnumerable<ActiveGroupGridItem>>> GetActiveGroupsBySubClient(string type, string subClient)
     {
-      var httpResponse = await httpClient.GetAsync("ActiveGroup/GetActiveGroupsBySubClient?type=" + type + "&subClient=" + subClient);
+      var httpResponse = await httpClient.GetAsync("ActiveGroup/GetActiveGroupsBySubClient?type=" + type + "&subClient=" + Uri.EscapeDataString(subClient ?? string.Empty));
       return await httpResponse.Content.ReadFromJsonAsync<Result<IEnumerable<ActiveGroupGridItem>>>() ?? new();
     }
     public async Task<Result<IEnumerable<ActiveGroupGridItem>>> GetActiveGroupsByClient(string type, string client)
     {
-      var httpResponse = await httpClient.GetAsync("ActiveGroup/GetActiveGroupsByClient?type=" + type + "&client=" + client);
+      var httpResponse = await httpClient.GetAsync("ActiveGroup/GetActiveGroupsByClient?type=" + type + "&client=" + Uri.EscapeDataString(client ?? string.Empty));
       return await httpResponse.Content.ReadFromJsonAsync<Result<IEnumerable<ActiveGroupGridItem>>>() ?? new();
     }
     public async Task<Result> DeleteActiveGroup(int id)
