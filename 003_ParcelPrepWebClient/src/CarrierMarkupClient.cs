@@ -42,9 +42,13 @@ namespace ParcelPrep.Web.Client
             IResult result;
             if (response.IsSuccessStatusCode)
             {
-                // Assumes a successful response carries a non-null Result whose Data holds the
-                // file. A null body or null Data throws here.
+                // A successful response should carry a non-null Result whose Data holds the
+                // file. A null body or null Data is reported as a failed result.
                 var clientDownload = await response.Content.ReadFromJsonAsync<Result<BaseDownloadResponse>>();
+                if (clientDownload?.Data?.FileContents == null)
+                {
+                    return Result.Fail();
+                }
                 var ms = new MemoryStream(clientDownload.Data.FileContents);
                 // The stream reference is disposed when the method ends, so the JS function has to
                 // finish reading before its call returns.
