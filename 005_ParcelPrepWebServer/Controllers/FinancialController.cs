@@ -61,7 +61,7 @@ namespace ParcelPrep.Web.Server.Controllers
         }
 
         /// <summary>
-        /// The dates arrive as the client culture's text.
+        /// The dates arrive as the invariant culture's text.
         /// </summary>
         [HttpGet]
         public async Task<IActionResult> GetPaymentTransactions(string siteName, string accountId, string startDateTimeUtc, string endDateTimeUtc)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Json;
@@ -136,8 +137,8 @@ public class FinancialClient
 
     /// <summary>
     /// The start and end of the range are expected in UTC, as the parameter names state. They are
-    /// written into the query through string interpolation, so their text follows the current
-    /// culture's DateTime format.
+    /// written into the query using the invariant culture's DateTime format, whatever the current
+    /// culture.
     /// </summary>
     public async Task<IResult<List<PaymentTransactionVM>>> GetPaymentTransactions(string siteName, string accountId, DateTime startDateTimeUtc, DateTime endDateTimeUtc)
     {
@@ -149,7 +150,7 @@ public class FinancialClient
         }
 
         HttpResponseMessage httpResponse = await httpClient.GetAsync($"Financial/GetPaymentTransactions" +
-            $"?siteName={siteName}&accountId={accountId}&startDateTimeUtc={startDateTimeUtc}&endDateTimeUtc={endDateTimeUtc}");
+            $"?siteName={siteName}&accountId={accountId}&startDateTimeUtc={startDateTimeUtc.ToString(CultureInfo.InvariantCulture)}&endDateTimeUtc={endDateTimeUtc.ToString(CultureInfo.InvariantCulture)}");
 
         if (!httpResponse.IsSuccessStatusCode)
         {
