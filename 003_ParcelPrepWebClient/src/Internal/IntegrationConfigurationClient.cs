@@ -26,15 +26,15 @@ public class IntegrationConfigurationClient
 
     public async Task<Result<GetIntegrationConfigurationResponse>> GetIntegrationConfigurationForSubClient(string subClientName, DaldeZoCore.ParcelPrepExtensions.Models.Integration.IntegrationType integrationType)
     {
-         // Query values are interpolated without URL encoding, so a sub-client name containing
-         // '&', '=' or '#' changes the query the server receives.
-         var response = await httpClient.GetAsync($"integrationconfiguration/GetIntegrationConfigurationForSubClient?subClientName={subClientName}&integrationType={integrationType}");
+         // The sub-client name is URL encoded, so '&', '=' or '#' in it do not change the
+         // query the server receives.
+         var response = await httpClient.GetAsync($"integrationconfiguration/GetIntegrationConfigurationForSubClient?subClientName={Uri.EscapeDataString(subClientName ?? string.Empty)}&integrationType={integrationType}");
         return await response.Content.ReadFromJsonAsync<Result<GetIntegrationConfigurationResponse>>()??new Result<GetIntegrationConfigurationResponse>();
     }
 
     public async Task<Result<GetIntegrationSettingResponse>> GetIntegrationSettingForSubClient(string subClientName, DaldeZoCore.ParcelPrepExtensions.Models.Integration.IntegrationType integrationType, string setting)
     {
-         var response = await httpClient.GetAsync($"integrationconfiguration/GetIntegrationSetting?subClientName={subClientName}&integrationType={integrationType}&setting={setting}");
+         var response = await httpClient.GetAsync($"integrationconfiguration/GetIntegrationSetting?subClientName={Uri.EscapeDataString(subClientName ?? string.Empty)}&integrationType={integrationType}&setting={setting}");
         return await response.Content.ReadFromJsonAsync<Result<GetIntegrationSettingResponse>>()??new Result<GetIntegrationSettingResponse>();
     }
 
