@@ -22,9 +22,9 @@ public class IntegrationFieldMappingValueClient
         string subClientName,
         DaldeZoCore.ParcelPrepExtensions.Models.Integration.IntegrationType integrationType)
     {
-        // The base URL is placed into the query unencoded; any '?' or '&' inside it splits into
-        // extra query parameters.
-        string queryString = $"orderId={orderId}&baseUrl={baseUrl}&subClientName={subClientName}&integrationType={integrationType}";
+        // The base URL and sub-client name are escaped so any '?', '&' or '#' inside them stays
+        // within their own query parameters.
+        string queryString = $"orderId={orderId}&baseUrl={Uri.EscapeDataString(baseUrl)}&subClientName={Uri.EscapeDataString(subClientName)}&integrationType={integrationType}";
         var response = await httpClient.GetAsync($"integrationconfiguration/GetIntegrationFieldMappingValuesForSubClientOrder?" +  queryString);
         // A null body becomes an empty Result, so callers always get an instance back.
         return await response.Content.ReadFromJsonAsync<Result<GetIntegrationFieldMappingValueResponse>>()??new Result<GetIntegrationFieldMappingValueResponse>();
