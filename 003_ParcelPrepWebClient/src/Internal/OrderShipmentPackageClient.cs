@@ -52,7 +52,7 @@ public class OrderShipmentPackageClient
         }
         catch (Exception)
         {
-            return null;
+            return Result<List<OrderShipmentPackageVM>>.Fail("Could not retrieve order shipment packages");
         }
     }
 }
