@@ -100,10 +100,10 @@ namespace ParcelPrep.Web.Client.Pages.AddressBook
                     await _blazorTableShippingAddressVM.FirstPageAsync();
                 _filterChanged = false;
             }
-            string queryString = $"clientName={_clientName}&type={Type}";
+            string queryString = $"clientName={Uri.EscapeDataString(_clientName ?? string.Empty)}&type={Uri.EscapeDataString(Type ?? string.Empty)}";
             if(_filter.HasValue())
             {
-                queryString = $"{queryString}&filter={_filter}";
+                queryString = $"{queryString}&filter={Uri.EscapeDataString(_filter)}";
             }
             // A non-empty filter uses the filtered endpoint; otherwise the unfiltered list is
             // requested. The filter parameter is added to the query only in the first case.
