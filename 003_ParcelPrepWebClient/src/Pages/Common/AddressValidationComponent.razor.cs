@@ -109,8 +109,8 @@ public class AddressValidationComponent : ComponentBase
         _showFromCard = false;
         _showToCard = false;
         _loadingForm = true;
-        // The From path never reads a PO box value from the response, so the PO box checkbox
-        // always starts unchecked here.
+        // The From path never reads a PO box value from the response; the PO box checkbox shows
+        // the entered address's own flag.
         IsPoBox = false;
         
         // A given ShippingAddressVM is read afresh on each run, so an edited form is not checked
@@ -251,6 +251,7 @@ public class AddressValidationComponent : ComponentBase
             ValidToShippingAddress.ToCity = response.CASS.City;
             ValidToShippingAddress.ToState = response.CASS.State;
             ValidToShippingAddress.ToZip5 = response.CASS.Zip5;
+            ValidToShippingAddress.ToZip4 = response.CASS.Zip4;
             
             Active = _showToCard= true;
             
@@ -385,7 +386,7 @@ public class AddressValidationComponent : ComponentBase
         builder.CloseElement();
 
         builder.OpenElement(21, "tr");
-        AddCheckBox(builder, IsPoBox, () => FromShippingAddress.FromIsPoBox, FromIsPoBoxCheckBoxChanged, "Is PO Box");
+        AddCheckBox(builder, FromShippingAddress.FromIsPoBox, () => FromShippingAddress.FromIsPoBox, FromIsPoBoxCheckBoxChanged, "Is PO Box");
         builder.CloseElement();
 
         builder.CloseElement();
@@ -424,8 +425,8 @@ public class AddressValidationComponent : ComponentBase
         builder.CloseElement();
 
         builder.OpenElement(41, "tr");
-        AddCheckBox(builder, IsResidential, () => ToShippingAddress.ToIsResidential, IsResidentialCheckBoxChanged, "Is Residential");
-        AddCheckBox(builder, IsPoBox, () => ToShippingAddress.ToIsPoBox, ToIsPoBoxCheckBoxChanged, "Is PO Box");
+        AddCheckBox(builder, ToShippingAddress.ToIsResidential, () => ToShippingAddress.ToIsResidential, IsResidentialCheckBoxChanged, "Is Residential");
+        AddCheckBox(builder, ToShippingAddress.ToIsPoBox, () => ToShippingAddress.ToIsPoBox, ToIsPoBoxCheckBoxChanged, "Is PO Box");
         builder.CloseElement();
 
         builder.CloseElement();
@@ -540,8 +541,8 @@ public class AddressValidationComponent : ComponentBase
         builder.OpenComponent<DxCheckBox<bool>>(141);
         builder.AddAttribute(142, "CssClass", "pt-2");
         builder.AddAttribute(143, "LabelPosition", LabelPosition.Left);
-        // Checked shows the component's IsPoBox or IsResidential flag, while CheckedChanged writes
-        // into the address object. The displayed state and the stored flag are kept separately.
+        // Checked shows the address object's flag, and CheckedChanged writes into that same
+        // address object, so the displayed state and the stored flag stay together.
         builder.AddAttribute(144, "Checked", value);
         builder.AddAttribute(145, "CheckedExpression", valueExpression);
         builder.AddAttribute(146, "CheckedChanged", EventCallback.Factory.Create<bool>(this, valueChanged));
