@@ -28,7 +28,7 @@ namespace ParcelPrep.Web.Server.Controllers
         }
 
         /// <summary>
-        /// startDateUtc arrives as the client culture's DateTime.ToString().
+        /// startDateUtc arrives in the invariant sortable format.
         /// </summary>
         [HttpGet]
         public async Task<IActionResult> GetContainersForSummary(string siteName, string startDateUtc, int skip)

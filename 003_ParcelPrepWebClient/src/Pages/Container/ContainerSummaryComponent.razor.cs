@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using ParcelPrep.Web.Client.Managers;
 using ParcelPrep.Web.Domain.Models;
+using System.Globalization;
 using System.Net.Http;
 using DaldeZoCore.Common.Utilities;
 using Microsoft.AspNetCore.Components.Routing;
@@ -50,9 +51,9 @@ public partial class ContainerSummaryComponent : ComponentBase
 
     private async Task RefreshGrid()
     {
-        // startDateUtc is interpolated with DateTime's default ToString, so its format follows the
-        // current culture, and neither value is URL-escaped.
-        string parameters = $"siteName={SiteName}&startDateUtc={_startDateUtc}";
+        // startDateUtc is sent in the invariant sortable format, with no offset, and both values
+        // are URL-escaped.
+        string parameters = $"siteName={Uri.EscapeDataString(SiteName ?? string.Empty)}&startDateUtc={Uri.EscapeDataString(_startDateUtc.ToString("s", CultureInfo.InvariantCulture))}";
         _containersLoader = new BaseDataLoader<ContainerSummaryVM>(nameof(Container), "GetContainersForSummary", parameters, _httpClient);
 
         _containerSummary = (await _containersLoader.LoadDataAsync(null)).Records.ToList();
