@@ -80,7 +80,7 @@ namespace ParcelPrep.Web.Client.Pages.Core
 
             // Create is enabled only when the chosen row has a non-empty Value. Rows with an empty
             // key can be picked but cannot be submitted.
-            if (StringUtility.HasValue(((SelectItemVM)item).Value))
+            if (item is SelectItemVM selectedItem && StringUtility.HasValue(selectedItem.Value))
             {
                 disableCreate = false;
             }
