@@ -14,7 +14,7 @@ namespace ParcelPrep.Web.Client.Pages.Core;
 /// A razor component to queue manifest generation in the background.
 /// </summary>
 [Authorize(Roles = "System Administrator,Financial User,Regular")]
-public class ManifestGenerationComponent : ComponentBase
+public class ManifestGenerationComponent : ComponentBase, IDisposable
 {
     [Inject] private SessionStorageAccessor _sessionStorageAccessor { get; set; } = default!;
     [Inject] private IAuthorizationService _authorizationService { get; set; } = default!;
@@ -31,6 +31,7 @@ public class ManifestGenerationComponent : ComponentBase
     [Inject] public ToastService toastService { get; set; } = default!;
 
     private DialogBase _confirmation = new();
+    private Timer? _timer;
 
     protected override async Task OnInitializedAsync()
     {
@@ -41,14 +42,19 @@ public class ManifestGenerationComponent : ComponentBase
         // The timer re-checks the last manifest time every
         // DurationBetweenCheckLastManifestGeneration, starting after
         // DurationBeforeFirstCheckLastManifestGeneration (zero by default, so it fires at once).
-        // No reference to it is kept in this class.
-        new Timer(async (_) =>
+        // A reference is kept so the timer is disposed with the component.
+        _timer = new Timer(async (_) =>
         {
             EnableManifestGeneration = StringUtility.HasValue(SiteName) && await ShouldEnableManifestGeneration();
             // The callback runs off the render flow, so the re-render has to be requested
             // explicitly.
             StateHasChanged();
         }, null, DurationBeforeFirstCheckLastManifestGeneration, DurationBetweenCheckLastManifestGeneration);
+    }
+
+    public void Dispose()
+    {
+        _timer?.Dispose();
     }
 
     protected override void OnAfterRender(bool firstRender)
@@ -84,6 +90,8 @@ public class ManifestGenerationComponent : ComponentBase
 
     private async void QueueManifestGeneration()
     {
+        try
+        {
         var shouldQueueManifest = true;
 
         // Failed parsing or a missing value leaves DateTime.MinValue, so the elapsed time is huge
@@ -147,6 +155,13 @@ public class ManifestGenerationComponent : ComponentBase
         // This is an async void event handler, so nothing awaits it and the re-render must be
         // requested here.
         StateHasChanged();
+        }
+        catch (Exception)
+        {
+            toastService.ShowError($"Failed to queue manifest generation for {SiteName}");
+            EnableManifestGeneration = true;
+            StateHasChanged();
+        }
     }
 
     private async Task<bool> WebJobExistsForSite(string siteName) =>
