@@ -148,7 +148,8 @@ namespace ParcelPrep.Web.Client.Pages.Markups
             // A new PsvAccountSyncVM is built from the stored name rather than looked up in the
             // list, so the drop-down shows the saved account even when the list no longer has it;
             // an empty name shows the null text.
-            this.GridSelectedAccountNameChanged(new PsvAccountSyncVM { AccountName = this.markupVM.AccountName });
+            this.AccountNameValue = StringUtility.HasValue(this.markupVM.AccountName) ? new PsvAccountSyncVM { AccountName = this.markupVM.AccountName } : null;
+            this.GridSelectedAccountNameChanged(this.AccountNameValue);
 
             await base.OnParametersSetAsync();
         }
@@ -222,11 +223,13 @@ namespace ParcelPrep.Web.Client.Pages.Markups
         private async Task OnCarrierChanged(string value)
         {
             this.markupVM.Carrier = value;
+            this.markupVM.ServiceType = "ALL";
+            this.markupVM.PackageContainerType = "ALL";
             this.serviceTypes = await this.GetServiceTypes();
 
-            // When a specific carrier is chosen, GetServiceTypes leaves ServiceType unchanged, so
-            // packaging is only reloaded here when ALL forces ServiceType back to ALL.
-            if (this.markupVM.Carrier == "ALL")
+            // A carrier change resets service and packaging to ALL, so packaging is reloaded here
+            // to match the ALL service.
+            if (this.markupVM.ServiceType == "ALL")
             {
                 this.packageContainerTypes = await this.GetPackageContainerTypes();
             }
@@ -433,6 +436,7 @@ namespace ParcelPrep.Web.Client.Pages.Markups
                 // integration and the account name.
                 this.markupVM.IntegrationType = null;
                 this.markupVM.AccountName = string.Empty;
+                this.AccountNameValue = null;
             }
 
             if (StringUtility.HasValue(value) && Enum.TryParse(value, out IntegrationType type))
