@@ -97,9 +97,6 @@ namespace ParcelPrep.Web.Client.Pages.Markups
             var config = new MapperConfiguration(mapperConfig =>
             {
                 mapperConfig.CreateMap<ActiveGroupVM, MarkupVM>()
-                .ForAllMembers(opt => opt.Ignore());
-
-                mapperConfig.CreateMap<ActiveGroupVM, MarkupVM>()
                 .ForMember(dst => dst.ActiveGroupId, opt => opt.MapFrom(src => src.Id))
                 .ForMember(dst => dst.SubClientName, opt => opt.MapFrom(src => src.SubclientName))
                 .ForMember(dst => dst.SubClientId, opt => opt.MapFrom(src => src.FkSubClientId));
