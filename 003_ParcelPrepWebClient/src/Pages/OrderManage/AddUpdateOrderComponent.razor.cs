@@ -115,7 +115,7 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
                 {
                     createOrderResponse = await ordersClient.UpdateAsync(orderRequest);
                     // Keeps the form showing the order as the server returned it after an update.
-                    Order = createOrderResponse.Data.Order;
+                    Order = createOrderResponse.Data?.Order ?? Order;
                     // The callback fires whether or not the call succeeded, so the parent gets the
                     // response data either way.
                     await OrderRequestCallback.InvokeAsync(createOrderResponse.Data);
