@@ -329,18 +329,23 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
                 if (IsExistingShipment)
                 {
                     response = await ordersClient.UpdateAsync(orderShipmentRequest);
-                    OrderShipment = response.Data.OrderShipment;
-                    // The parent callback and the success toast run before response.Succeeded is
-                    // checked.
-                    await OnOrderShipmentRequestCallback.InvokeAsync();
-                    toastService.ShowSuccess("Shipment updated.");
+                    // The parent callback and the success toast run only when the call succeeded.
+                    if (response.Succeeded)
+                    {
+                        OrderShipment = response.Data.OrderShipment;
+                        await OnOrderShipmentRequestCallback.InvokeAsync();
+                        toastService.ShowSuccess("Shipment updated.");
+                    }
                 }
                 else
                 {
                     response = await ordersClient.CreateAsync(orderShipmentRequest);
-                    OrderShipment = response.Data.OrderShipment;
-                    await OnOrderShipmentRequestCallback.InvokeAsync();
-                    toastService.ShowSuccess("Shipment created.");
+                    if (response.Succeeded)
+                    {
+                        OrderShipment = response.Data.OrderShipment;
+                        await OnOrderShipmentRequestCallback.InvokeAsync();
+                        toastService.ShowSuccess("Shipment created.");
+                    }
                 }
 
                 if (response.Succeeded)
