@@ -149,6 +149,9 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
         {
             if(!string.IsNullOrEmpty(SubClientName))
             {
+                isImportOrderDisabled = true;
+                clientId = string.Empty;
+                clientSecret = string.Empty;
                 var results = await integrationManager.GetConnections(SubClientName);
                 if (results.Succeeded)
                 {
@@ -163,7 +166,7 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
                 Data = await GetAllOrdersAsync();
                 if (SearchOrder is not null)
                 {
-                    var order = Data.Where(x => x.Id == SearchOrder.Id).FirstOrDefault();
+                    var order = Data?.Where(x => x.Id == SearchOrder.Id).FirstOrDefault();
                     if (order is not null)
                     {
                         SearchOrder = order;
