@@ -1,3 +1,4 @@
+using System;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -10,7 +11,7 @@ using DaldeZoCore.Common.Utilities;
 
 namespace ParcelPrep.Web.Client.Pages.OrderManage
 {
-    public class PsvSyncButtonComponent : ComponentBase
+    public class PsvSyncButtonComponent : ComponentBase, IDisposable
     {
         [Inject] OrderIntegrationsClient orderIntegrationsClient { get; set; }
         [Inject] SessionStorageAccessor _sessionStorageAccessor { get; set; }
@@ -24,8 +25,8 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
         protected override async Task OnInitializedAsync()
         {
             // The callback runs on a thread-pool thread every 3000 ms, starting at once (due time
-            // 0); the component never disposes the timer, so polling continues after the component
-            // leaves the page.
+            // 0); the component disposes the timer when it is removed, so polling stops once the
+            // component leaves the page.
             timer = new Timer(async (_) =>
             {
                 await GetSyncStatus();
@@ -35,6 +36,11 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
                 StateHasChanged();
             }, null, 0, 3000);
             await base.OnInitializedAsync();
+        }
+
+        public void Dispose()
+        {
+            timer?.Dispose();
         }
 
         private async Task TriggerPsvSyncInvoices()
