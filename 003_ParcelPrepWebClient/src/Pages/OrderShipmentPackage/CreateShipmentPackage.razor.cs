@@ -197,9 +197,9 @@ public partial class CreateShipmentPackage
 
     async Task ToShippingAddressInvalidated()
     {
-        _toShippingAddressValid = true;
+        _toShippingAddressValid = false;
         _toShippingAddressActive = false;
-        _orderShipmentPackageAttributesActive = false;
+        _orderShipmentPackageAttributesActive = true;
         _shipmentPackageAttributesValid = _shipmentPackageAttributesValid == null ? null : true;
         await _shipmentPackageAttributes.RefreshEstimates();
         StateHasChanged();
