@@ -146,6 +146,8 @@ public class ShipmentPackageAttributes : ComponentBase
 
     private OrderShipmentPackageAttributes packageAttributes;
 
+    private bool _copyInitialized;
+
     #endregion Properties
 
     #region Constructors
@@ -186,6 +188,8 @@ public class ShipmentPackageAttributes : ComponentBase
 
         _packageTypes = await _packageContainerTypeClient.GetPackageContainerTypes("USPS", "PRIORITY_MAIL");
 
+        packageAttributes ??= mapper.Map<OrderShipmentPackageAttributes>(PackageAttributes);
+
         // When a service type is already set, rates are fetched and the matching estimate is
         // pre-selected. If none matches, ChooseService receives null and changes nothing.
         if( PackageAttributes.ServiceType.HasValue() )
@@ -210,7 +214,7 @@ public class ShipmentPackageAttributes : ComponentBase
     private async Task ToIsPoBoxCheckBoxChanged(bool value)
     {
         ToAddress.ToIsPoBox = value;
-        PackageAttributes.ToIsPoBox = value;
+        packageAttributes.ToIsPoBox = value;
 
         await RefreshEstimates();
     }
@@ -218,7 +222,7 @@ public class ShipmentPackageAttributes : ComponentBase
     private async Task ToIsOrmdCheckBoxChanged(bool value)
     {
         ToAddress.ToIsOrmd = value;
-        PackageAttributes.IsOrmd = value;
+        packageAttributes.IsOrmd = value;
 
         await RefreshEstimates();
     }
@@ -227,9 +231,10 @@ public class ShipmentPackageAttributes : ComponentBase
     {
         // The copy is made only once. Later parameter sets keep the user's edits and do not take
         // on a new PackageAttributes value.
-        if (packageAttributes == null)
+        if (!_copyInitialized)
         {
-            packageAttributes = mapper.Map<OrderShipmentPackageAttributes>(PackageAttributes);
+            _copyInitialized = true;
+            packageAttributes ??= mapper.Map<OrderShipmentPackageAttributes>(PackageAttributes);
             if (OrderShipment != null && OrderShipment.SubClientName != null)
             {
                 // Reference numbers are pre-filled only when a sub-client and an integration type
@@ -287,7 +292,7 @@ public class ShipmentPackageAttributes : ComponentBase
     /// </summary>
     private async Task HandleValidSubmit()
     {
-        PackageAttributes.ClientConsolidationFacility = _clientConsolidationFacility;
+        PackageAttributes.ClientConsolidationFacility = packageAttributes.ClientConsolidationFacility;
     }
 
     public void ClearFooterDisplay()
@@ -518,7 +523,7 @@ public class ShipmentPackageAttributes : ComponentBase
     /// </summary>
     public async Task RefreshEstimates()
     {
-        PackageAttributes.SelectedRateEstimate = null;
+        packageAttributes.SelectedRateEstimate = null;
 
         var canSubmit = await CanSubmitRateShoppingRequest();
         if (canSubmit)
