@@ -191,11 +191,10 @@ public class CreatePackageComponent : ComponentBase
                 else
                 {
                     await Print(result.Data.Base64, form.PackageContainerType);
-                }
 
-                // Runs after either print path, so FIRST_CLASS labels are also passed here once
-                // the PDF download has finished.
-                await packageManager.DownloadPdfFromZpl(result.Data, form.PackageContainerType);
+                    // Runs only on the ZPL path; FIRST_CLASS labels are already downloaded as PDFs.
+                    await packageManager.DownloadPdfFromZpl(result.Data, form.PackageContainerType);
+                }
             }
 			else
 			{
@@ -213,7 +212,7 @@ public class CreatePackageComponent : ComponentBase
 
         // The form resets only after the label request and the service both succeed. On failure
         // the entered data stays so the user can correct it and resubmit.
-        if (result.Succeeded && result.Data.IsSuccessful)
+        if (result.Succeeded && result.Data?.IsSuccessful == true)
         {
             RefreshPackageCreate();
         }
