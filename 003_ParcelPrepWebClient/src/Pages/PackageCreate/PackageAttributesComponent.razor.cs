@@ -403,10 +403,10 @@ namespace ParcelPrep.Web.Client.Pages.PackageCreate
                 if (!String.IsNullOrEmpty(cachedSubClient))
                 {
                     PackageAttributes.ClientConsolidationFacility = cachedSubClient;
+                    _clientConsolidationFacility = cachedSubClient;
 
-                    // The description is looked up with the user's claim sub-client, not the
-                    // cached value assigned just above.
-                    PackageAttributes.SubClientDescription = _subClients.GetDisplayValueForDropDown(currentSubClient);
+                    // The description is looked up with the cached value assigned just above.
+                    PackageAttributes.SubClientDescription = _subClients.GetDisplayValueForDropDown(cachedSubClient);
                 }
             }
             else
