@@ -177,8 +177,9 @@ public class AddPackages : ComponentBase
 
     public async Task OnValidSubmit()
     {
-        // Whatever Validate returns, the import request is still sent below.
-        EC.Validate();
+        // The import request is only sent when validation passes.
+        if (!EC.Validate())
+            return;
         ErrorMessage = string.Empty;
         submittingForm = true;
         form.Status = "CREATED";
@@ -437,7 +438,7 @@ public class AddPackages : ComponentBase
             builder.OpenElement(22, "div");
             builder.AddAttribute(23, "class", "col-sm-3");
             builder.AddMarkupContent(24, "<label class=\"form-label\">Type of Packaging</label>");
-            RenderSelect(builder, 25, form.PackageContainerType, () => form.PackageContainerType, OnPackageContainerTypeChange, SelectOptions(SelectOption, _packageTypes));
+            RenderSelect(builder, 25, form.PackageContainerType, () => form.PackageContainerType, OnPackageContainerTypeChange, SelectOptions(SelectOptionWithEmptyValue, _packageTypes));
             RenderValidationMessage(builder, 26, () => form.PackageContainerType);
             builder.CloseElement();
 
@@ -473,7 +474,7 @@ public class AddPackages : ComponentBase
             builder.OpenElement(42, "div");
             builder.AddAttribute(43, "class", "col-sm-4");
             builder.AddMarkupContent(44, "<label class=\"form-label\">Type of Packaging</label>");
-            RenderSelect(builder, 45, form.PackageContainerType, () => form.PackageContainerType, OnPackageContainerTypeChange, SelectOptions(SelectOption, _packageTypes));
+            RenderSelect(builder, 45, form.PackageContainerType, () => form.PackageContainerType, OnPackageContainerTypeChange, SelectOptions(SelectOptionWithEmptyValue, _packageTypes));
             RenderValidationMessage(builder, 46, () => form.PackageContainerType);
             builder.CloseElement();
 
@@ -561,7 +562,6 @@ public class AddPackages : ComponentBase
         }
         builder.CloseElement();
 
-        if (form.FileToProcess == null)
         {
             builder.OpenElement(97, "div");
             builder.AddAttribute(98, "class", "row mb-3");
@@ -574,7 +574,7 @@ public class AddPackages : ComponentBase
             // The key makes the file input rebuild whenever _inputFileId changes.
             builder.SetKey(_inputFileId);
             builder.CloseComponent();
-            if (form.FileToProcess != null)
+            if (!string.IsNullOrEmpty(form.FileToProcess?.FileName))
             {
                 builder.OpenElement(105, "p");
                 builder.AddAttribute(106, "class", "pt-2");
@@ -586,6 +586,7 @@ public class AddPackages : ComponentBase
                 builder.AddMarkupContent(111, " ");
                 builder.OpenElement(112, "button");
                 builder.AddAttribute(113, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, RemoveUploadedFile));
+                builder.AddAttribute(113, "type", "button");
                 builder.AddAttribute(114, "class", "btn btn-danger text-white");
                 builder.AddMarkupContent(115, "<span class=\"oi oi-trash me-2\"></span> Remove");
                 builder.CloseElement();
