@@ -176,11 +176,10 @@ namespace ParcelPrep.Web.Client.Pages.Pickups
                 else if (value == "FEDEX")
                 {
                     // Only FEDEX refreshes _serviceTypes, because only FEDEX rows render a
-                    // dropdown; its single row starts as "Ground", which matches no option value
-                    // until the user picks one.
+                    // dropdown; its single row starts on the Ground option value.
                     _serviceTypes = new List<SelectItemVM> { new SelectItemVM { Text = "Ground", Value = "FEDEX_GROUND" }, new SelectItemVM { Text = "Express", Value = "FEDEX_2_DAY" } }.ToList();
                     tempServiceDisplayList = new List<string> { "Ground" };
-                    tempServiceList = new List<string> { "Ground" };
+                    tempServiceList = new List<string> { "FEDEX_GROUND" };
                 }
                 // tempServiceDisplayList and tempServiceList are paired by index, so both must
                 // have the same length and order; a shorter tempServiceList would throw here.
