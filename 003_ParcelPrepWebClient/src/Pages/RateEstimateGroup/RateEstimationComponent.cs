@@ -139,7 +139,7 @@ namespace ParcelPrep.Web.Client.Pages.RateEstimateGroup
             this.ErrorMessage = string.Empty;
             // A missing file stops submission here, after data-annotation validation has already
             // passed.
-            if (rateEstimateRequest.UploadRequest == null)
+            if (rateEstimateRequest.UploadRequest?.Data == null)
             {
                 FileToProcessMessage = "Please select a valid file";
                 _inputFileId = Guid.NewGuid().ToString();
