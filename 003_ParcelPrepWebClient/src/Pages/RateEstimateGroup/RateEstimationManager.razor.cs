@@ -101,15 +101,21 @@ namespace ParcelPrep.Web.Client.Pages.RateEstimateGroup
             await _authenticationManager.CurrentUser().ConfigureAwait(true);
 
             // The grid always reloads for the sub-client currently in the search component;
-            // result.Data replaces the whole list.
+            // on success, result.Data replaces the whole list.
             var result = await _rateEstimateClient.ViewRateEstimateGroup(subclientComponent.Search.SubclientName);
+            if (!result.Succeeded)
+            {
+                _toastService.ShowToast("Could not load rate estimate groups", ToastLevel.Error);
+                this.StateHasChanged();
+                return;
+            }
             groups = result.Data;
             if (showToast)
             {
                 _toastService.ShowToast("Rate estimate request is being processed", ToastLevel.Info);
             }
-            // This refresh toast shows on every call, so a submit shows two toasts: the processing
-            // notice and then this one.
+            // This refresh toast shows on every successful call, so a submit shows two toasts: the
+            // processing notice and then this one.
             _toastService.ShowToast("Rate estimate group has been refreshed", ToastLevel.Info);
             this.StateHasChanged();
         }
