@@ -143,9 +143,16 @@ namespace ParcelPrep.Web.Client.Pages.Rates
                 // 1024000 bytes (about 1 MB). The stream gets the same limit, so a larger file
                 // never reaches this read.
                 byte[] buffers = new byte[e.File.Size];
-                // A single ReadAsync may return fewer bytes than requested, and its count is not
-                // checked here.
-                await e.File.OpenReadStream(maxAllowedSize: maxFileSize).ReadAsync(buffers);
+                // A single ReadAsync may return fewer bytes than requested, so reading repeats
+                // until the buffer is full or the stream ends.
+                using var stream = e.File.OpenReadStream(maxAllowedSize: maxFileSize);
+                int totalRead = 0;
+                while (totalRead < buffers.Length)
+                {
+                    int read = await stream.ReadAsync(buffers, totalRead, buffers.Length - totalRead);
+                    if (read == 0) break;
+                    totalRead += read;
+                }
                 containerRateForm.FileToProcess = new UploadRequest
                 {
                     Data = buffers,
@@ -217,6 +224,7 @@ namespace ParcelPrep.Web.Client.Pages.Rates
                     formBuilder.AddMarkupContent(25, " \r\n                    ");
                     formBuilder.OpenElement(26, "button");
                     formBuilder.AddAttribute(27, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, RemoveUploadedFile));
+                    formBuilder.AddAttribute(27, "type", "button");
                     formBuilder.AddAttribute(28, "class", "btn btn-danger text-white");
                     formBuilder.AddMarkupContent(29, "<span class=\"oi oi-trash me-2\"></span> Remove\r\n                    ");
                     formBuilder.CloseElement();
