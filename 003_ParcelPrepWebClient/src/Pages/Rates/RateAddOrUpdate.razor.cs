@@ -36,7 +36,7 @@ namespace ParcelPrep.Web.Client.Pages.Rates
         [Inject] protected RatesClient _rateClient { get; set; } = default!;
         [Inject] private ServiceTypesClient _serviceTypesClient { get; set; } = default!;
         [Inject] protected ToastService _toastService { get; set; }
-        protected override async void OnInitialized()
+        protected override async Task OnInitializedAsync()
         {
             Console.WriteLine($"Is this a container? {IsContainer}");
             if (IsContainer)
@@ -70,7 +70,7 @@ namespace ParcelPrep.Web.Client.Pages.Rates
                 _toastService.ShowToast("The rate information has been saved", ToastLevel.Success);
                 // The dialog closes only on success. A failure keeps it open with the entered
                 // values.
-                Dialog.SubmitModal();
+                Dialog?.SubmitModal();
             }
             else
             {
