@@ -56,7 +56,7 @@ namespace ParcelPrep.Web.Client.Pages.Rates
             ErrorMessage = string.Empty;
 
             // No file chosen means no upload. The input is re-keyed so the user picks again.
-            if (rateForm.FileRequest is null)
+            if (rateForm.FileRequest is null || string.IsNullOrEmpty(rateForm.FileRequest.FileName))
             {
                 FileToProcessMessage = "Please select a valid file";
                 _inputFileId = Guid.NewGuid().ToString();
