@@ -43,9 +43,8 @@ namespace ParcelPrep.Web.Client.Pages.Recurly
         private int FkSubClientId;
         private RecurlyAccount AddOns;
         /// <summary>
-        /// Typeahead search callback. As a side effect it replaces RecurlyAddOns with the
-        /// subscriptions of the first matching account only, so the combo boxes list that account's
-        /// add-ons whatever the user picks afterwards.
+        /// Typeahead search callback. It only returns the matching accounts; the combo boxes list
+        /// the add-ons of the account the user selects.
         /// </summary>
         private async Task<IEnumerable<RecurlyAccount>> SearchAccount(string searchText)
         {
@@ -53,20 +52,23 @@ namespace ParcelPrep.Web.Client.Pages.Recurly
             {
                 if (response.Succeeded)
                 {
-                    // A null Data skips the subscription lookup, and the null is still returned to
-                    // the typeahead as the result set.
-                    if (response.Data != null)
-                        if (response.Data.Count > 0)
-                        {
-                            var res = await recurlySubscriptionAddOnClient.GetRecurlyAccountSubscriptions(response.Data.FirstOrDefault().RecurlyAccountId);
-                            RecurlyAddOns = res.Data;
-                        }
+                    // A null Data is returned to the typeahead as the result set.
                 }
             }
 
             // Data is returned even when Succeeded is false, so the typeahead gets whatever the
             // failed response carries.
             return response.Data; 
+        }
+
+        private async Task SelectAccount(RecurlyAccount account)
+        {
+            AddOns = account;
+            if (account != null)
+            {
+                var res = await recurlySubscriptionAddOnClient.GetRecurlyAccountSubscriptions(account.RecurlyAccountId);
+                RecurlyAddOns = res.Data;
+            }
         }
 
 
@@ -167,9 +169,8 @@ namespace ParcelPrep.Web.Client.Pages.Recurly
             builder.AddAttribute(6, "Placeholder", "Recurly Account Email");
             builder.AddAttribute(7, "SearchMethod", new Func<string, Task<IEnumerable<RecurlyAccount>>>(SearchAccount));
             builder.AddAttribute(8, "Value", AddOns);
-            // Only the selected account is stored here. The add-on list was already replaced
-            // during the search, not by this selection.
-            builder.AddAttribute(9, "ValueChanged", EventCallback.Factory.Create<RecurlyAccount>(this, new Action<RecurlyAccount>(account => { AddOns = account; })));
+            // The selected account is stored here and its add-ons are loaded for the combo boxes.
+            builder.AddAttribute(9, "ValueChanged", EventCallback.Factory.Create<RecurlyAccount>(this, new Func<RecurlyAccount, Task>(SelectAccount)));
             builder.AddAttribute(10, "ValueExpression", (Expression<Func<RecurlyAccount>>)(() => AddOns));
             builder.AddAttribute(11, "SelectedTemplate", (RenderFragment<RecurlyAccount>)(typeAhead => selected =>
             {
