@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.Json;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
@@ -55,7 +56,7 @@ namespace ParcelPrep.Web.Client.Pages.Site
         private async Task Edit(SiteVM vm)
         {
             await _addOrUpdateDialog.ShowModal();
-            await _addOrUpdate.LoadSite(vm);
+            await _addOrUpdate.LoadSite(JsonSerializer.Deserialize<SiteVM>(JsonSerializer.Serialize(vm)));
         }
 
         /// <summary>
