@@ -26,6 +26,8 @@ namespace ParcelPrep.Web.Client.Pages.SubClient
 
         private bool isSubmitDisabled = true;
 
+        private EditContext? currentEditContext;
+
         [Inject] private Microsoft.JSInterop.IJSRuntime JSRuntime { get; set; }
         [Inject] private SessionStorageAccessor _sessionStorageAccessor { get; set; }
         [Inject] private IAuthorizationService _authorizationService { get; set; }
@@ -47,6 +49,8 @@ namespace ParcelPrep.Web.Client.Pages.SubClient
         /// </summary>
         public async void SubmitModal()
         {
+            try
+            {
             var result = await Integration.AddConnection(Form);
             // A null Data counts as a failure even when the result reports success, so the user
             // gets the same error toast either way.
@@ -77,6 +81,11 @@ namespace ParcelPrep.Web.Client.Pages.SubClient
             // This runs on success and on failure alike, so the dialog is told to submit even
             // after an error toast.
             Dialog.SubmitModal();
+            }
+            catch (Exception)
+            {
+                Toast.ShowError("Connection could not be added");
+            }
         }
 
         public async Task CloseModal()
@@ -104,7 +113,7 @@ namespace ParcelPrep.Web.Client.Pages.SubClient
             builder.OpenComponent<EditForm>(0);
             builder.AddAttribute(1, "class", "pt-2");
             builder.AddAttribute(2, "Model", Form);
-            builder.AddAttribute(3, "ChildContent", (RenderFragment<EditContext>)(context => BuildFormContent));
+            builder.AddAttribute(3, "ChildContent", (RenderFragment<EditContext>)(context => { currentEditContext = context; return BuildFormContent; }));
             builder.CloseComponent();
         }
 
@@ -221,9 +230,9 @@ namespace ParcelPrep.Web.Client.Pages.SubClient
 
             builder.OpenElement(32, "div");
             builder.OpenElement(33, "button");
-            // Connect calls SubmitModal directly rather than through EditForm submission. The
-            // DataAnnotations rules are therefore not checked before AddConnection.
-            builder.AddAttribute(34, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(SubmitModal)));
+            // Connect calls SubmitModal directly rather than through EditForm submission, so the
+            // DataAnnotations rules are checked here before AddConnection.
+            builder.AddAttribute(34, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(() => { if (currentEditContext?.Validate() != false) SubmitModal(); })));
             builder.AddAttribute(35, "class", "btn btn-primary");
             builder.AddMarkupContent(36, "<span class=\"oi oi-circle-check me-2\"></span> Connect");
             builder.CloseElement();
