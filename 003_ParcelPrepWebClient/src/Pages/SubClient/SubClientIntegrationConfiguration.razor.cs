@@ -352,7 +352,11 @@ public class SubClientIntegrationConfiguration : ComponentBase
     {
         model.CustomerReferenceNumber1Source = value;
 
-        integrationConfigurationVM.FieldMappings.Where(fm => fm.DestinationProperty == "CustomerReferenceNumber1").FirstOrDefault()!.SourceProperty = model.CustomerReferenceNumber1Source;
+        var mapping = integrationConfigurationVM.FieldMappings.Where(fm => fm.DestinationProperty == "CustomerReferenceNumber1").FirstOrDefault();
+        if (mapping != null)
+        {
+            mapping.SourceProperty = model.CustomerReferenceNumber1Source;
+        }
     }
 
     /// <summary>
@@ -362,7 +366,11 @@ public class SubClientIntegrationConfiguration : ComponentBase
     {
         model.CustomerReferenceNumber2Source = value;
 
-        integrationConfigurationVM.FieldMappings.Where(fm => fm.DestinationProperty == "CustomerReferenceNumber2").FirstOrDefault()!.SourceProperty = model.CustomerReferenceNumber2Source;
+        var mapping = integrationConfigurationVM.FieldMappings.Where(fm => fm.DestinationProperty == "CustomerReferenceNumber2").FirstOrDefault();
+        if (mapping != null)
+        {
+            mapping.SourceProperty = model.CustomerReferenceNumber2Source;
+        }
     }
 
     /// <summary>
@@ -432,6 +440,11 @@ public class SubClientIntegrationConfiguration : ComponentBase
                 .Where(i => i.Type == "Psv")
                 .FirstOrDefault()
             ;
+
+            if (integrationConnection == null)
+            {
+                return productionLocations;
+            }
 
             Result<List<string>> result = await orderIntegrationsClient.GetProductionLocations(
                 DaldeZoCore.ParcelPrepExtensions.Models.Integration.IntegrationType.PrintSmithVisionIntegration,
@@ -662,6 +675,11 @@ public class SubClientIntegrationConfiguration : ComponentBase
         this.populateShippingCostWithPostage = value;
 
         var setting = integrationConfigurationVM?.Settings.Where(s => s.Setting == "PopulateShippingCostWithPostage")?.FirstOrDefault();
+
+        if (setting == null)
+        {
+            return;
+        }
 
         var settingValue = setting.IntegrationSettingValues.FirstOrDefault();
 
