@@ -151,18 +151,17 @@ namespace ParcelPrep.Web.Client.Pages.TrackNotificationConfiguration
                         return;
                     }
                 }
-                if (previousLogoFileName.HasValue())
-                {
-                    // The old logo is removed before the configuration is saved; if that save then
-                    // fails, the stored configuration still names the removed file.
-                    await client!.RemoveTrackingNotificationLogo(previousLogoFileName);
-                }
             }
 
             var result = await client!.SaveTrackNotificationConfiguration(configuration);
 
             if (result.Succeeded)
             {
+                // The old logo is removed only once the configuration no longer names it.
+                if (previousLogoFileName.HasValue() && previousLogoFileName != configuration.LogoFileName)
+                {
+                    await client!.RemoveTrackingNotificationLogo(previousLogoFileName);
+                }
                 _toastService.ShowToast("The track notification configuration information has been saved", ToastLevel.Success);
                 Dialog?.SubmitModal();
             }
@@ -201,7 +200,15 @@ namespace ParcelPrep.Web.Client.Pages.TrackNotificationConfiguration
         private async void CompleteModalOverwrite()
         {
             //Re-performing entire save operation a second time because this is not called from an OnSubmitEvent, causing values in the form to hit their annotations on submit and invalidate the save
-            await SaveConfiguration();
+            try
+            {
+                await SaveConfiguration();
+            }
+            catch (Exception)
+            {
+                ErrorMessage = "The track notification configuration information could not be saved.";
+            }
+            await InvokeAsync(StateHasChanged);
         }
 
         private void CloseModal()
