@@ -71,7 +71,7 @@ namespace ParcelPrep.Web.Client.Pages.UserManagement
             if (!string.IsNullOrEmpty(UserId))
             {
                 var result = await _usersClient.GetUserById(UserId);
-                currentUser = result.Data;
+                await LoadUser(result.Data);
             }
         }
 
