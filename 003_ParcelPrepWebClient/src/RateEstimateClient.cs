@@ -92,9 +92,8 @@ namespace ParcelPrep.Web.Client
 
         public async Task<IResult<List<RateEstimateManagementGridVM>>> ViewRateEstimateGroup(string name)
         {
-            // The name is concatenated without URL encoding, so characters such as '&' or '#' in
-            // it change the query.
-            var response = await this.httpClient.GetAsync("/RateEstimate/ViewRateEstimateGroups?subClientName=" + name);
+            // The name is URL encoded so characters such as '&' or '#' in it stay part of the value.
+            var response = await this.httpClient.GetAsync("/RateEstimate/ViewRateEstimateGroups?subClientName=" + Uri.EscapeDataString(name ?? string.Empty));
             return await response.Content.ReadFromJsonAsync<Result<List<RateEstimateManagementGridVM>>>();
         }
 
