@@ -47,8 +47,8 @@ namespace ParcelPrep.Web.Client
 
         public async Task<Result<ShippingAddressVM>> GetDefaultShippingAddress(string clientName)
         {
-            // clientName is appended without URL encoding.
-            var response = await httpClient.GetAsync("ShippingAddress/GetDefaultShippingAddress?clientName=" + clientName);
+            // clientName is URL encoded before it is appended.
+            var response = await httpClient.GetAsync("ShippingAddress/GetDefaultShippingAddress?clientName=" + Uri.EscapeDataString(clientName ?? string.Empty));
             return await response.Content.ReadFromJsonAsync<Result<ShippingAddressVM>>();
         }
 
