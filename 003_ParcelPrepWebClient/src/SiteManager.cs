@@ -1,5 +1,6 @@
 using Microsoft.Extensions.Logging;
 using ParcelPrep.Web.Domain.Models;
+using System.Globalization;
 using System.Net.Http.Json;
 using DaldeZoCore.Common.Models;
 
@@ -31,24 +32,23 @@ namespace ParcelPrep.Web.Client
         }
 
         /// <summary>
-        /// localDate is formatted with the current culture's DateTime.ToString, so the server must
-        /// parse that same format. The value is not URL encoded, and its spaces and '/' go into the
-        /// query as written.
+        /// localDate is formatted in the invariant sortable format, which the server parses the
+        /// same in any culture. The value is not URL encoded, and that format has no spaces or '/'.
         /// </summary>
         public async Task<DateTime> GetSiteLocalTimeStartOfDayInUtc(string siteName, DateTime localDate)
         {
-            var query = $"siteName={siteName}&localDate={localDate}";
+            var query = $"siteName={siteName}&localDate={localDate.ToString("s", CultureInfo.InvariantCulture)}";
             var response = await httpClient.GetAsync($"site/GetSiteLocalTimeStartOfDayInUtc?" + query);
             return await response.Content.ReadFromJsonAsync<DateTime>();
         }
 
         /// <summary>
-        /// Sends the same query format as the start-of-day call, so the same culture and encoding
+        /// Sends the same query format as the start-of-day call, so the same encoding
         /// caveats apply.
         /// </summary>
         public async Task<DateTime> GetSiteLocalTimeEndOfDayInUtc(string siteName, DateTime localDate)
         {
-            var query = $"siteName={siteName}&localDate={localDate}";
+            var query = $"siteName={siteName}&localDate={localDate.ToString("s", CultureInfo.InvariantCulture)}";
             var response = await httpClient.GetAsync($"site/GetSiteLocalTimeEndOfDayInUtc?" + query);
             return await response.Content.ReadFromJsonAsync<DateTime>();
         }

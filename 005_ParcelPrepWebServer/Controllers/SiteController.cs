@@ -28,7 +28,7 @@ namespace ParcelPrep.Web.Server.Controllers
         }
 
         /// <summary>
-        /// localDate arrives as the client culture's DateTime.ToString().
+        /// localDate arrives in the invariant sortable format.
         /// </summary>
         [HttpGet]
         public async Task<DateTime> GetSiteLocalTimeStartOfDayInUtc(string siteName, string localDate)
