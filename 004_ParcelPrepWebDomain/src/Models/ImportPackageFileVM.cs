@@ -69,10 +69,10 @@ namespace ParcelPrep.Web.Domain.Models
         public string GlobalId { get; set; } = Guid.NewGuid().ToString();
 
         /// <summary>
-        /// "hh" is the 12-hour clock with no AM/PM marker, so 01:00 and 13:00 give the same text.
-        /// Example: 13:05:09.123 on 2 Mar gives ...0302010509123.
+        /// "HH" is the 24-hour clock, so 01:00 and 13:00 give different text.
+        /// Example: 13:05:09.123 on 2 Mar gives ...0302130509123.
         /// </summary>
-        public string GlobalIdDate { get; set; } = DateTime.UtcNow.ToString("yyyyMMddhhmmssfff");
+        public string GlobalIdDate { get; set; } = DateTime.UtcNow.ToString("yyyyMMddHHmmssfff");
 
         public string Suggested_Error_Stat { get; set; }
         public string AddressCorrectionAppliedRule { get; set; }
