@@ -152,16 +152,16 @@ namespace ParcelPrep.Web.Domain.Processor
         /// </summary>
         private (string, string, string) GetCSV(string DropShipSiteCsz)
         {
-            // A null input throws here; text with fewer than two tokens throws on the state index
-            // below.
-            var csvList = DropShipSiteCsz.Split(" ");
+            // A null input is treated as empty text; text with fewer than two tokens gives an
+            // empty state below.
+            var csvList = (DropShipSiteCsz ?? string.Empty).Split(" ");
             string city = string.Empty;
             for (int i = 0; i < csvList.Length - 2; i++)
             {
                 city += " " + csvList[i];
             }
             // Double spaces produce empty tokens, which shift these positions.
-            string state = csvList[csvList.Length - 2];
+            string state = csvList.Length > 1 ? csvList[csvList.Length - 2] : string.Empty;
             string zip = csvList.LastOrDefault();
             return (city.Trim(), state, zip);
         }
