@@ -90,6 +90,8 @@ namespace ParcelPrep.Web.Domain.Processor
                 // The group is saved before the JSON is written; if the JSON upload then fails,
                 // the group stays stored and published.
                 var activeGroupresult = await this.activeGroupProcessor.AddActiveGroup(group);
+                if (activeGroupresult.Data <= 0)
+                    return Result<int>.Fail("Couldn't add active group for carrier markups");
 
                 var carriermarkupFile = new CarrierMarkupFileJson
                 {
