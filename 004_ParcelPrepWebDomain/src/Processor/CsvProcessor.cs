@@ -114,7 +114,7 @@ namespace ParcelPrep.Web.Domain.Processor
                     var row = line.Split(',');
                     var package = new ImportPackageFileVM();
                    
-                    package.RecordNumber = package.RecordNumber;
+                    package.RecordNumber = index;
                     package.RecipientName = row[headerDictionary[clientSelectedHeaders["RECIPIENTNAME"]]].Trim();
                     package.Address = row[headerDictionary[clientSelectedHeaders["TOADDRESS"]]].Trim();
                     package.Address2 = row[headerDictionary[clientSelectedHeaders["TOADDRESS2"]]].Trim();
