@@ -39,9 +39,12 @@ namespace ParcelPrep.Web.Domain.Processor
         {
             try
             {
-                // If the name does not resolve, subClientId falls back to 0 and the loop still
-                // runs with it. Nothing stops the save at this point.
+                // If the name does not resolve, the save stops here and a failure is returned.
                 var subClientIdResult = await this.subClientProcessor.GetSubClientIdFromName(request.SubClientName);
+                if (!subClientIdResult.Succeeded)
+                {
+                    return Result<BaseResponse>.Fail("Failed to update configuration");
+                }
                 int subClientId = subClientIdResult.Succeeded ? subClientIdResult.Data : 0;
 
                 // - Deleting a mapping is implemented as setting SourceProperty to blank but leaving Id to the mapping in question
@@ -84,8 +87,7 @@ namespace ParcelPrep.Web.Domain.Processor
                     }
                 }
 
-                // Success is reported even when the subclient lookup failed or every row was
-                // skipped.
+                // Success is reported even when every row was skipped.
                 return Result<BaseResponse>.Success(new BaseResponse { IsSuccessful = true, Message = string.Empty });
             }
             catch (Exception ex)
