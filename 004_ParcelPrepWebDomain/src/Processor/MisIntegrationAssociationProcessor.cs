@@ -58,9 +58,14 @@ public class MisIntegrationAssociationProcessor : IMisIntegrationAssociationProc
         try
         {
             var idResult = await subClientProcessor.GetSubClientIdFromName(misIntegrationAssociationVM.SubClientName);
-            // An unresolved name also becomes 0 here, and with no zero check an association can be
-            // updated or inserted under FkSubClientId 0.
+            // An unresolved name also becomes 0 here, and is then reported as a failure so that no
+            // association is updated or inserted under FkSubClientId 0.
             subClientId = idResult.Succeeded ? idResult.Data : 0;
+
+            if (subClientId == 0)
+            {
+                return Result<bool>.Fail("Failed to add mis integration association for subclient " + misIntegrationAssociationVM.SubClientName);
+            }
 
             // At most one association per sub-client and integration type is assumed; if several
             // match, only the first is updated.
@@ -105,8 +110,8 @@ public class MisIntegrationAssociationProcessor : IMisIntegrationAssociationProc
             var idResult = await subClientProcessor.GetSubClientIdFromName(subClientName);
             subClientId = idResult.Succeeded ? idResult.Data : 0;
 
-            // Unlike the other two methods, an unknown sub-client fails here instead of querying
-            // with id 0.
+            // As in AddMistIntegrationAssociation, an unknown sub-client fails here instead of
+            // querying with id 0.
             if (subClientId == 0)
             {
                 return Result<MisIntegrationAssociationVM>.Fail("Failed to retrieve mis integration associations for subclient " + subClientName);
