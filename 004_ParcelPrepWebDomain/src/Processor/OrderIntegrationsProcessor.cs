@@ -340,13 +340,12 @@ namespace ParcelPrep.Web.Domain.Processor
             catch(Exception ex)
             {
                 logger.LogError(ex, $"{nameof(GetAllIntegrationOrdersAsync)} failed: Message: {ex.Message} | Inner Exception: {ex.InnerException}");
-                // This path reports IsSuccessful = true even when an exception is caught, with an
+                // This path reports IsSuccessful = false when an exception is caught, with an
                 // empty order list and the exception text in Message. GetImportOrdersAsync
-                // therefore returns Success here, and callers can only see the failure through
-                // Message.
+                // therefore returns Fail here, carrying that Message.
                 return new IntegrationOrdersResponse
                 {
-                    IsSuccessful = true,
+                    IsSuccessful = false,
                     Message = ex.Message,
                     Orders = new List<OrderVM>()
                 };
