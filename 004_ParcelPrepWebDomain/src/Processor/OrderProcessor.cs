@@ -193,7 +193,7 @@ public class OrderProcessor : IOrderProcessor
                                 }
 
                                 concurrentOrderBag.Add(mapper.Map<OrderVM>(orderResult));
-                                updatedCount++;
+                                Interlocked.Increment(ref updatedCount);
                             }   
                             else
                             {
@@ -212,7 +212,7 @@ public class OrderProcessor : IOrderProcessor
                                 }
 
                                 concurrentOrderBag.Add(mapper.Map<OrderVM>(orderResult));
-                                createdCount++;
+                                Interlocked.Increment(ref createdCount);
                             }
                         }
                     });
