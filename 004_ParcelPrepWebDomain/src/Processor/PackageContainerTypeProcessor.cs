@@ -144,9 +144,8 @@ public class PackageContainerTypeProcessor : IPackageContainerTypeProcessor
         if(_packageContainerTypeLookup is null)
         {
             var packageContainerTypeList = await this.GetPackageContainerTypeLookup();
-            // If the lookup call fails its Data may be absent, and TryGetValue below would then
-            // throw.
-            _packageContainerTypeLookup = packageContainerTypeList.Data;
+            // If the lookup call fails its Data may be absent, and an empty lookup is used instead.
+            _packageContainerTypeLookup = packageContainerTypeList.Data ?? new Dictionary<string, string>();
         }
 
         foreach (var val in values)
