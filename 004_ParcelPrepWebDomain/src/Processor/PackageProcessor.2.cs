@@ -255,10 +255,10 @@ and [Package].FkPackagePostageStatementId IS NULL
             .ExecuteReader<ImportPackageGroupVM>(query, new SqlParameter("@LookbackDateUtc", lookbackDateUtc));
 
         var package = packages.FirstOrDefault();
-        // If any rule's query returns no row, the whole method returns null, including any groups
-        // already built for earlier rules.
+        // If a rule's query returns no row, only that rule is skipped; groups built for other
+        // rules are kept.
         if (package == null)
-          return null; // no packages for this subclient
+          continue; // no packages for this rule
 
         // A row with no package Id skips only this rule.
         if (package.LastPackageId == null)
