@@ -114,7 +114,7 @@ namespace ParcelPrep.Web.Domain.Processor
                             CarrierName = g.Key.CarrierCode,
                             ServiceType = g.Key.ServiceTypeCode,
                             Cost = hideCosts ? "hide" : string.Format("{0:C}", g.Select(u => u.Key.AmountInCents).ToList().Sum(x => x / 100m)),
-                            Children = g.GroupBy(e => new {e.Key.PackageId, e.Key.AmountInCents})
+                            Children = g.GroupBy(e => new {e.Key.PackageId, e.Key.AmountInCents, e.Key.ExpenseType})
                                 .Select(g => new IndividualPackageExpense{
                                     PackageId = g.Key.PackageId,
                                     ExpenseType = g.Single().Key.ExpenseType,
