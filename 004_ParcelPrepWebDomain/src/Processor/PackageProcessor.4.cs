@@ -84,9 +84,9 @@ namespace ParcelPrep.Web.Domain.Processor
             {
                 var siteNameList = siteNames.Split(',');
                 var subClientNameList = subClientNames.Split(',');
-                // A package qualifies if its site or its sub-client is listed. It must have a
-                // tracking number and be FIRST_CLASS.
-                var summary = await context.Packages.Where(p => (siteNameList.Contains(p.SiteName) || subClientNameList.Contains(p.SubClientName)) && p.TrackingNumber != null && p.ServiceType == "FIRST_CLASS" && p.LocalCreateDateCosmos >= startDate && p.LocalCreateDateCosmos < endDate.AddDays(1) && p.FkPackageEvents.Any(pe => pe.Status == "PROCESSED") && !p.FkPackageEvents.Any(pe => pe.Status == "DELETED"))
+                // A package qualifies if both its site and its sub-client are listed. It needs a
+                // tracking number unless it is FIRST_CLASS.
+                var summary = await context.Packages.Where(p => siteNameList.Contains(p.SiteName) && subClientNameList.Contains(p.SubClientName) && (p.TrackingNumber != null || p.ServiceType == "FIRST_CLASS") && p.LocalCreateDateCosmos >= startDate && p.LocalCreateDateCosmos < endDate.AddDays(1) && p.FkPackageEvents.Any(pe => pe.Status == "PROCESSED") && !p.FkPackageEvents.Any(pe => pe.Status == "DELETED"))
                     .Select(p => new NestedInvoiceExpenseSummaryByCarrierVM
                     {
                         ProcessedDate = p.LocalCreateDateCosmos.Date,
