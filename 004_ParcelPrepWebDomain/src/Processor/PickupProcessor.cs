@@ -77,11 +77,13 @@ namespace ParcelPrep.Web.Domain.Processor
 
         public async Task<CancelPickupResponse> CancelPickup(CancelPickupRequest request)
         {
+            PickupEvent pickupEventCancelRequested = null;
+            bool cancelEventInserted = false;
             try
             {
                 // The cancelled event is written before calling the service so the pickup history
                 // shows the cancellation at once.
-                PickupEvent pickupEventCancelRequested = new PickupEvent()
+                pickupEventCancelRequested = new PickupEvent()
                 {
                     CreateDateUtc = DateTime.UtcNow,
                     Description = "Pickup has been cancelled",
@@ -90,6 +92,7 @@ namespace ParcelPrep.Web.Domain.Processor
                 };
 
                 await pickupEventsRepository.InsertAsync(pickupEventCancelRequested);
+                cancelEventInserted = true;
 
                 var httpRequest = new HttpRequestMessage(HttpMethod.Post, $"/api/Pickup/CancelPickup");
                 httpRequest.Headers.Add("X-Api-Key", configuration.GetSection(Constants.ConfigSettings.CreatePackageApiKey)?.Value);
@@ -110,9 +113,13 @@ namespace ParcelPrep.Web.Domain.Processor
             }
             catch (Exception ex)
             {
-                // On an exception after the insert, the event is not deleted and stays in the
-                // history.
+                // On an exception after the insert, the event is deleted so it does not stay in
+                // the history.
                 logger.LogError($"CancelPickup " + ex.Message);
+                if (cancelEventInserted)
+                {
+                    await pickupEventsRepository.DeleteAsync(pickupEventCancelRequested.Id);
+                }
                 return new CancelPickupResponse { Message = "Could not create a pickup at this time" };
             }
         }
