@@ -88,10 +88,9 @@ namespace ParcelPrep.Web.Domain.Processor
                 }
 
                 var rateEstimateRequests = new List<RateEstimateJson>();
-                // The extension check is case-sensitive. A ".CSV" or ".XLSX" name, or any other
-                // extension, leaves the list empty, and the group is still recorded with a count
-                // of 0.
-                if (ext == ".csv")
+                // The extension check ignores case. Any other extension leaves the list empty,
+                // and the group is still recorded with a count of 0.
+                if (string.Equals(ext, ".csv", StringComparison.OrdinalIgnoreCase))
                 {
                     // Position is reset because the blob upload above read the stream to its end.
                     memory.Position = 0;
@@ -101,7 +100,7 @@ namespace ParcelPrep.Web.Domain.Processor
                     });
                     rateEstimateRequests = result.ToList();
                 }
-                else if (ext == ".xlsx")
+                else if (string.Equals(ext, ".xlsx", StringComparison.OrdinalIgnoreCase))
                 {
                     rateEstimateRequests = await excelProcessor.ReadFromExcelStreamToRateEstimate(memory, helperObjDict, request);
                 }
