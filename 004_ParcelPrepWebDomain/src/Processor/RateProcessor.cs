@@ -138,7 +138,7 @@ namespace ParcelPrep.Web.Domain.Processor
             bool isValid = true;
 
             decimal[] rateValues = { rate.CostZoneDdu, rate.CostZoneNdc, rate.CostZoneScf,
-                                 rate.ChargeZoneScf,
+                                 rate.ChargeZoneDdu, rate.ChargeZoneNdc, rate.ChargeZoneScf,
                                  rate.ChargeZone1, rate.ChargeZone2, rate.ChargeZone3,
                                  rate.ChargeZone4, rate.ChargeZone5, rate.ChargeZone6,
                                  rate.ChargeZone7, rate.ChargeZone8, rate.ChargeZone9,
