@@ -38,10 +38,9 @@ namespace ParcelPrep.Web.Domain.Processor
                 {
                     if (carrier == null)
                     {
-                        // Distinct removes only identical Type and Description pairs; one Type
-                        // with two Descriptions, such as the same type under two carriers, makes
-                        // ToDictionary throw and the lookup fail.
-                        result = serviceTypes.Data.Select(st => new { Type = st.Type, Description = st.Description }).Distinct().ToDictionary(t => t.Type, t => t.Description);
+                        // When one Type has several Descriptions, such as the same type under two
+                        // carriers, the first Description is kept.
+                        result = serviceTypes.Data.GroupBy(st => st.Type).ToDictionary(g => g.Key, g => g.First().Description);
                     }
                     else
                     {
