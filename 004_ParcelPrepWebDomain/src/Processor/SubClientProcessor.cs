@@ -525,7 +525,7 @@ namespace ParcelPrep.Web.Domain.Processor
 
         /// <summary>
         /// Same ranges as IsValidMarkup, applied to the subclient markup and the processing fee.
-        /// Every failure is recorded only when ProcessingPercentage has a value. There is no early
+        /// Each failure is recorded only when the checked field has a value. There is no early
         /// return, so the last failing check sets the message.
         /// </summary>
         private BaseResponse IsSubclientValidForAddOrUpdate(SubClientVM subClientVM)
@@ -536,7 +536,7 @@ namespace ParcelPrep.Web.Domain.Processor
             {
                 if (subClientVM.SubClientMarkupPercentage <= 0 || subClientVM.SubClientMarkupPercentage >= fullCost)
                 {
-                    if (subClientVM.ProcessingPercentage != null)
+                    if (subClientVM.SubClientMarkupPercentage != null)
                     {
                         baseResponse = new BaseResponse() { IsSuccessful = false, Message = "When using percentage value must land between 0 and 1" };
                     }
@@ -547,7 +547,7 @@ namespace ParcelPrep.Web.Domain.Processor
                 {
                     if (subClientVM.SubClientMarkupFlatFee < 0)
                     {
-                        if (subClientVM.ProcessingPercentage != null)
+                        if (subClientVM.SubClientMarkupFlatFee != null)
                         {
                             baseResponse = new BaseResponse() { IsSuccessful = false, Message = "Flat fee must be greater or equal to zero" };
                         }
@@ -561,7 +561,7 @@ namespace ParcelPrep.Web.Domain.Processor
                 {
                     if (subClientVM.ProcessingFlatFee < 0)
                     {
-                        if (subClientVM.ProcessingPercentage != null)
+                        if (subClientVM.ProcessingFlatFee != null)
                         {
                             baseResponse = new BaseResponse() { IsSuccessful = false, Message = "Flat fee must be greater or equal to zero" };
                         }
