@@ -53,8 +53,12 @@ namespace ParcelPrep.Web.Domain.Processor
                 // always fills it (null becomes false), so toggling flips between true and false.
                 user.Blocked = !user.Blocked;
                 // UpdateUserAsync reports failure through its result rather than throwing, so the
-                // success message below is returned even if the update did not apply.
-                await UpdateUserAsync(user);
+                // result is checked before the success message below is returned.
+                var updateResult = await UpdateUserAsync(user);
+                if (!updateResult.Succeeded)
+                {
+                    return updateResult;
+                }
                 var result = user.Blocked == true ?  "blocked" : "unblocked";
                 return Result.Success($"{user.Email} has been {result}");
             }
