@@ -24,9 +24,6 @@ namespace ParcelPrep.Web.Domain.Profiles
                 .ForMember(dst => dst.MarkupId, opt => opt.MapFrom(src => src.Id));
 
 
-            CreateMap<Models.ActiveGroupVM, Models.Markup.MarkupVM>()
-                .ForAllMembers(opt => opt.Ignore());
-
             // client groups to markups
             CreateMap<Models.ActiveGroupVM, Models.Markup.MarkupVM>()
                 .ForMember(dst => dst.ActiveGroupId, opt => opt.MapFrom(src => src.Id))
