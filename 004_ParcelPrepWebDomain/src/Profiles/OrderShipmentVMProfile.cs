@@ -36,11 +36,7 @@ namespace ParcelPrep.Web.Domain.Profiles
                 .ForMember(osvm => osvm.ToZip4, opt => opt.MapFrom(iosvm => this.Truncate(iosvm.ToZip4, 4)))
                 .ForMember(osvm => osvm.ToPhone, opt => opt.MapFrom(iosvm => this.Truncate(iosvm.ToPhone, 24)));
 
-            CreateMap<Invoice, OrderShipmentVM>();
-
             #region PSV Invoice to OrderShipmentVM
-            CreateMap<Invoice, OrderShipmentVM>()
-                .ForAllMembers(opt => opt.Ignore());
             CreateMap<Invoice, OrderShipmentVM>()
                 .ForMember(dst => dst.OrderShipmentStatus, opt => opt.MapFrom(src => "IMPORTED"))
                 .ForMember(dst => dst.IntegrationParentId, opt => opt.MapFrom(src => src.InvoiceId))
@@ -64,9 +60,6 @@ namespace ParcelPrep.Web.Domain.Profiles
             #endregion
 
             #region PSV Job to OrderShipmentVM
-            CreateMap<Job, OrderShipmentVM>();
-            CreateMap<Job, OrderShipmentVM>()
-                .ForAllMembers(opt => opt.Ignore());
             CreateMap<Job, OrderShipmentVM>()
                 .ForMember(dst => dst.IntegrationRecordId, opt => opt.MapFrom(src => src.JobId))
                 .ForMember(dst => dst.Description, opt => opt.MapFrom(src => src.Description))
