@@ -35,10 +35,6 @@ namespace ParcelPrep.Web.Domain.Profiles
                 .ForMember(ovm => ovm.FromZip5, opt => opt.MapFrom(iovm => Truncate(iovm.FromZip5, 5)))
                 .ForMember(ovm => ovm.FromZip4, opt => opt.MapFrom(iovm => Truncate(iovm.FromZip4, 4)))
                 .ForMember(ovm => ovm.FromPhone, opt => opt.MapFrom(iovm => Truncate(iovm.FromPhone, 24)));
-            CreateMap<Invoice, OrderVM>();
-
-            CreateMap<Invoice, OrderVM>()
-                .ForAllMembers(opt => opt.Ignore());
 
             // The invoice's bill-to address becomes the sender. Its Zip goes only into FromZip5,
             // and no invoice text is truncated here, unlike the imported orders.
