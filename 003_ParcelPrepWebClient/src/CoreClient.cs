@@ -28,9 +28,9 @@ namespace ParcelPrep.Web.Client
 
         public async Task<List<SelectItemVM>> GetSites(string clientName)
         {
-            // clientName is a path segment and is not encoded, so a slash or other reserved
-            // character in it alters the route.
-            var response = await httpClient.GetAsync($"core/GetSitesByClientName/{clientName}");
+            // clientName is a path segment and is URL encoded, so reserved characters in it stay
+            // part of the value.
+            var response = await httpClient.GetAsync($"core/GetSitesByClientName/{Uri.EscapeDataString(clientName ?? string.Empty)}");
             var sites = await response.Content.ReadFromJsonAsync<List<SelectItemVM>>();
             return sites ?? new();
         }
@@ -85,7 +85,7 @@ namespace ParcelPrep.Web.Client
         {
             // Values are joined with commas, e.g. ["A","B"] gives subClients=A,B. A value that
             // itself contains a comma would be split by the server.
-            var response = await httpClient.GetAsync($"core/GetSubClientDisplaySelections?subClients={string.Join(",",subClients)}");
+            var response = await httpClient.GetAsync($"core/GetSubClientDisplaySelections?subClients={Uri.EscapeDataString(string.Join(",",subClients))}");
             // A null body becomes a failed Result, so the next line can check Succeeded without a
             // null check.
             var result = await response.Content.ReadFromJsonAsync<Result<List<SelectItemVM>>>() ?? Result<List<SelectItemVM>>.Fail();
@@ -96,7 +96,7 @@ namespace ParcelPrep.Web.Client
 
         public async Task<List<SelectItemVM>> GetSiteDisplaySelections(List<string> sites)
         {
-            var response = await httpClient.GetAsync($"core/GetSiteDisplaySelections?sites={string.Join(",",sites)}");
+            var response = await httpClient.GetAsync($"core/GetSiteDisplaySelections?sites={Uri.EscapeDataString(string.Join(",",sites))}");
             var result = await response.Content.ReadFromJsonAsync<Result<List<SelectItemVM>>>() ?? Result<List<SelectItemVM>>.Fail();
             return result.Succeeded ? result.Data : new ();
         }

@@ -33,9 +33,7 @@ namespace ParcelPrep.Web.Client
     }
     public async Task<Result<List<PsvAccountSyncVM>>> GetAccountNames(IntegrationType type, string subClientName)
     {
-      // subClientName goes into the query unencoded, so a name with & or # would split or cut the
-      // query string.
-      var httpResponse = await httpClient.GetAsync($"orderintegrations/GetAccountNames?type={type}&subClientName={subClientName}");
+      var httpResponse = await httpClient.GetAsync($"orderintegrations/GetAccountNames?type={type}&subClientName={Uri.EscapeDataString(subClientName ?? string.Empty)}");
       return await httpResponse.Content.ReadFromJsonAsync<Result<List<PsvAccountSyncVM>>>() ?? new();
     }
 
@@ -75,7 +73,7 @@ namespace ParcelPrep.Web.Client
     {
       // Unlike the calls above, this one does not check Content and has no try block, so a failed
       // read throws to the caller.
-      var httpResponse = await httpClient.GetAsync($"orderintegrations/SyncPsvInvoices?subClientName={subClientName}");
+      var httpResponse = await httpClient.GetAsync($"orderintegrations/SyncPsvInvoices?subClientName={Uri.EscapeDataString(subClientName ?? string.Empty)}");
       return await httpResponse.Content.ReadFromJsonAsync<Result<PsvSyncStatusResponse>>() ?? new();
     }
 

@@ -39,10 +39,10 @@ namespace ParcelPrep.Web.Client
         /// <returns>A result containing a list of import package groups</returns>
         public async Task<Result<List<ImportPackageGroupVM>>> GetPackageImports(string subclientName)
         {
-            // The subclient name is placed in the query string without encoding. The status code
+            // The subclient name is URL encoded in the query string. The status code
             // is not checked, so an error response is parsed as a Result and may throw or yield
             // null.
-            return await (await httpClient.GetAsync($"Group/GetImportPackageGroups?subclientName={subclientName}")).Content.ReadFromJsonAsync<Result<List<ImportPackageGroupVM>>>();
+            return await (await httpClient.GetAsync($"Group/GetImportPackageGroups?subclientName={Uri.EscapeDataString(subclientName ?? string.Empty)}")).Content.ReadFromJsonAsync<Result<List<ImportPackageGroupVM>>>();
         }
 
         /// <summary>

@@ -11,8 +11,8 @@ namespace ParcelPrep.Web.Client
 {
     /// <summary>
     /// Client for the package endpoints: search, create, delete, label downloads, reports and
-    /// dashboard charts. Dates travel in the client's ToString() form and lists as one
-    /// comma-joined value, like the other clients.
+    /// dashboard charts. Dates travel in the invariant sortable form, names URL encoded, and lists
+    /// as one comma-joined value, like the other clients.
     /// </summary>
     public class PackageManager
     {
@@ -55,13 +55,13 @@ namespace ParcelPrep.Web.Client
 
         public async Task<int> GetPackageCountForEvs(string siteName)
         {
-            return await httpClient.GetFromJsonAsync<int>($"package/GetPackageCountForEvs?siteName={siteName}");
+            return await httpClient.GetFromJsonAsync<int>($"package/GetPackageCountForEvs?siteName={Uri.EscapeDataString(siteName ?? string.Empty)}");
         }
 
         public async Task<List<PackageChartDataVM>> GetPackageChartData(string siteName, string subClientName, DateTime startDate, DateTime endDate)
         {
             return await httpClient.GetFromJsonAsync<List<PackageChartDataVM>>(
-                $"package/GetPackageChartData?siteName={siteName}&subClientName={subClientName}&startDate={startDate}&endDate={endDate}");
+                $"package/GetPackageChartData?siteName={Uri.EscapeDataString(siteName ?? string.Empty)}&subClientName={Uri.EscapeDataString(subClientName ?? string.Empty)}&startDate={startDate:s}&endDate={endDate:s}");
         }
 
         public async Task<Result<List<PackageDetailEventsVM>>> GetPackageDetailTracking(int packageId)
@@ -72,32 +72,32 @@ namespace ParcelPrep.Web.Client
         public async Task<Result<List<NestedInvoiceExpenseSummaryByCarrierVM>>> GetNestedInvoiceExpenseSummaryByCarrier(string sites, string subClients, DateTime? startDate, DateTime? endDate)
         {
             return await httpClient.GetFromJsonAsync<Result<List<NestedInvoiceExpenseSummaryByCarrierVM>>>(
-                $"package/GetNestedInvoiceExpenseSummaryByCarrier?sites={sites}&subClients={subClients}&startDate={startDate}&endDate={endDate}");
+                $"package/GetNestedInvoiceExpenseSummaryByCarrier?sites={Uri.EscapeDataString(sites ?? string.Empty)}&subClients={Uri.EscapeDataString(subClients ?? string.Empty)}&startDate={startDate:s}&endDate={endDate:s}");
         }
 
         public object GetPackageInvoiceExpenseSummary(string sites, string subClients, DateTime? startDate, DateTime? endDate, string carrier)
         {
             var uri = navigationManager.ToAbsoluteUri(
-                $"package/GetPackageInvoiceExpenseSummary?sites={sites}&subClients={subClients}&startDate={startDate}&endDate={endDate}&carrier={carrier}");
+                $"package/GetPackageInvoiceExpenseSummary?sites={Uri.EscapeDataString(sites ?? string.Empty)}&subClients={Uri.EscapeDataString(subClients ?? string.Empty)}&startDate={startDate:s}&endDate={endDate:s}&carrier={carrier}");
             return new GridDevExtremeDataSource<PackageInvoiceExpenseSummaryVM>(httpClient, uri);
         }
 
         public async Task<Result<List<PackageDeliverySummaryVM>>> GetPackageDeliverySummaryByCarrier(string site, string subClient, DateTime? startDate, DateTime? endDate, bool useAcceptanceScan)
         {
             return await httpClient.GetFromJsonAsync<Result<List<PackageDeliverySummaryVM>>>(
-                $"package/GetPackageDeliverySummaryByCarrier?site={site}&subClient={subClient}&startDate={startDate}&endDate={endDate}&useAcceptanceScan={useAcceptanceScan}");
+                $"package/GetPackageDeliverySummaryByCarrier?site={Uri.EscapeDataString(site ?? string.Empty)}&subClient={Uri.EscapeDataString(subClient ?? string.Empty)}&startDate={startDate:s}&endDate={endDate:s}&useAcceptanceScan={useAcceptanceScan}");
         }
 
         public async Task<Result<List<PackageDeliverySummaryVM>>> GetPackageDeliverySummaryByServiceType(string site, string subClient, string carrier, DateTime? startDate, DateTime? endDate, bool useAcceptanceScan)
         {
             return await httpClient.GetFromJsonAsync<Result<List<PackageDeliverySummaryVM>>>(
-                $"package/GetPackageDeliverySummaryByServiceType?site={site}&subClient={subClient}&carrier={carrier}&startDate={startDate}&endDate={endDate}&useAcceptanceScan={useAcceptanceScan}");
+                $"package/GetPackageDeliverySummaryByServiceType?site={Uri.EscapeDataString(site ?? string.Empty)}&subClient={Uri.EscapeDataString(subClient ?? string.Empty)}&carrier={carrier}&startDate={startDate:s}&endDate={endDate:s}&useAcceptanceScan={useAcceptanceScan}");
         }
 
         public object GetPackageDeliverySummaryDetailsByServiceType(string site, string subClient, string carrier, string serviceType, DateTime? startDate, DateTime? endDate, bool useAcceptanceScan)
         {
             var uri = navigationManager.ToAbsoluteUri(
-                $"package/GetPackageDeliverySummaryDetailsByServiceType?site={site}&subClient={subClient}&carrier={carrier}&serviceType={serviceType}&startDate={startDate}&endDate={endDate}&useAcceptanceScan={useAcceptanceScan}");
+                $"package/GetPackageDeliverySummaryDetailsByServiceType?site={Uri.EscapeDataString(site ?? string.Empty)}&subClient={Uri.EscapeDataString(subClient ?? string.Empty)}&carrier={carrier}&serviceType={serviceType}&startDate={startDate:s}&endDate={endDate:s}&useAcceptanceScan={useAcceptanceScan}");
             return new GridDevExtremeDataSource<PackageDeliverySummaryDetailsVM>(httpClient, uri);
         }
 

@@ -20,11 +20,11 @@ namespace ParcelPrep.Web.Client
             this.logger = logger;
         }
         /// <summary>
-        /// siteName is concatenated without URL encoding.
+        /// siteName is URL encoded before it is concatenated.
         /// </summary>
         public async Task<DateTime> GetSiteLocalTime(string siteName)
         {
-            var query = $"siteName=" + siteName;
+            var query = $"siteName=" + Uri.EscapeDataString(siteName ?? string.Empty);
 
             var response = await httpClient.GetAsync($"site/GetSiteLocalTime?" + query);
             // The body is a bare DateTime, not wrapped in a Result.
@@ -33,22 +33,21 @@ namespace ParcelPrep.Web.Client
 
         /// <summary>
         /// localDate is formatted in the invariant sortable format, which the server parses the
-        /// same in any culture. The value is not URL encoded, and that format has no spaces or '/'.
+        /// same in any culture, and the site name is URL encoded.
         /// </summary>
         public async Task<DateTime> GetSiteLocalTimeStartOfDayInUtc(string siteName, DateTime localDate)
         {
-            var query = $"siteName={siteName}&localDate={localDate.ToString("s", CultureInfo.InvariantCulture)}";
+            var query = $"siteName={Uri.EscapeDataString(siteName ?? string.Empty)}&localDate={localDate.ToString("s", CultureInfo.InvariantCulture)}";
             var response = await httpClient.GetAsync($"site/GetSiteLocalTimeStartOfDayInUtc?" + query);
             return await response.Content.ReadFromJsonAsync<DateTime>();
         }
 
         /// <summary>
-        /// Sends the same query format as the start-of-day call, so the same encoding
-        /// caveats apply.
+        /// Sends the same query format as the start-of-day call.
         /// </summary>
         public async Task<DateTime> GetSiteLocalTimeEndOfDayInUtc(string siteName, DateTime localDate)
         {
-            var query = $"siteName={siteName}&localDate={localDate.ToString("s", CultureInfo.InvariantCulture)}";
+            var query = $"siteName={Uri.EscapeDataString(siteName ?? string.Empty)}&localDate={localDate.ToString("s", CultureInfo.InvariantCulture)}";
             var response = await httpClient.GetAsync($"site/GetSiteLocalTimeEndOfDayInUtc?" + query);
             return await response.Content.ReadFromJsonAsync<DateTime>();
         }

@@ -31,7 +31,7 @@ namespace ParcelPrep.Web.Client
       // callers must treat as "no date".
       if (StringUtility.HasValue(siteName))
       {
-        var queryParams = $"siteName={siteName}";
+        var queryParams = $"siteName={Uri.EscapeDataString(siteName ?? string.Empty)}";
         var response = await httpClient.GetAsync("webjob/GetLastCreateDateForCompletedEvsManifest?" + queryParams);
         var results = await response.Content.ReadFromJsonAsync<DateTime>();
         return results;
@@ -59,8 +59,7 @@ namespace ParcelPrep.Web.Client
 
     public async Task<bool> WebJobExistsForSite(string siteName, string jobType)
     {
-      // Both values are put in the query unencoded.
-      var queryParams = $"siteName={siteName}&jobType={jobType}";
+      var queryParams = $"siteName={Uri.EscapeDataString(siteName ?? string.Empty)}&jobType={jobType}";
       var response = await httpClient.GetAsync("webjob/WebJobExistsForSite?" + queryParams);
       var results = await response.Content.ReadFromJsonAsync<bool>();
 

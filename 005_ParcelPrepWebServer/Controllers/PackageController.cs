@@ -16,7 +16,7 @@ namespace ParcelPrep.Web.Server.Controllers
 {
     /// <summary>
     /// Packages: create one with its label, search, delete, stored labels, dashboard charts, the
-    /// EVS count and the reports. Dates arrive as the client culture's DateTime.ToString(), and
+    /// EVS count and the reports. Dates arrive in the invariant sortable format, and
     /// site and sub-client lists as one comma-joined value.
     /// </summary>
     [Authorize]

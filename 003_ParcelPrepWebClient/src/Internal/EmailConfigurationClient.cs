@@ -17,7 +17,7 @@ namespace ParcelPrep.Web.Client.Internal
 
         public async Task<Result<List<EmailServerConfigurationVM>>> GetEmailServerConfigurations(string clientName)
         {
-            return await httpClient.GetFromJsonAsync<Result<List<EmailServerConfigurationVM>>>($"emailconfiguration/GetEmailServerConfigurations?clientName={clientName}");
+            return await httpClient.GetFromJsonAsync<Result<List<EmailServerConfigurationVM>>>($"emailconfiguration/GetEmailServerConfigurations?clientName={Uri.EscapeDataString(clientName ?? string.Empty)}");
         }
 
         public async Task<Result> SaveEmailServerConfiguration(EmailServerConfigurationVM configuration)

@@ -150,7 +150,7 @@ public class FinancialClient
         }
 
         HttpResponseMessage httpResponse = await httpClient.GetAsync($"Financial/GetPaymentTransactions" +
-            $"?siteName={siteName}&accountId={accountId}&startDateTimeUtc={startDateTimeUtc.ToString(CultureInfo.InvariantCulture)}&endDateTimeUtc={endDateTimeUtc.ToString(CultureInfo.InvariantCulture)}");
+            $"?siteName={Uri.EscapeDataString(siteName ?? string.Empty)}&accountId={accountId}&startDateTimeUtc={startDateTimeUtc.ToString(CultureInfo.InvariantCulture)}&endDateTimeUtc={endDateTimeUtc.ToString(CultureInfo.InvariantCulture)}");
 
         if (!httpResponse.IsSuccessStatusCode)
         {

@@ -24,7 +24,7 @@ public class IntegrationManager
 
     public async Task<IResult<List<IntegrationConnectionVM>>?> GetConnections(string subClientName)
     {
-        var response = await httpClient.GetAsync($"IntegrationConnection/GetConnections?subClientName={subClientName}");
+        var response = await httpClient.GetAsync($"IntegrationConnection/GetConnections?subClientName={Uri.EscapeDataString(subClientName ?? string.Empty)}");
         return await response.Content.ReadFromJsonAsync<Result<List<IntegrationConnectionVM>>>();
     }
 

@@ -26,11 +26,11 @@ public class PickupManager
 
     /// <summary>
     /// Returns object so callers can bind it straight to a DevExpress grid. subClientName is
-    /// inserted unescaped, so characters like &amp; or spaces change the query.
+    /// URL encoded, so characters like &amp; or spaces stay part of the value.
     /// </summary>
     public object GetPickups(string subClientName)
     {
-        string query = $"subClientName={subClientName}";
+        string query = $"subClientName={Uri.EscapeDataString(subClientName ?? string.Empty)}";
         // The grid data source needs an absolute URI, unlike the relative paths the HttpClient
         // calls use.
         var uri = navigationManager.ToAbsoluteUri($"Pickup/GetPickups?{query}");

@@ -39,9 +39,8 @@ namespace ParcelPrep.Web.Client.Internal
 
         public async Task<Result<SubClientMarkupVM>> GetSubClientCarrierMarkup(string carrier, string subClientName)
         {
-            // Carrier and sub-client name go into the query string exactly as passed, with no
-            // encoding applied here.
-            var response = await _httpClient.GetAsync("SubClient/GetSubClientMarkup?carrier=" + carrier + "&subClientName=" + subClientName);
+            // The sub-client name is URL encoded; the carrier goes into the query as passed.
+            var response = await _httpClient.GetAsync("SubClient/GetSubClientMarkup?carrier=" + carrier + "&subClientName=" + Uri.EscapeDataString(subClientName ?? string.Empty));
 
             return await response.Content.ReadFromJsonAsync<Result<SubClientMarkupVM>>();
         }
@@ -69,13 +68,13 @@ namespace ParcelPrep.Web.Client.Internal
 
         public async Task<Result<string>> GetSubClientRecurlyAccount(string subClientName)
         {
-            var response = await _httpClient.GetAsync("SubClient/GetSubClientRecurlyAccount?subClientName=" + subClientName);
+            var response = await _httpClient.GetAsync("SubClient/GetSubClientRecurlyAccount?subClientName=" + Uri.EscapeDataString(subClientName ?? string.Empty));
             return await response.Content.ReadFromJsonAsync<Result<string>>();
         }
 
         public async Task<Result<bool>> IsSystemRateEnabled(string subClientName)
         {
-            var response = await _httpClient.GetAsync("SubClient/IsSystemRateEnabled?subClientName=" + subClientName);
+            var response = await _httpClient.GetAsync("SubClient/IsSystemRateEnabled?subClientName=" + Uri.EscapeDataString(subClientName ?? string.Empty));
             return await response.Content.ReadFromJsonAsync<Result<bool>>();
         }
 
@@ -87,7 +86,7 @@ namespace ParcelPrep.Web.Client.Internal
 
         public async Task<Result<string>> GetSiteNameBySubClientName(string subClientName)
         {
-            var response = await _httpClient.GetAsync("SubClient/GetSiteNameBySubClientName?subClientName=" + subClientName);
+            var response = await _httpClient.GetAsync("SubClient/GetSiteNameBySubClientName?subClientName=" + Uri.EscapeDataString(subClientName ?? string.Empty));
             // Unlike the other methods, this one never returns null: a body that deserializes to
             // null becomes a failed Result instead.
             return await response.Content.ReadFromJsonAsync<Result<string>>() ?? Result<string>.Fail("Could not retrieve site name");

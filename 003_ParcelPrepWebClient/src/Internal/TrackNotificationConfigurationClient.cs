@@ -18,7 +18,7 @@ namespace ParcelPrep.Web.Client.Internal
 
         public async Task<Result<List<TrackNotificationConfigurationVM>>> GetTrackNotificationConfigurations(string clientName)
         {
-            return await httpClient.GetFromJsonAsync<Result<List<TrackNotificationConfigurationVM>>>($"tracknotificationconfiguration/GetTrackNotificationConfigurations?clientName={clientName}");
+            return await httpClient.GetFromJsonAsync<Result<List<TrackNotificationConfigurationVM>>>($"tracknotificationconfiguration/GetTrackNotificationConfigurations?clientName={Uri.EscapeDataString(clientName ?? string.Empty)}");
         }
 
         public async Task<Result<List<MultiSelectVM>>> GetTrackNotificationCategories()
