@@ -32,8 +32,11 @@ namespace ParcelPrep.Web.Domain.Processor
             try
             {
                 var subClientIdResult = await this.subClientProcessor.GetSubClientIdFromName(request.SubClientName);
-                // An unknown sub client name falls back to id 0, so filters are then saved and
-                // read under sub client 0 rather than failing.
+                // An unknown sub client name fails the save rather than saving under sub client 0.
+                if (!subClientIdResult.Succeeded)
+                {
+                    return Result<BaseResponse>.Fail("Failed to update configuration");
+                }
                 var subClientId = subClientIdResult.Succeeded ? subClientIdResult.Data : 0;
 
                 foreach (var uiFilter in request.Filters)

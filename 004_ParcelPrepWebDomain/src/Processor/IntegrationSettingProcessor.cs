@@ -32,7 +32,11 @@ namespace ParcelPrep.Web.Domain.Processor
             try
             {
                 var subClientIdResult = await this.subClientProcessor.GetSubClientIdFromName(request.SubClientName);
-                // A failed name lookup gives sub client id 0, not an error.
+                // A failed name lookup fails the save rather than saving under sub client id 0.
+                if (!subClientIdResult.Succeeded)
+                {
+                    return Result<BaseResponse>.Fail("Failed to set configuration setting");
+                }
                 var subClientId = subClientIdResult.Succeeded ? subClientIdResult.Data : 0;
                 var uiIntegrationSetting = request.IntegrationSetting;
 
@@ -92,6 +96,10 @@ namespace ParcelPrep.Web.Domain.Processor
             try
             {
                 var subClientIdResult = await this.subClientProcessor.GetSubClientIdFromName(request.SubClientName);
+                if (!subClientIdResult.Succeeded)
+                {
+                    return Result<BaseResponse>.Fail("Failed to set configuration settings");
+                }
                 var subClientId = subClientIdResult.Succeeded ? subClientIdResult.Data : 0;
 
                 foreach (var uiIntegrationSetting in request.Settings)
