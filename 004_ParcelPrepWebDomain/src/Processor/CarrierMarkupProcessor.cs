@@ -48,9 +48,8 @@ namespace ParcelPrep.Web.Domain.Processor
                 // One stream serves both the archive upload and the spreadsheet read, so its
                 // position must be at the start before each.
                 var memory = new MemoryStream(upload.CarrierMarkupFile.Data);
-                // The format uses hh, a 12-hour clock, so names made twelve hours apart in the
-                // same day can coincide, e.g. 01 and 13 both yield 01.
-                var filename = $"carrierMarkup_{DateTime.UtcNow:yyyyMMddhhmmss}.json";
+                // The format uses HH, a 24-hour clock, so names made twelve hours apart differ.
+                var filename = $"carrierMarkup_{DateTime.UtcNow:yyyyMMddHHmmss}.json";
                 memory.Position = 0;
 
                 var carrierMarkupBlob = this.configuration.GetSection("CarrierMarkupStorageBlob").Value ?? string.Empty;
@@ -59,7 +58,7 @@ namespace ParcelPrep.Web.Domain.Processor
                 var fileType = Path.GetExtension(upload.CarrierMarkupFile.FileName);
                 // The archived spreadsheet keeps the uploaded file's extension and shares the
                 // timestamp pattern with the JSON name.
-                var fileNameExcel = $"carrierMarkupImport_{DateTime.UtcNow:yyyyMMddhhmmss}{fileType}";
+                var fileNameExcel = $"carrierMarkupImport_{DateTime.UtcNow:yyyyMMddHHmmss}{fileType}";
                 await this.fileHelper.UploadStreamToBlobAsync(memory, carrierMarkupBlob, fileNameExcel);
 
                 // This reads the stream after the blob upload, so it depends on that upload

@@ -346,7 +346,7 @@ namespace ParcelPrep.Web.Domain.Processor
 			var jsonString = JsonUtility<SubClientIntegrationJson>.Serialize(json);
 			var imporyJsonBlob = configuration.GetValue<string>("SubClientIntegrationFileImport");
 			await fileHelper.UploadListOfStringsToBlobAsync(new List<string>() { jsonString }, imporyJsonBlob,
-				$"AddConnectionWithAccessToken-{subClient.Name}-{DateTime.UtcNow:MMddyyyhhmmss}.json");
+				$"AddConnectionWithAccessToken-{subClient.Name}-{DateTime.UtcNow:MMddyyyHHmmss}.json");
 
 			// UPS always gets its tracking job here. FedEx and Psv create their jobs in
 			// ConnectIntegration instead.
@@ -377,7 +377,7 @@ namespace ParcelPrep.Web.Domain.Processor
 				json.SubClientName = subClient.Name;
 				var jsonString = JsonUtility<SubClientIntegrationJson>.Serialize(json);
 				await fileHelper.UploadListOfStringsToBlobAsync(new List<string>() { jsonString }, imporyJsonBlob,
-				$"RemoveConnection-{integration.Id}-{DateTime.UtcNow:MMddyyyhhmmss}.json");
+				$"RemoveConnection-{integration.Id}-{DateTime.UtcNow:MMddyyyHHmmss}.json");
 				return Result<bool>.Success(result);
 			}
 			catch (Exception ex)

@@ -70,14 +70,13 @@ namespace ParcelPrep.Web.Domain.Processor
 
                 var ext = System.IO.Path.GetExtension(request.UploadRequest.FileName);
                 // Two timestamps are taken with separate DateTime.UtcNow calls, so the stored
-                // original and the JSON file name can differ by a second. The "hh" format is a
-                // 12-hour clock, so 01:00 and 13:00 UTC give the same stamp, for example
-                // "20240101010000" for both.
-                var filename = request.SubClientName + "_RateEstimate_" + DateTime.UtcNow.ToString("yyyyMMddhhmmss") + ".json";
+                // original and the JSON file name can differ by a second. The "HH" format is a
+                // 24-hour clock, so 01:00 and 13:00 UTC give different stamps.
+                var filename = request.SubClientName + "_RateEstimate_" + DateTime.UtcNow.ToString("yyyyMMddHHmmss") + ".json";
 
                 // The original upload is stored under its own extension before any parsing, so it
                 // is kept even when reading or insert fails later.
-                await fileHelper.UploadStreamToBlobAsync(memory, RateEstimateRequestClient, request.SubClientName + "_OriginalRequest_" + DateTime.UtcNow.ToString("yyyyMMddhhmmss") + ext);
+                await fileHelper.UploadStreamToBlobAsync(memory, RateEstimateRequestClient, request.SubClientName + "_OriginalRequest_" + DateTime.UtcNow.ToString("yyyyMMddHHmmss") + ext);
 
                 var helperObjDict = new Dictionary<string, string>();
                 foreach (var ho in request.Request.HelperObjects)
@@ -167,14 +166,14 @@ namespace ParcelPrep.Web.Domain.Processor
                 // an unknown Id returns a plain failure.
                 var serviceTypeResult = await serviceTypeProcessor.GetServiceType(false, group.Carrier, group.ServiceType);
                 //Get File
-                string fileName = $"ServiceLevelRateEstimate_{DateTime.UtcNow.ToString("MMddyyyyhhmmss")}.xlsx";
+                string fileName = $"ServiceLevelRateEstimate_{DateTime.UtcNow.ToString("MMddyyyyHHmmss")}.xlsx";
                 // With a carrier, the name is built from the service type's description with
                 // spaces removed, for example "Ground Advantage" becomes "GroundAdvantage".
                 // Without a carrier the generic ServiceLevelRateEstimate name is used. The "hh"
                 // stamp is again a 12-hour clock.
                 if (StringUtility.HasValue(group.Carrier))
                 {
-                    fileName = $"{group.Carrier}_{serviceTypeResult.Data.Description.Replace(" ", "")}_{DateTime.UtcNow.ToString("MMddyyyyhhmmss")}.xlsx";
+                    fileName = $"{group.Carrier}_{serviceTypeResult.Data.Description.Replace(" ", "")}_{DateTime.UtcNow.ToString("MMddyyyyHHmmss")}.xlsx";
                 }
 
                 var RateEstimateResultBlob = configuration.GetSection("RateEstimateResultBlob").Value ?? string.Empty;

@@ -124,7 +124,7 @@ public class ShippingAddressProcessor : IShippingAddressProcessor
 
             //backup this file to Azure Blob Storage
             await this.fileHelper.UploadStreamToBlobAsync(upload.FileToProcess.OpenReadStream(), passportStorageBlob,
-                            "shippingAddressImport_" + DateTime.UtcNow.ToString("yyyyMMddhhmmss") + extension);
+                            "shippingAddressImport_" + DateTime.UtcNow.ToString("yyyyMMddHHmmss") + extension);
 
             /*
                 * Open Excel file and get necessary data out of each row.
