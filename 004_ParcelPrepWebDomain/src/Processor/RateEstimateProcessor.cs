@@ -243,7 +243,7 @@ namespace ParcelPrep.Web.Domain.Processor
                 if (isValidFile)
                 {
                     var clientHeaderList = new List<string>();
-                    if (ext == ".xlsx")
+                    if (string.Equals(ext, ".xlsx", StringComparison.OrdinalIgnoreCase))
                     {
                         // Headers and first row are both read from the same stream without
                         // resetting Position; the helpers are relied on to seek as they need.
@@ -255,7 +255,7 @@ namespace ParcelPrep.Web.Domain.Processor
                     }
 
                     var firstRow = new List<string>();
-                    if (ext == ".xlsx")
+                    if (string.Equals(ext, ".xlsx", StringComparison.OrdinalIgnoreCase))
                     {
                         firstRow = excelHelper.ReadFirstRowFromExcel(memory);
                     }
@@ -323,7 +323,7 @@ namespace ParcelPrep.Web.Domain.Processor
         private async Task<bool> IsFileValid(Stream stream, string ext)
         {
             var isValid = true;
-            if (ext == ".xlsx")
+            if (string.Equals(ext, ".xlsx", StringComparison.OrdinalIgnoreCase))
             {
                 isValid = !(await excelHelper.DoesExcelContainMultipleWorksheets(stream));
             }
