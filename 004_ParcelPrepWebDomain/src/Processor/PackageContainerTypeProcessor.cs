@@ -59,16 +59,8 @@ public class PackageContainerTypeProcessor : IPackageContainerTypeProcessor
             var res = await this.GetPackageContainerTypes();
             if (res.Succeeded)
             {
-                // Distinct removes only exact Type and Description pairs; one Type with two
-                // descriptions throws on the duplicate key, which yields Fail.
-                result = res.Data
-                            .Select(pct => new
-                            {
-                                Type = pct.Type,
-                                Description = pct.Description
-                            })
-                            .Distinct()
-                            .ToDictionary(t => t.Type, t => t.Description);
+                // When one Type has several Descriptions, the first Description is kept.
+                result = res.Data.GroupBy(pct => pct.Type).ToDictionary(g => g.Key, g => g.First().Description);
             }
         }
         catch (Exception ex)
