@@ -4,6 +4,7 @@ using ParcelPrep.Web.Client.Pages.Core;
 using ParcelPrep.Web.Domain.Models;
 using ParcelPrep.Web.Client.Internal;
 using ParcelPrep.Web.Client.Managers;
+using System.Text.Json;
 
 namespace ParcelPrep.Web.Client.Pages.Client
 {
@@ -56,7 +57,7 @@ namespace ParcelPrep.Web.Client.Pages.Client
         private async Task Edit(ClientVM vm)
         {
             await _addOrUpdateDialog.ShowModal();
-            await _addOrUpdate.LoadClient(vm);
+            await _addOrUpdate.LoadClient(JsonSerializer.Deserialize<ClientVM>(JsonSerializer.Serialize(vm)));
         }
 
         private async Task AddRow()

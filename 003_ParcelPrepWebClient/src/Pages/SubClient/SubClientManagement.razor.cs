@@ -1,4 +1,5 @@
 using System.Linq.Expressions;
+using System.Text.Json;
 using BlazorTable;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
@@ -105,7 +106,7 @@ public class SubClientManagement : ComponentBase
     private async Task Edit(SubClientVM vm)
     {
         await _addOrUpdateDialog.ShowModal();
-        await _addOrUpdate.LoadSubclient(vm);
+        await _addOrUpdate.LoadSubclient(JsonSerializer.Deserialize<SubClientVM>(JsonSerializer.Serialize(vm)));
     }
 
     /// <summary>
