@@ -146,12 +146,20 @@ public class EditEmailServerConfiguration : ComponentBase
     }
 
     /// <summary>
-    /// Must match the event's void signature, so exceptions thrown by the save are not observed by
-    /// any caller.
+    /// Must match the event's void signature, so exceptions thrown by the save are caught here and
+    /// shown as the error message.
     /// </summary>
     private async void CompleteModalOverwrite()
     {
-        await SaveConfiguration();
+        try
+        {
+            await SaveConfiguration();
+        }
+        catch (Exception)
+        {
+            ErrorMessage = "The email server configuration information could not be saved.";
+        }
+        await InvokeAsync(StateHasChanged);
     }
 
     private void CloseModal()
