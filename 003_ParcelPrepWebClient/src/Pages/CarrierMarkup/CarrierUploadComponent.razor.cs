@@ -39,7 +39,7 @@ namespace ParcelPrep.Web.Client.Pages.CarrierMarkup
         {
             ErrorMessage = string.Empty;
 
-            if (carrierMarkupForm.CarrierMarkupFile == null)
+            if (carrierMarkupForm.CarrierMarkupFile == null || string.IsNullOrEmpty(carrierMarkupForm.CarrierMarkupFile.FileName))
             {
                 FileToProcessMessage = $"Please select a valid file";
                 this._inputFileId = Guid.NewGuid().ToString();
@@ -62,9 +62,8 @@ namespace ParcelPrep.Web.Client.Pages.CarrierMarkup
             {
                 ErrorMessage = result.Messages.FirstOrDefault();
                 this._inputFileId = Guid.NewGuid().ToString();
-                // An empty UploadRequest rather than null keeps the null check in OnValidSubmit
-                // from catching it, while the markup hides the "Loaded file" line because FileName
-                // is empty.
+                // An empty UploadRequest has no file name, so OnValidSubmit refuses it and the
+                // markup hides the "Loaded file" line.
                 carrierMarkupForm.CarrierMarkupFile = new ParcelPrep.Web.Domain.Models.UploadRequest();
             }
 

@@ -46,9 +46,8 @@ namespace ParcelPrep.Web.Client.Pages.Rates
             ErrorMessage = string.Empty;
 
             // FileToProcess is null only before any file has loaded. After a failed upload or a
-            // removal it holds an empty UploadRequest rather than null, so this check does not
-            // catch those cases.
-            if (containerRateForm.FileToProcess == null)
+            // removal it holds an empty UploadRequest, which has no file name.
+            if (containerRateForm.FileToProcess == null || string.IsNullOrEmpty(containerRateForm.FileToProcess.FileName))
             {
                 FileToProcessMessage = "Please select a valid file";
                 _inputFileId = Guid.NewGuid().ToString();

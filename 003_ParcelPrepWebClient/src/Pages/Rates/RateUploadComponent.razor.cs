@@ -264,6 +264,7 @@ namespace ParcelPrep.Web.Client.Pages.Rates
                 builder.CloseElement();
                 builder.OpenElement(36, "button");
                 builder.AddAttribute(37, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, RemoveUploadedFile));
+                builder.AddAttribute(37, "type", "button");
                 builder.AddAttribute(38, "class", "btn btn-danger text-white");
                 builder.AddMarkupContent(39, "<span class=\"oi oi-trash me-2\"></span> Remove");
                 builder.CloseElement();
