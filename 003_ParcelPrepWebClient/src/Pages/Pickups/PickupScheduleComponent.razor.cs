@@ -104,9 +104,10 @@ namespace ParcelPrep.Web.Client.Pages.Pickups
 
                 if (response.IsSuccessful)
                 {
-                    // On success the popup is closed before the toast, so the number is shown
-                    // outside the form.
-                    await dxPopup.CloseModal();
+                    // On success the popup, when there is one, is closed before the toast, so the
+                    // number is shown outside the form.
+                    if (dxPopup != null)
+                        await dxPopup.CloseModal();
                     toastService.ShowSuccess($"Pickup schedule has been requested with number: {response.PickupRequestNumber}. Please allow a few minutes for pickup to show in the grid below");
                 }
                 else
