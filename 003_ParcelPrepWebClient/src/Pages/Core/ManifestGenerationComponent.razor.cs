@@ -45,10 +45,17 @@ public class ManifestGenerationComponent : ComponentBase, IDisposable
         // A reference is kept so the timer is disposed with the component.
         _timer = new Timer(async (_) =>
         {
-            EnableManifestGeneration = StringUtility.HasValue(SiteName) && await ShouldEnableManifestGeneration();
-            // The callback runs off the render flow, so the re-render has to be requested
-            // explicitly.
-            StateHasChanged();
+            try
+            {
+                EnableManifestGeneration = StringUtility.HasValue(SiteName) && await ShouldEnableManifestGeneration();
+                // The callback runs off the render flow, so the re-render has to be requested
+                // explicitly.
+                StateHasChanged();
+            }
+            catch (Exception)
+            {
+                // A failed check keeps the current state until the next one.
+            }
         }, null, DurationBeforeFirstCheckLastManifestGeneration, DurationBetweenCheckLastManifestGeneration);
     }
 
