@@ -186,8 +186,8 @@ public partial class CreateShipmentPackage
         // and estimates, so they are copied into both the local model and the child card's model.
         _orderShipmentPackageAttributes.ToIsPoBox = toShippingAddress.ToIsPoBox;
         _orderShipmentPackageAttributes.ToIsResidential = toShippingAddress.ToIsResidential;
-        _shipmentPackageAttributes.PackageAttributes.ToIsPoBox = toShippingAddress.ToIsPoBox;
-        _shipmentPackageAttributes.PackageAttributes.ToIsResidential = toShippingAddress.ToIsResidential;
+        _shipmentPackageAttributes.GetCurrentModel().ToIsPoBox = toShippingAddress.ToIsPoBox;
+        _shipmentPackageAttributes.GetCurrentModel().ToIsResidential = toShippingAddress.ToIsResidential;
         await _shipmentPackageAttributes.RefreshEstimates();
         // Package validity is recomputed after the estimates refresh, because the refresh can
         // change the current package model.
