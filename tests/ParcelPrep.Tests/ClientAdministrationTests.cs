@@ -31,5 +31,18 @@ namespace ParcelPrep.Tests
             Assert.Contains(await api.GetFromJsonAsync<List<SelectItemVM>>("core/GetSubclientsForSites/ADMINSITE"), s => s.Value == "ADMINSUB" && s.ParentValue == "ADMINSITE");
             Assert.Equal("ADMINSITE", (await api.GetFromJsonAsync<Result<SiteVM>>($"Site/GetSiteByIdAsync?siteId={site.Data}")).Data.Name);
         }
+
+        [Fact]
+        public async Task SubClientWithANegativeProcessingFlatFeeIsRefused()
+        {
+            var api = await this.factory.SignInAsync("System Administrator");
+            var client = await (await api.PostAsJsonAsync("Client/InsertClient", new { Name = "Fee Co", Description = "Fee Company" })).Content.ReadFromJsonAsync<Result<int>>();
+            var site = await (await api.PostAsJsonAsync("Site/InsertSite", new { FkClientId = client.Data, Name = "Fee Site", Description = "Fee Site", TimeZone = "CENTRAL" })).Content.ReadFromJsonAsync<Result<int>>();
+
+            var subClient = await (await api.PostAsJsonAsync("SubClient/InsertSubClient", new { FkSiteId = site.Data, Name = "Fee Sub", Description = "Fee Sub", ThreeDigitZipPrefix = "606", ProcessingFlatFee = -1m })).Content.ReadFromJsonAsync<Result<int>>();
+
+            Assert.False(subClient.Succeeded);
+            Assert.Equal("Flat fee must be greater or equal to zero", Assert.Single(subClient.Messages));
+        }
     }
 }
