@@ -76,7 +76,7 @@ namespace ParcelPrep.Web.Domain.Processor
         }
 
         /// <summary>
-        /// Built on the processor's own context (PackageProcessor.11.cs).
+        /// Built on the processor's own context (PackageProcessor.UspsUnusedLabels.cs).
         /// </summary>
         public async Task<IQueryable<PackageDetailVM>> GetUspsUnusedLabels(ReportsDbContext context, string siteNames, string subClientNames, DateTime startDate, DateTime endDate)
         {
@@ -105,7 +105,7 @@ namespace ParcelPrep.Web.Domain.Processor
         }
 
         /// <summary>
-        /// Built on the processor's own context (PackageProcessor.8.cs).
+        /// Built on the processor's own context (PackageProcessor.ImportPackageGroupData.cs).
         /// </summary>
         public async Task<IQueryable<ImportPackageGroupVM>> GetPackageGroups(ReportsDbContext context, string subClientName)
         {

@@ -202,7 +202,7 @@ namespace ParcelPrep.Web.Domain.Processor
 
         /// <summary>
         /// One row per service type of the carrier for a site and sub client, counted like the
-        /// carrier rows of PackageProcessor.7.cs.
+        /// carrier rows of PackageProcessor.DeliverySummaryByCarrier.cs.
         /// </summary>
         public async Task<IResult<List<PackageDeliverySummaryVM>>> GetPackageDeliverySummaryByServiceType(ReportsDbContext ctx, string siteName, string subclientName, string carrier, DateTime startDate, DateTime endDate, bool useAcceptanceScan)
         {

@@ -158,7 +158,7 @@ namespace ParcelPrep.Web.Domain.Processor
                     string.Empty;
     }
 
-    // Left out of the build: PackageProcessor.10.cs defines the same member over the carrier
+    // Left out of the build: PackageProcessor.TrackingAndUnmanifested.cs defines the same member over the carrier
     // tracking records of 002's model; this one needs Package.IsUsps and repository queries that
     // nothing else uses.
 #if OLDER_PACKAGE_DETAIL_EVENTS
@@ -194,7 +194,7 @@ namespace ParcelPrep.Web.Domain.Processor
 
     // Left out of the build: written against a data model 002 does not have (PackageGroupingRules,
     // SubClient.IsActive/AccountId, postage statement columns, Database.ExecuteReader).
-    // PackageProcessor.Fields.cs answers this member from the import groups (PackageProcessor.8.cs).
+    // PackageProcessor.Fields.cs answers this member from the import groups (PackageProcessor.ImportPackageGroupData.cs).
 #if PACKAGE_GROUPING_RULES
     public async Task<IQueryable<ImportPackageGroupVM>> GetPackageGroups(ReportsDbContext context, string subClientName)
     {
@@ -373,7 +373,8 @@ and [Package].FkPackagePostageStatementId IS NULL
 
     // Left out of the build: written against a data model 002 does not have (CarrierServiceTypes,
     // Package.FkLatestPackageEvent) and summary members PackageDeliverySummaryVM no longer has.
-    // PackageProcessor.Fields.cs forwards these members to PackageProcessor.6, .7 and .12.
+    // PackageProcessor.Fields.cs forwards these members to PackageProcessor.DeliverySummary.cs,
+    // .DeliverySummaryByCarrier.cs and .DeliverySummaryDetailsByServiceType.cs.
 #if CARRIER_SERVICE_TYPES
     public async Task<IResult<List<PackageDeliverySummaryVM>>> GetPackageDeliverySummary(ReportsDbContext context,
         string siteNames, string subClientNames, DateTime startDate, DateTime endDate, bool useAcceptanceScan)

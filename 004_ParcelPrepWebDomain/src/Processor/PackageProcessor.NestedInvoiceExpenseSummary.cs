@@ -73,7 +73,7 @@ namespace ParcelPrep.Web.Domain.Processor
 
         // Left out of the build: rows per date and carrier need a ProcessedDate that
         // NestedInvoiceExpenseSummaryByCarrierVM does not have; the per-carrier summary of
-        // PackageProcessor.5.cs fits the view model.
+        // PackageProcessor.NestedInvoiceExpenseSummaryByCarrier.cs fits the view model.
 #if NESTED_SUMMARY_BY_DATE_AND_CARRIER
         /// <summary>
         /// Same as the daily summary, but each row totals one date and carrier pair.
