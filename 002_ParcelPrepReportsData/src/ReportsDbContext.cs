@@ -118,7 +118,7 @@ modelBuilder.Entity<Package>(entity =>
                     .WithMany()
                     .HasForeignKey(pickup => pickup.FkSubClientId)
                     .IsRequired().OnDelete(DeleteBehavior.Restrict);
-                b.Navigation(account => account.FkSubClient);
+                b.Navigation(pickup => pickup.FkSubClient);
             });
             
             // Markups and MIS associations require a sub-client like pickups do, but use NoAction.

@@ -25,11 +25,11 @@ namespace ParcelPrep.Reports.Data.Repositories
         /// </summary>
         public async Task<string> GetZipCodeByBinCode(int activeGroupId, string binCode)
         {
-            using var binMaps = factory.CreateDbContext();
+            using var context = factory.CreateDbContext();
 
             // Synchronous FirstOrDefault, so the database call blocks the thread despite the async
             // signature.
-            return (binMaps.BinMaps.Where(c => c.FkActiveGroupId == activeGroupId && c.BinCode == binCode).Select(x => x.ZipCode).FirstOrDefault()) ?? string.Empty;
+            return (context.BinMaps.Where(c => c.FkActiveGroupId == activeGroupId && c.BinCode == binCode).Select(x => x.ZipCode).FirstOrDefault()) ?? string.Empty;
         }
     }
 }

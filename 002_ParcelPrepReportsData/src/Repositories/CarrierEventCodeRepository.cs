@@ -31,14 +31,14 @@ namespace ParcelPrep.Reports.Data.Repositories
         /// </summary>
         public async Task<List<CarrierEventCode>> GetAllEventCodes()
         {
-            using var carrierEventCodes = factory.CreateDbContext();
-            return carrierEventCodes.CarrierEventCodes.ToList();
+            using var context = factory.CreateDbContext();
+            return context.CarrierEventCodes.ToList();
         }
 
         public async Task<List<CarrierEventCode>> GetAllEventCodes(string carrier)
         {
-            using var carrierEventCodes = factory.CreateDbContext();
-            return carrierEventCodes.CarrierEventCodes.Where(x => x.Carrier == carrier).ToList();
+            using var context = factory.CreateDbContext();
+            return context.CarrierEventCodes.Where(x => x.Carrier == carrier).ToList();
         }
 
         /// <summary>

@@ -41,11 +41,11 @@ namespace ParcelPrep.Reports.Data.Repositories
                     // The left join keeps packages whose UspsContainerId has no container, giving
                     // them ContainerId 0. Packages with an empty or null UspsContainerId, or with
                     // any label error text, are excluded.
-                    var packagesToUpdateList = (from p in context.Packages
+                    var packageContainerLinks = (from p in context.Packages
                                                 join c in context.Containers
                                                 on p.UspsContainerId equals c.UspsContainerId
-                                                into cpcgroup
-                                                from subc in cpcgroup.DefaultIfEmpty()
+                                                into matchingContainers
+                                                from container in matchingContainers.DefaultIfEmpty()
                                                 where p.UspsContainerId != null
                                                         && p.UspsContainerId != string.Empty
                                                         && (p.ErrorLabelMessage == string.Empty
@@ -53,28 +53,28 @@ namespace ParcelPrep.Reports.Data.Repositories
                                                 select new
                                                 {
                                                     p.Id,
-                                                    ContainerId = subc == null ? 0 : subc.Id, p.UspsContainerId
+                                                    ContainerId = container == null ? 0 : container.Id, p.UspsContainerId
                                                 })
                                                 .ToList();
 
                     // The packages are loaded again as tracked entities so their foreign key can
                     // be set. The Id list is translated into a SQL IN clause, so a very large set
                     // of packages yields a very long parameter list.
-                    var packagesListToUpdate = context.Packages
-                                                    .Where(x => packagesToUpdateList.Select(y => y.Id)
+                    var packagesToUpdate = context.Packages
+                                                    .Where(x => packageContainerLinks.Select(y => y.Id)
                                                     .Contains(x.Id))
                                                     .ToList();
 
                     // Every package sharing a UspsContainerId gets the first matching container Id
                     // in the projection, so when two containers share a UspsContainerId only one
                     // of them is linked; packages with no matching container get 0.
-                    packagesListToUpdate.ForEach(x => x.FkContainerId = packagesToUpdateList.Where(y => y.UspsContainerId == x.UspsContainerId)
+                    packagesToUpdate.ForEach(x => x.FkContainerId = packageContainerLinks.Where(y => y.UspsContainerId == x.UspsContainerId)
                                                             .Select(b => b.ContainerId)
                                                             .FirstOrDefault());
 
                     // All changes are saved in one SaveChangesAsync call, so a failure leaves no
                     // package relinked.
-                    context.UpdateRange(packagesListToUpdate);
+                    context.UpdateRange(packagesToUpdate);
 
                     await context.SaveChangesAsync();
                 }

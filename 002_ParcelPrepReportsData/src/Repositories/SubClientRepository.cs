@@ -78,13 +78,13 @@ namespace ParcelPrep.Reports.Data.Repositories
         {
             using (var db = factory.CreateDbContext())
             {
-                var clientName = db.SubClients
+                var siteName = db.SubClients
                     .Include(x => x.FkSite.FkClient)
                     .Where(x => x.Id == Id)
                     .Select(x => x.FkSite.Name)
                     .FirstOrDefault();
 
-                return clientName ?? string.Empty;
+                return siteName ?? string.Empty;
             }
         }
 
@@ -126,13 +126,13 @@ namespace ParcelPrep.Reports.Data.Repositories
         {
             using (var context = factory.CreateDbContext())
             {
-                var userList = await context.SubClients
+                var subClients = await context.SubClients
                     .Where(x => x.IsPublished)
                     .OrderByDescending(y => y.CreateDateUtc)
                     .ToListAsync()
                     .ConfigureAwait(false);
 
-                return userList ?? new List<SubClient>();
+                return subClients ?? new List<SubClient>();
             }
         }
 
@@ -144,7 +144,7 @@ namespace ParcelPrep.Reports.Data.Repositories
         {
             using (var context = factory.CreateDbContext())
             {
-                var userList = await context.SubClients
+                var subClients = await context.SubClients
                     .Include(x => x.FkSite)
                     .ThenInclude(x => x.FkClient)
                     .Where(x => x.IsPublished && x.FkSite.FkClient.Name == clientName)
@@ -152,7 +152,7 @@ namespace ParcelPrep.Reports.Data.Repositories
                     .ToListAsync()
                     .ConfigureAwait(false);
 
-                return userList ?? new List<SubClient>();
+                return subClients ?? new List<SubClient>();
             }
         }
 
@@ -164,13 +164,13 @@ namespace ParcelPrep.Reports.Data.Repositories
         {
             using (var context = factory.CreateDbContext())
             {
-                var userList = await context.SubClients
+                var subClients = await context.SubClients
                     .Where(x => x.IsPublished && x.FkSite.Name == siteName)
                     .OrderByDescending(y => y.CreateDateUtc)
                     .ToListAsync()
                     .ConfigureAwait(false);
 
-                return userList ?? new List<SubClient>();
+                return subClients ?? new List<SubClient>();
             }
         }
 
