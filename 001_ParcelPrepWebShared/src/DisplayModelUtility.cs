@@ -176,11 +176,10 @@ namespace ParcelPrep.Web.Shared
 
         public static List<SelectItemVM> GetOutputLabelTypes()
         {
-            List<SelectItemVM> result = new List<SelectItemVM>
+            return new List<SelectItemVM>
             {
                 new SelectItemVM { Value = "PDF", Text = "PDF" },
             };
-            return result;
         }
 
         /// <summary>
@@ -189,23 +188,21 @@ namespace ParcelPrep.Web.Shared
         /// </summary>
         public static List<SelectItemVM> GetDestinationTypes()
         {
-            List<SelectItemVM> result = new List<SelectItemVM>
+            return new List<SelectItemVM>
             {
                 new SelectItemVM { Value = "DDU", Text = DestinationTypeLookup["DDU"] },
                 new SelectItemVM { Value = "SCF", Text = DestinationTypeLookup["SCF"] },
                 new SelectItemVM { Value = "ORIGIN", Text = DestinationTypeLookup["ORIGIN"] },
             };
-            return result;
         }
 
         public static List<SelectItemVM> GetRateTypes()
         {
-            List<SelectItemVM> result = new List<SelectItemVM>
+            return new List<SelectItemVM>
             {
                 new SelectItemVM { Value = "WEIGHT", Text = RateTypeLookup["WEIGHT"] },
                 new SelectItemVM { Value = "CUBIC", Text = RateTypeLookup["CUBIC"] },
             };
-            return result;
         }
 
         /// <summary>
@@ -274,7 +271,7 @@ namespace ParcelPrep.Web.Shared
 
         public static List<SelectItemVM> GetTimezones()
         {
-            List<SelectItemVM> result = new List<SelectItemVM>
+            return new List<SelectItemVM>
             {
                 new SelectItemVM { Value = "EASTERN", Text = TimeZoneLookup["EASTERN"] },
                 new SelectItemVM { Value = "CENTRAL", Text = TimeZoneLookup["CENTRAL"] },
@@ -283,7 +280,6 @@ namespace ParcelPrep.Web.Shared
                 new SelectItemVM { Value = "WESTERN_STANDARD", Text = TimeZoneLookup["WESTERN_STANDARD"] },
                 new SelectItemVM { Value = "PACIFIC", Text = TimeZoneLookup["PACIFIC"] },
             };
-            return result;
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace ParcelPrep.Reports.Data.Repositories
             {
                 // The Type check applies to every branch of the filter because the OR group is
                 // parenthesised.
-                var x = client.FkShippingAddresses.Where(sa =>
+                return client.FkShippingAddresses.Where(sa =>
                 (sa.Name != null && sa.Name.Contains(filter) ||
                 sa.Firm != null && sa.Firm.Contains(filter) ||
                 sa.AddressLine1 != null && sa.AddressLine1.Contains(filter) ||
@@ -76,8 +76,6 @@ namespace ParcelPrep.Reports.Data.Repositories
                 sa.Zip4 != null && sa.Zip4.Contains(filter) ||
                 sa.Phone != null && sa.Phone.Contains(filter))
                 && sa.Type == type).Count();
-
-                return x;
             }
             else
             {

@@ -247,7 +247,7 @@ namespace ParcelPrep.Reports.Data.Repositories
                 // Ordering by Id gives each page a stable order, which Skip/Take needs to avoid
                 // repeats or gaps between pages. The ThenBy only breaks ties and never applies,
                 // because Id is unique.
-                var datasets = await context.Containers.AsNoTracking()
+                return await context.Containers.AsNoTracking()
                                             .Include(c => c.FkContainerEvents)
                                             .Include(c => c.FkBin)
                                             .Where(c => c.SiteName == siteName
@@ -271,8 +271,6 @@ namespace ParcelPrep.Reports.Data.Repositories
                                                 FkContainerEvents = c.FkContainerEvents
                                             })
                                             .ToListAsync();
-
-                return datasets;
             }
         }
 
@@ -281,13 +279,11 @@ namespace ParcelPrep.Reports.Data.Repositories
             using (var context = factory.CreateDbContext())
             {
                 // Counts the same set that GetContainersForSummary pages through.
-                var total = await context.Containers.AsNoTracking()
+                return await context.Containers.AsNoTracking()
                                             .Where(c => c.SiteName == siteName
                                             && c.CreateDateUtcCosmos >= startDateUtc
                                             && !c.FkContainerEvents.Any(ce => ce.Status == ContainerConstants.ManifestedStatus))
                                             .CountAsync();
-
-                return total;
             }
         }
     }

@@ -15,11 +15,10 @@ public class ImportPackageEventsRepository(IReportsDbContextFactory factory, ILo
         // signature.
         ReportsDbContext context = factory.CreateDbContext();
         // Events come back newest first, ordered by creation time.
-        List<ImportPackageEvents> result = context.ImportPackageEvents
+        return context.ImportPackageEvents
             .Where(x => x.FkImportPackageGroupId == packageGroupId)
             .OrderByDescending(x => x.CreateDateUtc)
             .ToList();
-        return result;
     }
 
     public async Task<string?> GetStatus(int importPackageGroupId)
@@ -29,18 +28,16 @@ public class ImportPackageEventsRepository(IReportsDbContextFactory factory, ILo
             using var context = factory.CreateDbContext();
             // The latest event's status is taken as the group's current status; a group with no
             // events yields null.
-            var result = await context.ImportPackageEvents
+            return await context.ImportPackageEvents
             .Where(x => x.FkImportPackageGroupId == importPackageGroupId)
             .OrderByDescending(x => x.CreateDateUtc).Select(x => x.Status)
             .FirstOrDefaultAsync();
-
-            return result;
         }
-        catch (Exception s)
+        catch (Exception ex)
         {
             // Any failure is logged and reported as null, the same result as a group with no
             // events.
-            _logger.LogError("Error inside GetStatus: " + s.Message);
+            _logger.LogError("Error inside GetStatus: " + ex.Message);
             return null;
         }
     }

@@ -14,12 +14,10 @@ public class ImportPackageGroupRepository(IReportsDbContextFactory factory, ILog
     public async Task<ImportPackageGroup> GetCreatedGroupById(int id)
     {
         using var context = factory.CreateDbContext();
-        ImportPackageGroup importPackageGroup;
-        importPackageGroup = await context
+        return await context
             .ImportPackageGroups
             .Include(x => x.FkSubClient)
-            .FirstOrDefaultAsync(y => y.Id == id && y.Status == "CREATED");
-        return importPackageGroup ?? new ImportPackageGroup();
+            .FirstOrDefaultAsync(y => y.Id == id && y.Status == "CREATED") ?? new ImportPackageGroup();
     }
 
     public async Task<string> GetTimezoneByGroupIdAsync(int groupId)
@@ -48,15 +46,13 @@ public class ImportPackageGroupRepository(IReportsDbContextFactory factory, ILog
     public async Task<int> GetPackageGroupsCountAsync(string subclientName)
     {
         using var context = factory.CreateDbContext();
-        int count;
         // Counts the same filter as the paged query, so both agree on the total. The ordering has
         // no effect on the count.
-        count = await context
+        return await context
             .ImportPackageGroups
             .Where(x => x.FkSubClient.Name == subclientName)
             .OrderByDescending(x => x.CreateDateUtc)
             .CountAsync();
-        return count;
     }
     public async Task<List<Package>> GetPackagesLabelsByImportPackageGroupId(int groupId)
     {

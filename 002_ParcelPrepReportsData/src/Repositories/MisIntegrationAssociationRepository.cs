@@ -28,8 +28,7 @@ namespace ParcelPrep.Reports.Data.Repositories
             if (StringUtility.HasNoValue(apiUserName)) return new();
             using var context = factory.CreateDbContext();
             // The subclient is included because the context is disposed before callers read it.
-            var misIntegrationAssociations = await context.MisIntegrationAssociations.Where(x => x.ApiUserName == apiUserName).Include(x => x.FkSubClient).ToListAsync();
-            return misIntegrationAssociations ?? new();
+            return await context.MisIntegrationAssociations.Where(x => x.ApiUserName == apiUserName).Include(x => x.FkSubClient).ToListAsync() ?? new();
         }
     }
 }

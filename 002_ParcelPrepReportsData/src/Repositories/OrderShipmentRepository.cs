@@ -27,8 +27,7 @@ namespace ParcelPrep.Reports.Data.Repositories
         public async Task<OrderShipment> GetOrderShipmentByIdAsync(int id)
         {		
 			using ReportsDbContext context = factory.CreateDbContext();
-			var list = await context.OrderShipments.ToListAsync();
-			return list.FirstOrDefault(o => o.Id == id);
+			return (await context.OrderShipments.ToListAsync()).FirstOrDefault(o => o.Id == id);
 		}
 
 		public async Task<OrderShipment> CreateOrderShipmentAsync(OrderShipment orderShipment)

@@ -102,7 +102,7 @@ public class ShippingAddressRepository : BaseRepository<ShippingAddress>, IShipp
     {
         using (var context = factory.CreateDbContext())
         {
-            var addresses = context.ShippingAddresses
+            return context.ShippingAddresses
                 .Where(sa => sa.Name == shippingAddress.Name &&
                             sa.Firm == shippingAddress.Firm &&
                             sa.AddressLine1 == shippingAddress.AddressLine1 &&
@@ -113,9 +113,8 @@ public class ShippingAddressRepository : BaseRepository<ShippingAddress>, IShipp
                             sa.Zip4 == shippingAddress.Zip4 &&
                             sa.Phone == shippingAddress.Phone &&
                             sa.Type == shippingAddress.Type &&
-                            sa.FkClientId == shippingAddress.FkClientId);
-
-            return addresses.FirstOrDefault();
+                            sa.FkClientId == shippingAddress.FkClientId)
+                .FirstOrDefault();
         }
     }
 

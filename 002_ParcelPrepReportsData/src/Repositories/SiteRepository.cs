@@ -22,15 +22,13 @@ namespace ParcelPrep.Reports.Data.Repositories
         public async Task<List<Site>> GetAllPublishedSitesAsync()
         {
             using var context = factory.CreateDbContext();
-            var res = await context.Sites.Where(x => x.IsPublished).Include(x => x.FkClient).ToListAsync() ?? new List<Site>();
-            return res;
+            return await context.Sites.Where(x => x.IsPublished).Include(x => x.FkClient).ToListAsync() ?? new List<Site>();
         }
 
         public async Task<List<Site>> GetPublishedSitesByClientAsync(string clientName)
         {
             using var context = factory.CreateDbContext();
-            var res = await context.Sites.Where(x => x.IsPublished && x.FkClient.Name == clientName).Include(x => x.FkClient).ToListAsync() ?? new List<Site>();
-            return res;
+            return await context.Sites.Where(x => x.IsPublished && x.FkClient.Name == clientName).Include(x => x.FkClient).ToListAsync() ?? new List<Site>();
         }
 
         /// <summary>
@@ -42,23 +40,21 @@ namespace ParcelPrep.Reports.Data.Repositories
             using var context = factory.CreateDbContext();
             // Sub-clients and their integration connections are loaded eagerly because the context
             // is disposed before the caller reads them.
-            var result = await context.Sites.Include(x => x.FkClient).Include(x => x.FkSubClients)
+            return await context.Sites.Include(x => x.FkClient).Include(x => x.FkSubClients)
                 .ThenInclude(x => x.FkIntegrationConnections)
                 .Where(x => x.Name == name && x.IsPublished)
                 .OrderByDescending(y => y.CreateDateUtc)
                 .FirstOrDefaultAsync() ?? new Site();
-            return result;
         }
 
         public async Task<IList<Site>> GetAllSites()
         {
             using var context = factory.CreateDbContext();
-            var res = await context.Sites.Include(x => x.FkSubClients)
+            return await context.Sites.Include(x => x.FkSubClients)
                 .ThenInclude(x => x.FkIntegrationConnections).Include(x => x.FkClient)
                 .Where(x => x.IsPublished)
                 .OrderBy(y => y.Name)
                 .ToListAsync();
-            return res;
         }
 
         /// <summary>
@@ -76,8 +72,7 @@ namespace ParcelPrep.Reports.Data.Repositories
         {
             using var context = factory.CreateDbContext();
             // Takes the first published match with no ordering, unlike GetCurrentSite.
-            var response = await context.Sites.Where(x => x.IsPublished && x.Name == name).FirstOrDefaultAsync()?? new Site();
-            return response;
+            return await context.Sites.Where(x => x.IsPublished && x.Name == name).FirstOrDefaultAsync()?? new Site();
         }
 
 
