@@ -63,7 +63,7 @@ namespace ParcelPrep.Web.Domain.Processor
         {
             try
             {
-                var RateEstimateImportBlob = configuration.GetSection("RateEstimateRequestBlob").Value ?? string.Empty;
+                var rateEstimateRequestBlob = configuration.GetSection("RateEstimateRequestBlob").Value ?? string.Empty;
                 var RateEstimateRequestClient = configuration.GetSection("RateEstimateRequestClient").Value ?? string.Empty;
                 var memory = new MemoryStream(request.UploadRequest.Data);
                 memory.Position = 0;
@@ -145,7 +145,7 @@ namespace ParcelPrep.Web.Domain.Processor
                 await rateEstimateGroupRepository.InsertRateEstimateGroupEvent(g);
 
                 var serialized = JsonUtility<RateEstimateFileJson>.Serialize(json);
-                await fileHelper.UploadListOfStringsToBlobAsync(new List<string>() { serialized }, RateEstimateImportBlob, filename);
+                await fileHelper.UploadListOfStringsToBlobAsync(new List<string>() { serialized }, rateEstimateRequestBlob, filename);
                 return Result<int>.Success(createdGroup.Id);
             }
             catch (Exception ce)
@@ -169,8 +169,8 @@ namespace ParcelPrep.Web.Domain.Processor
                 string fileName = $"ServiceLevelRateEstimate_{DateTime.UtcNow.ToString("MMddyyyyHHmmss")}.xlsx";
                 // With a carrier, the name is built from the service type's description with
                 // spaces removed, for example "Ground Advantage" becomes "GroundAdvantage".
-                // Without a carrier the generic ServiceLevelRateEstimate name is used. The "hh"
-                // stamp is again a 12-hour clock.
+                // Without a carrier the generic ServiceLevelRateEstimate name is used. The "HH"
+                // stamp is again a 24-hour clock.
                 if (StringUtility.HasValue(group.Carrier))
                 {
                     fileName = $"{group.Carrier}_{serviceTypeResult.Data.Description.Replace(" ", "")}_{DateTime.UtcNow.ToString("MMddyyyyHHmmss")}.xlsx";
@@ -185,9 +185,9 @@ namespace ParcelPrep.Web.Domain.Processor
                 response.FileName = fileName;
                 return Result<BaseDownloadResponse>.Success(response);
             }
-            catch (Exception k)
+            catch (Exception ex)
             {
-                logger.LogError("RateEstimateDownload " + k.Message);
+                logger.LogError("RateEstimateDownload " + ex.Message);
                 return Result<BaseDownloadResponse>.Fail();
             }
         }
