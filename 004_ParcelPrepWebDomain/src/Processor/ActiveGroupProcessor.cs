@@ -457,7 +457,7 @@ namespace ParcelPrep.Web.Domain.Processor
                 // Global groups are published groups with no site, client or subclient. The query
                 // is returned without being run, so it is evaluated by the caller against the
                 // given context.
-                var globalEir = context.ActiveGroups.Where(x => x.Type == type && x.IsPublished==true  && (x.FkSubClientId == null && x.FkClientId == null && x.FkSiteId == null))
+                return context.ActiveGroups.Where(x => x.Type == type && x.IsPublished==true  && (x.FkSubClientId == null && x.FkClientId == null && x.FkSiteId == null))
                    .Select(x => new ActiveGroupGridItem()
                    {
                        Id = x.Id,
@@ -466,7 +466,6 @@ namespace ParcelPrep.Web.Domain.Processor
                        StartDateUTC = x.StartDateUtc,
                        CreateDateUTC = x.CreateDateUtc,
                    });
-                return globalEir;
             }
             catch (Exception ex)
             { return null; }
@@ -542,12 +541,12 @@ namespace ParcelPrep.Web.Domain.Processor
             // This query is deferred and is evaluated again on ToList, while firstItem is computed
             // separately with the same filter and order. Both pick the group with the latest start
             // already reached, ties going to the latest creation.
-            var x = map.Where(x => x.IsPublished == true).Where(x => today > x.StartDateUTC).OrderByDescending(x => x.StartDateUTC).ThenByDescending(x => x.CreateDateUTC);
+            var startedGroups = map.Where(x => x.IsPublished == true).Where(x => today > x.StartDateUTC).OrderByDescending(x => x.StartDateUTC).ThenByDescending(x => x.CreateDateUTC);
 
             var firstItem = map.Where(x => x.IsPublished == true).Where(x => today > x.StartDateUTC).OrderByDescending(x => x.StartDateUTC).ThenByDescending(x => x.CreateDateUTC).FirstOrDefault();
             // Every published group whose start has passed is marked archived first. Only the
             // newest one can be set back to active below, so at most one group per list is active.
-            x.ToList().ForEach(x => { x.IsArchive = true; x.IsPublished = true; });
+            startedGroups.ToList().ForEach(x => { x.IsArchive = true; x.IsPublished = true; });
 
             // A group is active only when its end date is later than now. An item with no end date
             // is never marked active, because comparing against a null DateTime gives false, so it

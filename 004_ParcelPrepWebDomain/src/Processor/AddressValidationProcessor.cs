@@ -41,9 +41,7 @@ namespace ParcelPrep.Web.Domain.Processor
             
             // The request object passed in is mutated above, so callers see the configured
             // identifiers on it after this call.
-            var response = await this.verifyConfirmApiClient.ProcessAddressAsync(processAddressRequest);
-
-            return response;
+            return await this.verifyConfirmApiClient.ProcessAddressAsync(processAddressRequest);
         }
 
         /// <summary>
@@ -55,9 +53,7 @@ namespace ParcelPrep.Web.Domain.Processor
         {
             // The incoming addresses are not copied into the request; the group request is sent as
             // constructed here.
-            var response = await this.verifyConfirmApiClient.ProcessAddressGroupAsync(new ProcessAddressGroupRequest());
-
-            return response;
+            return await this.verifyConfirmApiClient.ProcessAddressGroupAsync(new ProcessAddressGroupRequest());
         }
     }
 }

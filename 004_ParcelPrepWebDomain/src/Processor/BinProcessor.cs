@@ -70,7 +70,7 @@ namespace ParcelPrep.Web.Domain.Processor
                 var binVms = results.ToList();
                 foreach (var bin in binVms)
                 {
-                    var (city, state, zip) = GetCSV(bin.DropShipSiteCsz);
+                    var (city, state, zip) = SplitCityStateZip(bin.DropShipSiteCsz);
                     bin.DropShipSiteCity = city;
                     bin.DropShipSiteState = state;
                     bin.DropShipSiteZip = zip;
@@ -150,19 +150,19 @@ namespace ParcelPrep.Web.Domain.Processor
         /// earlier tokens rejoin as the city, e.g. "SAN ANTONIO TX 78201" gives ("SAN ANTONIO",
         /// "TX", "78201").
         /// </summary>
-        private (string, string, string) GetCSV(string DropShipSiteCsz)
+        private (string, string, string) SplitCityStateZip(string DropShipSiteCsz)
         {
             // A null input is treated as empty text; text with fewer than two tokens gives an
             // empty state below.
-            var csvList = (DropShipSiteCsz ?? string.Empty).Split(" ");
+            var parts = (DropShipSiteCsz ?? string.Empty).Split(" ");
             string city = string.Empty;
-            for (int i = 0; i < csvList.Length - 2; i++)
+            for (int i = 0; i < parts.Length - 2; i++)
             {
-                city += " " + csvList[i];
+                city += " " + parts[i];
             }
             // Double spaces produce empty tokens, which shift these positions.
-            string state = csvList.Length > 1 ? csvList[csvList.Length - 2] : string.Empty;
-            string zip = csvList.LastOrDefault();
+            string state = parts.Length > 1 ? parts[parts.Length - 2] : string.Empty;
+            string zip = parts.LastOrDefault();
             return (city.Trim(), state, zip);
         }
     }

@@ -125,9 +125,9 @@ namespace ParcelPrep.Web.Domain.Processor
                 var response = new BaseDownloadResponse();
                 // Downloads come from the archive container holding the uploaded spreadsheets, not
                 // the container for the JSON import files.
-                var carrierMarkupImportBlob = this.configuration.GetSection("CarrierMarkupStorageBlob").Value ?? string.Empty;
+                var carrierMarkupBlob = this.configuration.GetSection("CarrierMarkupStorageBlob").Value ?? string.Empty;
 
-                var  blobResult = await this.fileHelper.DownloadBlobAsByteArrayAsync(carrierMarkupImportBlob, fileName);
+                var  blobResult = await this.fileHelper.DownloadBlobAsByteArrayAsync(carrierMarkupBlob, fileName);
                 response.FileContents = blobResult;
                 response.FileName = fileName;
 
@@ -144,7 +144,7 @@ namespace ParcelPrep.Web.Domain.Processor
         {
             var carriermarkups = await excelProcessor.ReadFromExcelStream(memory, x=>
             {
-                var carriermarkup = new CarrierMarkupJson()
+                return new CarrierMarkupJson()
                 {
                     Carrier = x.Field("Carrier").GetString(),
                     ServiceType = x.Field("ServiceType").GetString(),
@@ -152,8 +152,6 @@ namespace ParcelPrep.Web.Domain.Processor
                     MarkupCostPercentage = Convert.ToDecimal(x.Field("MarkupCostPercentage").GetString()),
                     MarkupChargePercentage = Convert.ToDecimal(x.Field("MarkupChargePercentage").GetString()),
                 };
-
-                return carriermarkup;
             });
 
             return carriermarkups.ToList();

@@ -64,7 +64,7 @@ namespace ParcelPrep.Web.Domain.Processor
                 var result = mapper.Map<ContainerSearchResultVM>(container);
                 // Takes the first tracking entry in repository order, with no sort applied here;
                 // last known location fields stay unset when there are none.
-                var pickup = container.FkTrackContainers.FirstOrDefault();
+                var firstTrackingEntry = container.FkTrackContainers.FirstOrDefault();
                 // FirstOrDefault on a DateTime yields DateTime.MinValue when no MANIFESTED event
                 // exists, so MinValue is turned into null rather than shown as a date.
                 result.ManifestDate = manifestDate == DateTime.MinValue ? null : manifestDate;
@@ -74,12 +74,12 @@ namespace ParcelPrep.Web.Domain.Processor
                                                             .Select(x => x.Status)
                                                             .FirstOrDefault();
 
-                if (pickup != null)
+                if (firstTrackingEntry != null)
                 {
-                    result.LastKnownLocation = pickup.EventLocation;
-                    result.LastKnownDesc = pickup.EventDescription;
-                    result.LastKnownDate = pickup.EventDate;
-                    result.LastKnownZip = pickup.EventZip;
+                    result.LastKnownLocation = firstTrackingEntry.EventLocation;
+                    result.LastKnownDesc = firstTrackingEntry.EventDescription;
+                    result.LastKnownDate = firstTrackingEntry.EventDate;
+                    result.LastKnownZip = firstTrackingEntry.EventZip;
                 }
 
                 // Counts the mapped packages, which come from FkPackages via the mapping set up in

@@ -34,9 +34,9 @@ namespace ParcelPrep.Web.Domain.Processor
             try
             {
                 var subClients = await subClientRepository.GetSubClientsByClientName(clientName);
-                var existingVMs = await emailServerConfigurationRepository.GetAll();
+                var allConfigurations = await emailServerConfigurationRepository.GetAll();
                 // Loads every configuration and filters by client name in memory.
-                IEnumerable<EmailServerConfiguration> existingConfigurations = existingVMs.Where(x => x.FkClient.Name == clientName);
+                IEnumerable<EmailServerConfiguration> existingConfigurations = allConfigurations.Where(x => x.FkClient.Name == clientName);
 
                 var vm = mapper.Map<List<EmailServerConfigurationVM>>(existingConfigurations);
 

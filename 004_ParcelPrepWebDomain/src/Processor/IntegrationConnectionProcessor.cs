@@ -76,11 +76,11 @@ namespace ParcelPrep.Web.Domain.Processor
 		{
 			try
 			{
-				var clients = await subClientRepository.GetCurrentSubClient(subclient);
+				var currentSubClient = await subClientRepository.GetCurrentSubClient(subclient);
 				var result = (await integrationConnectionRepository.QueryAsync(x => x.FkSubClient.Name == subclient))
 					.Select(x => mapper.Map<IntegrationConnectionVM>(x)).ToList();
 
-				if (clients.UseMasterUpsAccount)
+				if (currentSubClient.UseMasterUpsAccount)
 				{
 					// If no stored row of this type exists, FirstOrDefault gives null and
 					// List.Remove(null) just returns false, so only the placeholder is added.
@@ -89,7 +89,7 @@ namespace ParcelPrep.Web.Domain.Processor
 					result.Add(new IntegrationConnectionVM { SubClientName = subclient, Type = "UPS", UseMasterUPSAccount = true });
 				}
 
-				if (clients.UseMasterFedExAccount)
+				if (currentSubClient.UseMasterFedExAccount)
 				{
 					var remove = result.Where(x => x.Type == "FedEx").FirstOrDefault();
 					result.Remove(remove);
@@ -97,7 +97,7 @@ namespace ParcelPrep.Web.Domain.Processor
 				}
 
 				// The flag is compared with "is true", so a null value counts the same as false.
-				if (clients.IsSystemRateEnabled is true)
+				if (currentSubClient.IsSystemRateEnabled is true)
 				{
 					var remove = result.Where(x => x.Type == "USPS").FirstOrDefault();
 					result.Remove(remove);
@@ -175,8 +175,8 @@ namespace ParcelPrep.Web.Domain.Processor
 					var mappedConnection = await InternalTestConnection(model);
 					if (mappedConnection.Succeeded && mappedConnection.Data)
 					{
-						var mainClient = await subClientRepository.GetCurrentSubClient(connection.SubClientName);
-						var data = await SaveConnection(mainClient, model);
+						var currentSubClient = await subClientRepository.GetCurrentSubClient(connection.SubClientName);
+						var data = await SaveConnection(currentSubClient, model);
 						return Result<string>.Success(JsonSerializer.Serialize(data));
 					}
 					else
@@ -201,7 +201,7 @@ namespace ParcelPrep.Web.Domain.Processor
 						return Result<string>.Fail("Client Secret is required");
 					}
 
-					var fedexjob = new WebJob
+					var psvJob = new WebJob
 					{
 						JobGroupName = subclient.FkSite.Name,
 						JobType = "PRINTSMITHVISIONTRANSACTION",
@@ -211,7 +211,7 @@ namespace ParcelPrep.Web.Domain.Processor
 						CreateDateUtc = DateTime.UtcNow
 					};
 
-					await webJobRepository.GetOrAddWebJob(fedexjob);
+					await webJobRepository.GetOrAddWebJob(psvJob);
 
 					// The Psv secret is encrypted here before the model is mapped and tested.
 					var aesKey = configuration.GetSection("UpsApis:Crypto").Get<AESKey>();
@@ -249,8 +249,8 @@ namespace ParcelPrep.Web.Domain.Processor
 							return Result<string>.Fail("Could not create association record for connection");
 						}
 
-						var mainClient = await subClientRepository.GetCurrentSubClient(connection.SubClientName);
-						var data = await SaveConnection(mainClient, model);
+						var currentSubClient = await subClientRepository.GetCurrentSubClient(connection.SubClientName);
+						var data = await SaveConnection(currentSubClient, model);
 						return Result<string>.Success(JsonSerializer.Serialize(data));
 					}
 					else
@@ -344,8 +344,8 @@ namespace ParcelPrep.Web.Domain.Processor
 			json.Action = "ADDCONNECTION";
 			json.SubClientName = subClient.Name;
 			var jsonString = JsonUtility<SubClientIntegrationJson>.Serialize(json);
-			var imporyJsonBlob = configuration.GetValue<string>("SubClientIntegrationFileImport");
-			await fileHelper.UploadListOfStringsToBlobAsync(new List<string>() { jsonString }, imporyJsonBlob,
+			var integrationFileImportBlob = configuration.GetValue<string>("SubClientIntegrationFileImport");
+			await fileHelper.UploadListOfStringsToBlobAsync(new List<string>() { jsonString }, integrationFileImportBlob,
 				$"AddConnectionWithAccessToken-{subClient.Name}-{DateTime.UtcNow:MMddyyyHHmmss}.json");
 
 			// UPS always gets its tracking job here. FedEx and Psv create their jobs in
@@ -368,7 +368,7 @@ namespace ParcelPrep.Web.Domain.Processor
 		{
 			try
 			{
-				var imporyJsonBlob = configuration.GetValue<string>("SubClientIntegrationFileImport");
+				var integrationFileImportBlob = configuration.GetValue<string>("SubClientIntegrationFileImport");
 				var integration = await integrationConnectionRepository.QueryFirstOrDefaultAsync(x => x.Id == id);
 				var subClient = await subClientRepository.GetById(integration.FkSubClientId);
 				var result = await integrationConnectionRepository.DeleteAsync(id);
@@ -376,7 +376,7 @@ namespace ParcelPrep.Web.Domain.Processor
 				json.Action = "REMOVECONNECTION";
 				json.SubClientName = subClient.Name;
 				var jsonString = JsonUtility<SubClientIntegrationJson>.Serialize(json);
-				await fileHelper.UploadListOfStringsToBlobAsync(new List<string>() { jsonString }, imporyJsonBlob,
+				await fileHelper.UploadListOfStringsToBlobAsync(new List<string>() { jsonString }, integrationFileImportBlob,
 				$"RemoveConnection-{integration.Id}-{DateTime.UtcNow:MMddyyyHHmmss}.json");
 				return Result<bool>.Success(result);
 			}
@@ -444,9 +444,9 @@ namespace ParcelPrep.Web.Domain.Processor
 				});
 				if (StringUtility.HasValue(tokenData.AccessToken))
 				{
-					var builder = configuration["UpsApis:EndpointUri"];
+					var endpointUri = configuration["UpsApis:EndpointUri"];
 					using var handler = new HttpClientHandler();
-					using var httpClient = new HttpClient(handler) { BaseAddress = new Uri(builder) };
+					using var httpClient = new HttpClient(handler) { BaseAddress = new Uri(endpointUri) };
 					// Every request carries a source tag, a fresh transaction id and a bearer
 					// token.
 					httpClient.DefaultRequestHeaders.Add("transactionSrc", "DaldeZo"); //your system name     

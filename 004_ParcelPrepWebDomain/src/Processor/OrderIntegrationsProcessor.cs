@@ -229,17 +229,17 @@ namespace ParcelPrep.Web.Domain.Processor
                     // Removals go to a copy, so the list being enumerated is never modified
                     // mid-loop, which would throw. An invoice stays only if at least one of its
                     // jobs has a listed job type.
-                    var invoiceInvoicesResult = psvInvoices.ToList();
+                    var keptInvoices = psvInvoices.ToList();
 
                     foreach (var psvInvoice in psvInvoices)
                     {
                         if (!psvInvoice.PsvJobSyncs.Select(j => j.JobType).ToList().Exists(jt => jobMethods.Contains(jt)))
                         {
-                            invoiceInvoicesResult.Remove(psvInvoice);
+                            keptInvoices.Remove(psvInvoice);
                         }
                     }
 
-                    psvInvoices = invoiceInvoicesResult;
+                    psvInvoices = keptInvoices;
                 }
 
                 var productionLocations = GetProductionLocationFilterValues(filters);
@@ -248,25 +248,25 @@ namespace ParcelPrep.Web.Domain.Processor
                 {
                     // Same copy-then-remove pattern as the job method filter. An invoice stays if
                     // any of its jobs is at a listed production location.
-                    var invoiceInvoicesResult = psvInvoices.ToList();
+                    var keptInvoices = psvInvoices.ToList();
 
                     foreach (var psvInvoice in psvInvoices)
                     {
                         if (!psvInvoice.PsvJobSyncs.Select(j => j.ProductionLocationName).ToList().Exists(jt => productionLocations.Contains(jt)))
                         {
-                            invoiceInvoicesResult.Remove(psvInvoice);
+                            keptInvoices.Remove(psvInvoice);
                         }
                     }
 
-                    psvInvoices = invoiceInvoicesResult;
+                    psvInvoices = keptInvoices;
                 }
 
                 var psvInvoiceIds = psvInvoices.Select(x => x.InvoiceId).ToList();
-                var sharedMisIntegrationAssociationSubClientIdsResult = await FilterInvoicesOnSharedMisIntegrationAssociations(psvInvoiceIds, request.SubClientName, request.IntegrationType);
+                var filteredInvoiceIdsResult = await FilterInvoicesOnSharedMisIntegrationAssociations(psvInvoiceIds, request.SubClientName, request.IntegrationType);
 
                 // If the shared-association lookup fails, the unfiltered ids are kept. An error
                 // there widens the import rather than emptying it.
-                psvInvoiceIds = sharedMisIntegrationAssociationSubClientIdsResult.Succeeded ? sharedMisIntegrationAssociationSubClientIdsResult.Data : psvInvoiceIds;
+                psvInvoiceIds = filteredInvoiceIdsResult.Succeeded ? filteredInvoiceIdsResult.Data : psvInvoiceIds;
 
                 // The invoice list is cut down to the surviving ids, so the loop below only builds
                 // orders the shared filter allowed.

@@ -156,30 +156,30 @@ public class OrderProcessor : IOrderProcessor
                 }
                 
                 await Parallel.ForEachAsync(request.Orders, new ParallelOptions { MaxDegreeOfParallelism = 20 },
-                    async (incomingShipment, ct) =>
+                    async (incomingOrder, ct) =>
                     {
-                        var redLockKey = $":SharedPsv:{apiUserName}:{incomingShipment.IntegrationRecordId}";
+                        var redLockKey = $":SharedPsv:{apiUserName}:{incomingOrder.IntegrationRecordId}";
                         using var sharedPsv = await lockManager.CreateLockAsync(redLockKey);
 
-                        var orders = await orderRepository.QueryAsync(x => x.Id == incomingShipment.Id || x.IntegrationRecordId == incomingShipment.IntegrationRecordId);
+                        var orders = await orderRepository.QueryAsync(x => x.Id == incomingOrder.Id || x.IntegrationRecordId == incomingOrder.IntegrationRecordId);
                         
                         // Determine if the incoming invoice exists in the PSV database and is assigned to a subclient other than the one who triggered this request.
                         var (invoiceExistsOnSharedPsv, subClientName) = InvoiceExistsOnSharedPsv(misIntegrationAssociationId, orders, misSharedIntegrationAssociations);
                         if (invoiceExistsOnSharedPsv)
                         {
-                            var assignedMessage = $"Cannot assign invoice {incomingShipment.IntegrationRecordId} to subclient {request.SubClientName}. " +
-                                          $"Invoice {incomingShipment.IntegrationRecordId} has already been assigned to subclient {subClientName}.";
+                            var assignedMessage = $"Cannot assign invoice {incomingOrder.IntegrationRecordId} to subclient {request.SubClientName}. " +
+                                          $"Invoice {incomingOrder.IntegrationRecordId} has already been assigned to subclient {subClientName}.";
                             
                             logger.LogInformation(assignedMessage);
                         }
                         else
                         {
-                            if (orders.FirstOrDefault(x => x.Id == incomingShipment.Id) != null)
+                            if (orders.FirstOrDefault(x => x.Id == incomingOrder.Id) != null)
                             {
-                                var mappedOrder = mapper.Map<Order>(incomingShipment);
+                                var mappedOrder = mapper.Map<Order>(incomingOrder);
                                 var orderResult = await orderRepository.UpdateAsync(mappedOrder);
                                 var mergeOrder = mapper.Map<OrderVM>(orderResult);
-                                foreach (var shipment in incomingShipment.OrderShipments)
+                                foreach (var shipment in incomingOrder.OrderShipments)
                                 {
                                     var shipmentResponse = await UpdateShipmentAsync(new OrderShipmentRequest()
                                     {
@@ -197,12 +197,12 @@ public class OrderProcessor : IOrderProcessor
                             }   
                             else
                             {
-                                var mappedOrder = mapper.Map<Order>(incomingShipment);
+                                var mappedOrder = mapper.Map<Order>(incomingOrder);
                                 mappedOrder.FkSubClientId = subClientId;
                                 mappedOrder.FkMisIntegrationAssociationId = misIntegrationAssociationId;
                                 var orderResult = await orderRepository.CreateOrderAsync(mappedOrder);
                                 var mergeOrder = mapper.Map<OrderVM>(orderResult);
-                                foreach (var shipment in incomingShipment.OrderShipments)
+                                foreach (var shipment in incomingOrder.OrderShipments)
                                 {
                                     var mapOrderShipment = mapper.Map<OrderShipment>(shipment);
                                     mapOrderShipment.OrderId = orderResult.Id;

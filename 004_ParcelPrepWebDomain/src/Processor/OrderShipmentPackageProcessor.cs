@@ -102,14 +102,14 @@ namespace ParcelPrep.Web.Domain.Processor
             {
                 var packageData = mapper.Map<Package>(package);
 
-                var isUsps = await subClientRepository.QueryAsync(
+                var restApiFlags = await subClientRepository.QueryAsync(
                     x => x.Name == package.SubClientName,
                     x => new { x.UseUspsRestApi }
                 );
                 // Only UseUspsRestApi is projected; the name is assumed to match a sub-client, so
                 // FirstOrDefault()! throws on an unknown name, and the catch turns that into a
                 // failed result.
-                if (isUsps.FirstOrDefault()!.UseUspsRestApi)
+                if (restApiFlags.FirstOrDefault()!.UseUspsRestApi)
                 {
                     // Update categories based on package container type and carrier
                     packageData.ProcessingCategory = (

@@ -215,8 +215,7 @@ namespace ParcelPrep.Web.Domain.Processor
                 List<OrderShipmentVM> orderShipmentVMs = new();
                 if (shipmentsNotDeleted != null)
                 {
-                    var result = Result<List<OrderShipmentVM>>.Success(mapper.Map<List<OrderShipmentVM>>(shipmentsNotDeleted));
-                    return result;
+                    return Result<List<OrderShipmentVM>>.Success(mapper.Map<List<OrderShipmentVM>>(shipmentsNotDeleted));
                 }
                 else
                 {
@@ -255,10 +254,10 @@ namespace ParcelPrep.Web.Domain.Processor
 
                 // Validation runs only after the shortcut above, so the status and empty-package
                 // rules apply to every other shipment.
-                var validationMessage = ValidateOrderShipmentForPackageShipping(orderShipment);
-                if (!validationMessage.Succeeded)
+                var validationResult = ValidateOrderShipmentForPackageShipping(orderShipment);
+                if (!validationResult.Succeeded)
                 {
-                    return validationMessage;
+                    return validationResult;
                 }
 
                 OrderShipmentFileRequestJson json = new OrderShipmentFileRequestJson()

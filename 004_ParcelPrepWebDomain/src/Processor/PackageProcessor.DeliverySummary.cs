@@ -61,7 +61,7 @@ public partial class PackageProcessor : IPackageProcessor
                         SiteName = p.SiteName,
                         SubClientName = p.SubClientName,
                         SubClientDescription = p.FkSubClient.Description,
-                        ProcessedDate = useAcceptanceScan ? p.LocalAcceptanceScan : (DateTime?)p.LocalCreateDateCosmos,
+                        ProcessedDate = useAcceptanceScan ? p.LocalAcceptanceScan : p.LocalCreateDateCosmos,
                         DeliveryDate = 
                             p.FkLatestTrackPackageEvent != null &&
                             p.FkLatestTrackPackageEvent.FkCarrierEventCode != null &&

@@ -44,7 +44,7 @@ namespace ParcelPrep.Web.Domain.Processor
                                                                             SiteName = p.SiteName,
                                                                             SubClientName = p.SubClientName,
                                                                             Carrier = p.Carrier,
-                                                                            ProcessedDate = useAcceptanceScan ? p.LocalAcceptanceScan : (DateTime?)p.LocalCreateDateCosmos,
+                                                                            ProcessedDate = useAcceptanceScan ? p.LocalAcceptanceScan : p.LocalCreateDateCosmos,
                                                                             DeliveryDate = (p.FkLatestTrackPackageEvent != null &&
                                                                                           p.FkLatestTrackPackageEvent.FkCarrierEventCode != null &&
                                                                                           p.FkLatestTrackPackageEvent.FkCarrierEventCode.IsStopTheClock &&                                                                                          

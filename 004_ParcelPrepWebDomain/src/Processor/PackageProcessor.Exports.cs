@@ -560,8 +560,7 @@ and [Package].FkPackagePostageStatementId IS NULL
 
     public async Task<decimal> GetPackageProcessedSystemChargeSum(int subClientId, string carrier, DateTime lookbackDateUtc)
     {
-      var systemChargeSum = await this.packageRepository.GetPackageProcessedSystemChargeSum(subClientId, carrier, lookbackDateUtc);
-      return systemChargeSum;
+      return await this.packageRepository.GetPackageProcessedSystemChargeSum(subClientId, carrier, lookbackDateUtc);
     }
   }
 }

@@ -37,7 +37,7 @@ namespace ParcelPrep.Web.Domain.Processor
                 // number. A null carrier means all carriers. The upper bound adds a day and is
                 // inclusive, so an endDate at midnight keeps everything up to and including
                 // midnight of the next day.
-                var query = context.Packages
+                return context.Packages
                     .AsNoTracking().Include(p => p.FkTrackPackages).Include(p => p.FkPackageEvents)
                     .Where(p => siteNameList.Contains(p.SiteName) && subClientNameList.Contains(p.SubClientName) &&
                        (p.TrackingNumber != null || p.ServiceType == "FIRST_CLASS") &&
@@ -65,7 +65,6 @@ namespace ParcelPrep.Web.Domain.Processor
                         ServiceType=p.ServiceType,
                         ServiceTypeDisplay=MapTypeToDisplayType(serviceTypeMap, p.ServiceType)
                     });
-                return query;
             }
             catch (Exception ex)
             {

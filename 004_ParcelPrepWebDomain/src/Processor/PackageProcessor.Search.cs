@@ -221,7 +221,7 @@ namespace ParcelPrep.Web.Domain.Processor
                         SubClientName = p.SubClientName,
                         Carrier = p.Carrier,
                         ServiceType = p.ServiceType,
-                        ProcessedDate = useAcceptanceScan ? p.LocalAcceptanceScan : (DateTime?)p.LocalCreateDateCosmos,
+                        ProcessedDate = useAcceptanceScan ? p.LocalAcceptanceScan : p.LocalCreateDateCosmos,
                         DeliveryDate = p.FkLatestTrackPackageEvent != null && p.FkLatestTrackPackageEvent.FkCarrierEventCode != null
                             && p.FkLatestTrackPackageEvent.FkCarrierEventCode.IsStopTheClock ? p.FkLatestTrackPackageEvent.EventDate : null
                     })

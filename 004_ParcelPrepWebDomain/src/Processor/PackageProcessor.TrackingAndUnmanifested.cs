@@ -71,7 +71,7 @@ namespace ParcelPrep.Web.Domain.Processor
             {
                 // Only a query is built here; it runs when the caller enumerates it, so errors in
                 // the database show up there and not in this catch block.
-                var query = packageRepository.GetUnmanifestedPackages(ctx, siteName, subClientName)
+                return packageRepository.GetUnmanifestedPackages(ctx, siteName, subClientName)
                     .Select(x => new PackageVM
                     {
                         Id = x.Id,
@@ -92,10 +92,8 @@ namespace ParcelPrep.Web.Domain.Processor
                         OutputLabelType = x.OutputLabelType,
                         Base64Label = x.Base64Label,
                         FkImportPackageGroupId = x.FkImportPackageGroupId,
-                        LocalCreateDateCosmos = (DateTime?)x.LocalCreateDateCosmos
+                        LocalCreateDateCosmos = x.LocalCreateDateCosmos
                     });
-
-                return query;
             }
             catch (Exception ex)
             {

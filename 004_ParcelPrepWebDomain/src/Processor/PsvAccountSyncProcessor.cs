@@ -38,8 +38,8 @@ namespace ParcelPrep.Web.Domain.Processor
             {
                 // An unknown name falls back to id 0, so the repository is queried with 0 instead
                 // of failing.
-                var subClient = await subClientProcessor.GetSubClientIdFromName(subClientName);
-                var subClientId = subClient.Succeeded ? subClient.Data : 0;
+                var subClientIdResult = await subClientProcessor.GetSubClientIdFromName(subClientName);
+                var subClientId = subClientIdResult.Succeeded ? subClientIdResult.Data : 0;
                 var accounts = await repository.GetAllPsvAccountSyncsForSubClient(subClientId);
 
                 return mapper.Map<List<PsvAccountSyncVM>>(accounts);

@@ -36,9 +36,9 @@ namespace ParcelPrep.Web.Domain.Processor
         {
             try
             {
-                var subClient = await subClientProcessor.GetSubClientIdFromName(subClientName);
+                var subClientIdResult = await subClientProcessor.GetSubClientIdFromName(subClientName);
                 // When the name lookup fails, id 0 is used and the query proceeds with it.
-                var subClientId = subClient.Succeeded ? subClient.Data : 0;
+                var subClientId = subClientIdResult.Succeeded ? subClientIdResult.Data : 0;
 
                 var invoices = await repository.GetAllPsvInvoiceSyncsForSubClient(subClientId);
 
@@ -71,8 +71,8 @@ namespace ParcelPrep.Web.Domain.Processor
         {
             try
             {
-                var subClient = await subClientProcessor.GetSubClientIdFromName(subClientName);
-                var subClientId = subClient.Succeeded ? subClient.Data : 0;
+                var subClientIdResult = await subClientProcessor.GetSubClientIdFromName(subClientName);
+                var subClientId = subClientIdResult.Succeeded ? subClientIdResult.Data : 0;
 
                 var invoices = await repository.GetAllPsvInvoiceSyncsForSubClientByFilterDate(subClientId, filterDateTime);
 

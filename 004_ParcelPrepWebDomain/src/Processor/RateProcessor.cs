@@ -226,7 +226,7 @@ namespace ParcelPrep.Web.Domain.Processor
                     };
 
                     //add new activeGroup
-                    var insertedSiteResult = await activeGroupProcessor.AddActiveGroup(activeGroup);
+                    var activeGroupIdResult = await activeGroupProcessor.AddActiveGroup(activeGroup);
 
                     //run insert
                     var rates = rateMapping.Select(x =>
@@ -237,14 +237,14 @@ namespace ParcelPrep.Web.Domain.Processor
                     // row, so the stamps can differ slightly within one upload.
                     rates.ForEach(x =>
                     {
-                        x.FkActiveGroupId = insertedSiteResult.Data;
+                        x.FkActiveGroupId = activeGroupIdResult.Data;
                         x.CreateDateUtc = DateTime.UtcNow;
                     });
 
                     await rateBulkRepository.BulkInsertAsync(rates);
 
                     // On success the caller gets the new group id, not a row count.
-                    return Result<int>.Success(insertedSiteResult.Data);
+                    return Result<int>.Success(activeGroupIdResult.Data);
                 }
 
                 // Reached only when validation fails. In that case no group is created and no
@@ -291,7 +291,7 @@ namespace ParcelPrep.Web.Domain.Processor
                     };
 
                     //add new activeGroup
-                    var insertedSiteResult = await activeGroupProcessor.AddActiveGroup(activeGroup);
+                    var activeGroupIdResult = await activeGroupProcessor.AddActiveGroup(activeGroup);
 
                     //run insert
                     var rates = rateMapping.Select(x =>
@@ -300,13 +300,13 @@ namespace ParcelPrep.Web.Domain.Processor
                     }).ToList();
                     rates.ForEach(x =>
                     {
-                        x.FkActiveGroupId = insertedSiteResult.Data;
+                        x.FkActiveGroupId = activeGroupIdResult.Data;
                         x.CreateDateUtc = DateTime.UtcNow;
                     });
 
                     await rateBulkRepository.BulkInsertAsync(rates);
 
-                    return Result<int>.Success(insertedSiteResult.Data);
+                    return Result<int>.Success(activeGroupIdResult.Data);
                 }
 
                 return Result<int>.Fail(isValidResult.Messages);

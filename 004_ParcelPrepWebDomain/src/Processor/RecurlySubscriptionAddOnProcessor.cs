@@ -22,13 +22,12 @@ public class RecurlySubscriptionAddOnProcessor : IRecurlySubscriptionAddOnProces
 
     public RecurlySubscriptionAddOnProcessor(ILogger<RecurlySubscriptionAddOnProcessor> logger,
         IMapper mapper,
-        IRecurlySubscriptionAddOnRepository recurlySubscriptionAddOnProcessor,
+        IRecurlySubscriptionAddOnRepository recurlySubscriptionAddOnRepository,
         IRecurlyService recurlyService)
     {
         this.logger = logger;
         this.mapper = mapper;
-        // The constructor parameter is named as a processor but is the add-on repository.
-        this.recurlySubscriptionAddOnRepository = recurlySubscriptionAddOnProcessor;
+        this.recurlySubscriptionAddOnRepository = recurlySubscriptionAddOnRepository;
         this.recurlyService = recurlyService;
     }
 
@@ -60,9 +59,9 @@ public class RecurlySubscriptionAddOnProcessor : IRecurlySubscriptionAddOnProces
     {
         try
         {
-            var recurlyAccounts = await recurlyService.GetAccountSubscriptions(accountId);
+            var subscriptionsResponse = await recurlyService.GetAccountSubscriptions(accountId);
 
-            return Result<List<RecurlyAddOn>>.Success(recurlyAccounts.AddOns);
+            return Result<List<RecurlyAddOn>>.Success(subscriptionsResponse.AddOns);
         }
         catch (Exception ex)
         {

@@ -107,12 +107,12 @@ namespace ParcelPrep.Web.Domain.Processor
         {
             var serviceTypes = await serviceTypeRepository.GetServiceTypes(false);
 
-            foreach (var serviceTypeVM in packages)
+            foreach (var package in packages)
             {
-                var serviceType = serviceTypes.FirstOrDefault(s => s.Carrier == serviceTypeVM.Carrier && s.Type == serviceTypeVM.ServiceType);
+                var serviceType = serviceTypes.FirstOrDefault(s => s.Carrier == package.Carrier && s.Type == package.ServiceType);
                 if (serviceType != null)
                 {
-                    serviceTypeVM.ServiceType = serviceType.Description;
+                    package.ServiceType = serviceType.Description;
                 }
             }
         }

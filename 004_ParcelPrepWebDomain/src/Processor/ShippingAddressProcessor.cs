@@ -118,12 +118,12 @@ public class ShippingAddressProcessor : IShippingAddressProcessor
             memory.Position = 0;
 
             // A missing setting becomes an empty container name rather than null.
-            string passportStorageBlob = this.configuration.GetSection("ShippingAddressImportStorageBlob").Value ?? string.Empty;
+            string importStorageBlob = this.configuration.GetSection("ShippingAddressImportStorageBlob").Value ?? string.Empty;
 
             string extension = Path.GetExtension(upload.FileToProcess.Name);
 
             //backup this file to Azure Blob Storage
-            await this.fileHelper.UploadStreamToBlobAsync(upload.FileToProcess.OpenReadStream(), passportStorageBlob,
+            await this.fileHelper.UploadStreamToBlobAsync(upload.FileToProcess.OpenReadStream(), importStorageBlob,
                             "shippingAddressImport_" + DateTime.UtcNow.ToString("yyyyMMddHHmmss") + extension);
 
             /*
@@ -222,12 +222,12 @@ public class ShippingAddressProcessor : IShippingAddressProcessor
                         ?? new List<ShippingAddressVM>();
 
         //check to see if non null fields contain values.
-        List<ShippingAddressVM>? nonNullableShippingAddresses = shippingAddresses
+        List<ShippingAddressVM>? incompleteShippingAddresses = shippingAddresses
                     .Where(sa => !ShippingAddressVM.ShippingAddressIsMinimallyValid(sa)).ToList();
 
-        if (nonNullableShippingAddresses == null)
+        if (incompleteShippingAddresses == null)
         {
-            nonNullableShippingAddresses = new List<ShippingAddressVM>();
+            incompleteShippingAddresses = new List<ShippingAddressVM>();
         }
 
         //check to see if invalid states are contained.
@@ -267,7 +267,7 @@ public class ShippingAddressProcessor : IShippingAddressProcessor
             messages.Add(message);
         }
 
-        if (nonNullableShippingAddresses.Any())
+        if (incompleteShippingAddresses.Any())
         {
             isValid = false;
 
@@ -310,9 +310,9 @@ public class ShippingAddressProcessor : IShippingAddressProcessor
         {
             // A missing setting becomes an empty container name. Any download error is logged and
             // null is returned, so callers must handle null.
-            string passportStorageBlob = this.configuration.GetSection("ShippingAddressImportTemplateStorageBlob").Value ?? string.Empty;
+            string templateStorageBlob = this.configuration.GetSection("ShippingAddressImportTemplateStorageBlob").Value ?? string.Empty;
 
-            return await this.fileHelper.DownloadBlobAsByteArrayAsync(passportStorageBlob, "ShippingAddressImportTemplate.xlsx");
+            return await this.fileHelper.DownloadBlobAsByteArrayAsync(templateStorageBlob, "ShippingAddressImportTemplate.xlsx");
         }
         catch (Exception e)
         {

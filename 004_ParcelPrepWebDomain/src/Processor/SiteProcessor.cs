@@ -67,16 +67,14 @@ namespace ParcelPrep.Web.Domain.Processor
         }
         public async Task<string> GetSiteTimeZone(string siteName)
         {
-            var timeZone = await siteRepository.GetSiteTimeZone(siteName);
-            return timeZone;
+            return await siteRepository.GetSiteTimeZone(siteName);
         }
         public async Task<DateTime> GetSiteLocalTimeStartOfDayInUtc(string siteName, DateTime localDate)
         {
             // The local date is converted as given, so callers pass local midnight to get the
             // start of the day.
-            var dateTime = localDate;
             var timeZone = await GetSiteTimeZone(siteName);
-            return TimeZoneUtility.GetUTCFromLocalTime(dateTime, timeZone);
+            return TimeZoneUtility.GetUTCFromLocalTime(localDate, timeZone);
         }
 
         public async Task<DateTime> GetSiteLocalTimeEndOfDayInUtc(string siteName, DateTime localDate)

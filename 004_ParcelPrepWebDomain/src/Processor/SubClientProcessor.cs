@@ -234,11 +234,11 @@ namespace ParcelPrep.Web.Domain.Processor
 
                 var siteName = await subClientRepository.GetSiteNameBySubClientId(request.SubClientId);
                
-                var sites = await subClientRepository.QueryAsync(x => x.Id == request.SubClientId, x => new { ClientName = x.FkSite.FkClient.Name, ClientDescription = x.FkSite.FkClient.Description });
+                var clients = await subClientRepository.QueryAsync(x => x.Id == request.SubClientId, x => new { ClientName = x.FkSite.FkClient.Name, ClientDescription = x.FkSite.FkClient.Description });
 
-                var client = sites.FirstOrDefault();
+                var client = clients.FirstOrDefault();
 
-                var importUrl = configuration.GetValue<string>("SubClientFileImport");
+                var subClientFileImportBlob = configuration.GetValue<string>("SubClientFileImport");
 
                 // Stops here with nothing changed if the subclient is missing or already
                 // published, so publishing happens once per subclient.
@@ -271,7 +271,7 @@ namespace ParcelPrep.Web.Domain.Processor
 
                     // The blob name is the subclient name plus local time to the minute. Two
                     // uploads for the same name within one minute get the same name.
-                    await fileHelper.UploadListOfStringsToBlobAsync(new List<string> {json}, importUrl, $"{subclient.Name}_{DateTime.Now:yyyyMMddHHmm}");
+                    await fileHelper.UploadListOfStringsToBlobAsync(new List<string> {json}, subClientFileImportBlob, $"{subclient.Name}_{DateTime.Now:yyyyMMddHHmm}");
 
                     // A null Recurly account id is sent as an empty string. This helper logs its
                     // own errors and never throws, so publishing carries on if the account file
@@ -351,7 +351,7 @@ namespace ParcelPrep.Web.Domain.Processor
         {
             try
             {
-                var fileHelperUrl = configuration.GetValue<string>("SubClientFileImport");
+                var subClientFileImportBlob = configuration.GetValue<string>("SubClientFileImport");
 
                 // The stored row is read before the update. The publish state and the rate flags
                 // tested below come from it, not from the incoming view model.
@@ -371,9 +371,9 @@ namespace ParcelPrep.Web.Domain.Processor
                     if (subclient.IsPublished)
                     {
                         var siteName = await subClientRepository.GetSiteNameBySubClientId(subclient.Id);
-                        var sites = await subClientRepository.QueryAsync(x => x.Id == subclient.Id, x => new { ClientName = x.FkSite.FkClient.Name, ClientDescription = x.FkSite.FkClient.Description });
+                        var clients = await subClientRepository.QueryAsync(x => x.Id == subclient.Id, x => new { ClientName = x.FkSite.FkClient.Name, ClientDescription = x.FkSite.FkClient.Description });
 
-                        var client = sites.FirstOrDefault();
+                        var client = clients.FirstOrDefault();
                         // Each update of a published subclient resets PublishedDateUtc to the
                         // current UTC time. At publish it was set from the request's time zone.
                         subclient.PublishedDateUtc = DateTime.UtcNow;
@@ -386,7 +386,7 @@ namespace ParcelPrep.Web.Domain.Processor
                         subclientFileJson.ClientName = client.ClientName;
 
                         var json = JsonUtility<SubClientFileJson>.Serialize(subclientFileJson);
-                        await fileHelper.UploadListOfStringsToBlobAsync(new List<string> { json }, fileHelperUrl, $"{subclientModel.Name}_{DateTime.Now:yyyyMMddHHmm}");
+                        await fileHelper.UploadListOfStringsToBlobAsync(new List<string> { json }, subClientFileImportBlob, $"{subclientModel.Name}_{DateTime.Now:yyyyMMddHHmm}");
 
                         // An account file is written only for an account id that is non-empty and
                         // not stored yet, and only when the stored subclient uses system rates or
@@ -463,27 +463,27 @@ namespace ParcelPrep.Web.Domain.Processor
         /// Percentage mode needs a value strictly between 0 and 1 (0.15 passes, 0 and 1 fail), and
         /// a null percentage passes. Flat-fee mode rejects only a negative fee, so null and 0 pass.
         /// </summary>
-        private BaseResponse IsValidMarkup(SubClientMarkupVM subClientVM)
+        private BaseResponse IsValidMarkup(SubClientMarkupVM markupVM)
         {
             var fullCost = 1;
             var baseResponse = new BaseResponse() { IsSuccessful = true };
-            if (subClientVM.IsUsingPercentage)
+            if (markupVM.IsUsingPercentage)
             {
-                if (subClientVM.MarkupPercentage <= 0 || subClientVM.MarkupPercentage >= fullCost)
+                if (markupVM.MarkupPercentage <= 0 || markupVM.MarkupPercentage >= fullCost)
                 {
-                    if (subClientVM.MarkupPercentage != null)
+                    if (markupVM.MarkupPercentage != null)
                     {
                         baseResponse = new BaseResponse() { IsSuccessful = false, Message = "When using percentage value must land between 0 and 1" };
                     }
                 }
             }
-            else if (!subClientVM.IsUsingPercentage)
+            else if (!markupVM.IsUsingPercentage)
             {
-                if (subClientVM.MarkupFlatFee != null)
+                if (markupVM.MarkupFlatFee != null)
                 {
-                    if (subClientVM.MarkupFlatFee < 0)
+                    if (markupVM.MarkupFlatFee < 0)
                     {
-                        if (subClientVM.MarkupFlatFee != null)
+                        if (markupVM.MarkupFlatFee != null)
                         {
                             baseResponse = new BaseResponse() { IsSuccessful = false, Message = "Flat fee must be greater or equal to zero" };
                         }
@@ -592,7 +592,7 @@ namespace ParcelPrep.Web.Domain.Processor
         {
             try
             {
-                var fileHelperUrl = configuration.GetValue<string>("AccountStorageBlob");
+                var accountStorageBlob = configuration.GetValue<string>("AccountStorageBlob");
                 var accountFileJson = new AccountFileJson
                 {
                     Balance = 0,
@@ -604,7 +604,7 @@ namespace ParcelPrep.Web.Domain.Processor
                 };
 
                 var json = JsonUtility<AccountFileJson>.Serialize(accountFileJson);
-                await fileHelper.UploadListOfStringsToBlobAsync(new List<string> {json}, fileHelperUrl, $"{subClientName}_{DateTime.Now:yyyyMMddHHmm}");
+                await fileHelper.UploadListOfStringsToBlobAsync(new List<string> {json}, accountStorageBlob, $"{subClientName}_{DateTime.Now:yyyyMMddHHmm}");
                 
             }
             catch (Exception ex)

@@ -27,8 +27,8 @@ namespace ParcelPrep.Web.Domain.Processor
             // Callers pass a 1-based page while the management API pages from zero, so page 1
             // requests API page 0. Page size is fixed at 10 and the total count is included so the
             // grid can compute the page count.
-            var result = new PaginationInfo(page - 1, 10, true);
-            var users = await _managementApiClient.Users.GetAllAsync(new GetUsersRequest { }, result);
+            var pagination = new PaginationInfo(page - 1, 10, true);
+            var users = await _managementApiClient.Users.GetAllAsync(new GetUsersRequest { }, pagination);
 
             return PaginatedResult<UserVM.Index>.Success(users.Select(x => new UserVM.Index
             {

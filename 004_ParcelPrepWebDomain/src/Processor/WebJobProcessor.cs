@@ -25,9 +25,7 @@ namespace ParcelPrep.Web.Domain.Processor
         /// </summary>
         public async Task<DateTime?> GetLastCreateDateForCompletedEvsManifest(string siteName)
         {
-            var lastCreateDate = await webJobRepository.GetLastCreateDateForCompletedEvsManifest(siteName);
-
-            return lastCreateDate;
+            return await webJobRepository.GetLastCreateDateForCompletedEvsManifest(siteName);
         }
 
 

@@ -12,7 +12,7 @@ namespace ParcelPrep.Web.Domain.Profiles
             // back to Bin, joined by single spaces.
             CreateMap<Bin, BinVM>()
                 .ReverseMap()
-                .ForPath(x=>x.DropShipSiteCsz, cnof => cnof.MapFrom(x=>x.DropShipSiteCity + " " + x.DropShipSiteState + " " + x.DropShipSiteZip));
+                .ForPath(x=>x.DropShipSiteCsz, opt => opt.MapFrom(x=>x.DropShipSiteCity + " " + x.DropShipSiteState + " " + x.DropShipSiteZip));
         }
     }
 }
