@@ -133,8 +133,7 @@ namespace ParcelPrep.Web.Client
                 // JavaScript call has finished with the stream.
                 using var streamRef = new DotNetStreamReference(stream: httpResponse.Content.ReadAsStream());
 
-                // The file name carries the local time down to the second, in twelve-hour form
-                // with no AM/PM marker, so downloads an hour or twelve apart can share a name. For
+                // The file name carries the local time down to the second on the 24-hour clock. For
                 // example 03:05:09 on 7 April 2024 gives Errored_Packages_04072024030509.xlsx.
                 await JS.InvokeVoidAsync("downloadFileFromStream","Errored_Packages_" + DateTime.Now.ToString("MMddyyyyHHmmss") +".xlsx", streamRef);
                 return Result.Success();
