@@ -136,14 +136,12 @@ namespace ParcelPrep.Web.Client
     {
       // Lists are sent as one comma-joined value, e.g. ["A","B"] becomes subClients=A,B; an empty
       // list sends an empty value.
-      var subclients = string.Join(",", subClients);
-      var httpResponse = await httpClient.GetAsync("ActiveGroup/GetActiveGroupsBySubClients?type=" + type + "&subClients=" + Uri.EscapeDataString(subclients));
+      var httpResponse = await httpClient.GetAsync("ActiveGroup/GetActiveGroupsBySubClients?type=" + type + "&subClients=" + Uri.EscapeDataString(string.Join(",", subClients)));
       return await httpResponse.Content.ReadFromJsonAsync<Result<IEnumerable<ActiveGroupGridItem>>>() ?? new();
     }
     public async Task<Result<IEnumerable<ActiveGroupGridItem>>> GetActiveGroupsBySites(string type, List<string> sites)
     {
-      var Sites = string.Join(",", sites);
-      var httpResponse = await httpClient.GetAsync("ActiveGroup/GetActiveGroupsBySites?type=" + type + "&sites=" + Uri.EscapeDataString(Sites));
+      var httpResponse = await httpClient.GetAsync("ActiveGroup/GetActiveGroupsBySites?type=" + type + "&sites=" + Uri.EscapeDataString(string.Join(",", sites)));
       return await httpResponse.Content.ReadFromJsonAsync<Result<IEnumerable<ActiveGroupGridItem>>>() ?? new();
     }
   }

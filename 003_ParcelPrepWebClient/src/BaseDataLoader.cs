@@ -72,7 +72,7 @@ namespace ParcelPrep.Web.Client
       var result = await httpResponse.Content.ReadFromJsonAsync<PaginatedResult<T>>();
       PaginationResult<T> paginationResult = new PaginationResult<T>
       {
-        Records = (IEnumerable<T>)result.Data,
+        Records = result.Data,
         Skip = parameters?.Skip ?? 0,
         Total = result.TotalCount,
         Top = parameters?.Top ?? 0,

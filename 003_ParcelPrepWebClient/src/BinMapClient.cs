@@ -27,8 +27,7 @@ namespace ParcelPrep.Web.Client
             var response = await httpClient.GetAsync($"binmap/GetBinMaps?activeGroupId={activeGroupId}");
             // A body with literal JSON null deserializes to null here, so callers may receive null
             // rather than a failed Result.
-            var result = await response.Content.ReadFromJsonAsync<Result<List<BinMapVM>>>();
-            return result;
+            return await response.Content.ReadFromJsonAsync<Result<List<BinMapVM>>>();
         }
 
         /// <summary>
@@ -38,22 +37,19 @@ namespace ParcelPrep.Web.Client
         public async Task<Result> InsertOrUpdateBinMaps(List<BinMapVM> vm)
         {
             var response = await httpClient.PostAsJsonAsync("binmap/InsertOrUpdateBinMaps", vm);
-            var result = await response.Content.ReadFromJsonAsync<Result>();
-            return result;
+            return await response.Content.ReadFromJsonAsync<Result>();
         }
 
         public async Task<Result<BinMapVM>> GetBinMap(int id)
         {
             var response = await httpClient.GetAsync($"binmap/GetBinMap/{id}");
-            var result = await response.Content.ReadFromJsonAsync<Result<BinMapVM>>();
-            return result;
+            return await response.Content.ReadFromJsonAsync<Result<BinMapVM>>();
         }
 
         public async Task<Result> DeleteBinMap(int id)
         {
             var response = await httpClient.DeleteAsync($"binmap/DeleteBinMap/{id}");
-            var result = await response.Content.ReadFromJsonAsync<Result>();
-            return result;
+            return await response.Content.ReadFromJsonAsync<Result>();
         }
 
         public async Task<Result> UpdateBinMap(BinMapVM vm)
@@ -62,8 +58,7 @@ namespace ParcelPrep.Web.Client
             // use PostAsJsonAsync.
             var c = JsonContent.Create(vm);
             var response = await httpClient.PutAsync("binmap/UpdateBinMap", c);
-            var result = await response.Content.ReadFromJsonAsync<Result>();
-            return result;
+            return await response.Content.ReadFromJsonAsync<Result>();
         }
     }
 }

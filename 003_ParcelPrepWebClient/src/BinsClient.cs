@@ -26,15 +26,13 @@ namespace ParcelPrep.Web.Client
         public async Task<BinVM> GetBin(int id)
         {
             var response = await httpClient.GetAsync($"bins/GetBinById/{id}");
-            var bins = await response.Content.ReadFromJsonAsync<BinVM>();
-            return bins;
+            return await response.Content.ReadFromJsonAsync<BinVM>();
         }
 
         public async Task<Result<List<BinVM>>> GetAllBinsByActiveGroupId(int activeGroupId)
         {
             var response = await httpClient.GetAsync($"bins/GetAllBins?activeGroupId={activeGroupId}");
-            var result = await response.Content.ReadFromJsonAsync<Result<List<BinVM>>>();
-            return result;
+            return await response.Content.ReadFromJsonAsync<Result<List<BinVM>>>();
         }
 
         public async Task<Result> UpdateBin(BinVM binEditRequest)
@@ -49,15 +47,13 @@ namespace ParcelPrep.Web.Client
         public async Task<Result> InsertBin(BinVM vm)
         {
             var response = await httpClient.PostAsJsonAsync("bins/InsertBin", vm);
-            var result = await response.Content.ReadFromJsonAsync<Result>();
-            return result;
+            return await response.Content.ReadFromJsonAsync<Result>();
         }
 
         public async Task<Result> DeleteBin(int binId)
         {
             var response = await httpClient.DeleteAsync($"bins/DeleteBin/{binId}");
-            var result = await response.Content.ReadFromJsonAsync<Result>();
-            return result;
+            return await response.Content.ReadFromJsonAsync<Result>();
         }
     }
 }

@@ -30,8 +30,7 @@ namespace ParcelPrep.Web.Client
             // The leading slash makes this route resolve from the host root, not from any path in
             // the client's base address.
             var response = await httpClient.PostAsJsonAsync("/CarrierMarkup/UploadCarrierMarkupFile", rateForm);
-            Result<int> result = await response.Content.ReadFromJsonAsync<Result<int>>();
-            return result;
+            return await response.Content.ReadFromJsonAsync<Result<int>>();
         }
 
         public async Task<IResult> CarrierMarkupDownload(string fileName)

@@ -23,8 +23,7 @@ namespace ParcelPrep.Web.Client
             var response = await httpClient.PostAsJsonAsync("Container/ContainerSearch", vm);
             // Returns whatever the server sends. A null body gives a null result, not a failed
             // Result.
-            var containers = await response.Content.ReadFromJsonAsync<Result<ContainerSearchResultVM>>();
-            return containers;
+            return await response.Content.ReadFromJsonAsync<Result<ContainerSearchResultVM>>();
         }
     }
 }

@@ -40,7 +40,8 @@ namespace ParcelPrep.Web.Client
             var data = await GetSites(clientName);
             // Copies each SelectItemVM into a MultiSelectVM field by field. The order from the
             // server is kept.
-            var stm = data.Select(x =>
+            // ToList never returns null, so the fallback after it is never used.
+            return data.Select(x =>
             {
                 return new MultiSelectVM
                 {
@@ -49,9 +50,7 @@ namespace ParcelPrep.Web.Client
                     ParentText = x.ParentText,
                     ParentValue = x.ParentValue
                 };
-            });
-            // ToList never returns null, so the fallback after it is never used.
-            return stm.ToList() ?? new ();
+            }).ToList() ?? new ();
         }
 
         /// <summary>
@@ -68,7 +67,7 @@ namespace ParcelPrep.Web.Client
         public async Task<List<MultiSelectVM>> GetSubclientsMulti(string siteNames)
         {
             var data = await GetSubclients(siteNames);
-            var stm = data.Select(x =>
+            return data.Select(x =>
             {
                 return new MultiSelectVM
                 {
@@ -77,8 +76,7 @@ namespace ParcelPrep.Web.Client
                     ParentText = x.ParentText,
                     ParentValue = x.ParentValue
                 };
-            });
-            return stm.ToList() ?? new ();
+            }).ToList() ?? new ();
         }
 
         public async Task<List<SelectItemVM>> GetSubClientDisplaySelections(List<string> subClients)

@@ -20,35 +20,27 @@ namespace ParcelPrep.Web.Client
     public async Task<Result> CreateUser(UserVM.Edit userCreationRequest)
     {
       var response = await httpClient.PostAsJsonAsync("user/CreateUser", userCreationRequest);
-      var results = await response.Content.ReadFromJsonAsync<Result>();
-
-      return results;
+      return await response.Content.ReadFromJsonAsync<Result>();
     }
     public async Task<IResult<UserVM.Edit>> GetUserById(string userId)
     {
       // The id is appended to the query string without encoding, so characters such as '&' or '#'
       // change the request.
       var response = await httpClient.GetAsync("user/GetUserById?UserId=" + userId);
-      var results = await response.Content.ReadFromJsonAsync<Result<UserVM.Edit>>();
-
-      return results;
+      return await response.Content.ReadFromJsonAsync<Result<UserVM.Edit>>();
     }
     public async Task<Result> UpdateUser(UserVM.Edit userEditRequest)
     {
       var content = JsonContent.Create(userEditRequest);
       var response = await httpClient.PutAsync("user/UpdateUser", content);
-      var results = await response.Content.ReadFromJsonAsync<Result>();
-
-      return results;
+      return await response.Content.ReadFromJsonAsync<Result>();
     }
     public async Task<Result> BlockOrUnblockUser(string userId)
     {
       // The id is sent as a bare JSON string body, not as an object with a property.
       var content = JsonContent.Create(userId);
       var response = await httpClient.PutAsync("user/BlockOrUnblockUser", content);
-      var results = await response.Content.ReadFromJsonAsync<Result>();
-
-      return results;
+      return await response.Content.ReadFromJsonAsync<Result>();
     }
 
     /// <summary>
@@ -57,9 +49,7 @@ namespace ParcelPrep.Web.Client
     public async Task<PaginatedResult<UserVM.Index>> GetAllUsers(int page = 0)
     {
       var response = await httpClient.GetAsync($"user/GetUsers/{page}");
-      var results = await response.Content.ReadFromJsonAsync<PaginatedResult<UserVM.Index>>();
-
-      return results;
+      return await response.Content.ReadFromJsonAsync<PaginatedResult<UserVM.Index>>();
     }
 
     public async Task<IResult> InviteUser(string email)
@@ -67,17 +57,14 @@ namespace ParcelPrep.Web.Client
       var response = await httpClient.PostAsJsonAsync("user/SendUserInviteEmail", email);
 
       // We handle status codes on the front end for email invites. For example - if email has already been invited
-      var results = await response.Content.ReadFromJsonAsync<Result>();
-
-      return results;
+      return await response.Content.ReadFromJsonAsync<Result>();
     }
 
     public async Task<IResult> DeleteUser(string userId)
     {
       // The id becomes a path segment, so a '/' in it would change the route.
       var response = await httpClient.DeleteAsync("user/DeleteUser/" + userId);
-      var results = await response.Content.ReadFromJsonAsync<Result>();
-      return results;
+      return await response.Content.ReadFromJsonAsync<Result>();
     }
   }
 }

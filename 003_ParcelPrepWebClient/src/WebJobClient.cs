@@ -33,8 +33,7 @@ namespace ParcelPrep.Web.Client
       {
         var queryParams = $"siteName={Uri.EscapeDataString(siteName ?? string.Empty)}";
         var response = await httpClient.GetAsync("webjob/GetLastCreateDateForCompletedEvsManifest?" + queryParams);
-        var results = await response.Content.ReadFromJsonAsync<DateTime>();
-        return results;
+        return await response.Content.ReadFromJsonAsync<DateTime>();
       }
       else
       {
@@ -61,9 +60,7 @@ namespace ParcelPrep.Web.Client
     {
       var queryParams = $"siteName={Uri.EscapeDataString(siteName ?? string.Empty)}&jobType={jobType}";
       var response = await httpClient.GetAsync("webjob/WebJobExistsForSite?" + queryParams);
-      var results = await response.Content.ReadFromJsonAsync<bool>();
-
-      return results;
+      return await response.Content.ReadFromJsonAsync<bool>();
     }
   }
 }

@@ -23,10 +23,10 @@ namespace ParcelPrep.Web.Client.Internal
                 RecurlyAccountId = recurlyAccountId
             };
 
-            var results = await httpClient.PostAsJsonAsync<AccountCalculatedBalanceRequest>("/Account/GetCalculatedBalance", calculatedBalanceRequest);
+            var response = await httpClient.PostAsJsonAsync<AccountCalculatedBalanceRequest>("/Account/GetCalculatedBalance", calculatedBalanceRequest);
 
             // A response with an empty body gives null, not a failed Result.
-            return await results.Content.ReadFromJsonAsync<Result<AccountCalculatedBalanceResponse>>();
+            return await response.Content.ReadFromJsonAsync<Result<AccountCalculatedBalanceResponse>>();
         }
     }
 }

@@ -26,8 +26,8 @@ namespace ParcelPrep.Web.Client.Internal
         /// </summary>
         public async Task<int> GetClientIdFromClientName(string clientName)
         {
-            var clientRequest = await _httpClient.GetAsync($"Client/GetClientIdFromClientName?clientName={Uri.EscapeDataString(clientName ?? string.Empty)}");
-            Result<int> result = await clientRequest.Content.ReadFromJsonAsync<Result<int>>();
+            var response = await _httpClient.GetAsync($"Client/GetClientIdFromClientName?clientName={Uri.EscapeDataString(clientName ?? string.Empty)}");
+            Result<int> result = await response.Content.ReadFromJsonAsync<Result<int>>();
 
             // Only Data is returned and the Succeeded flag is dropped, so a failed lookup comes
             // back as the default, 0.
@@ -36,27 +36,27 @@ namespace ParcelPrep.Web.Client.Internal
 
         internal async Task<Result> Publish(ClientPublishRequest vm)
         {
-            var clients = await _httpClient.PostAsJsonAsync("Client/Publish", vm);
-            return await clients.Content.ReadFromJsonAsync<Result>();
+            var response = await _httpClient.PostAsJsonAsync("Client/Publish", vm);
+            return await response.Content.ReadFromJsonAsync<Result>();
         }
 
         internal async Task<Result<List<ClientVM>>> GetClients()
         {
-            var clients = await _httpClient.GetAsync("Client/GetClients");
-            return await clients.Content.ReadFromJsonAsync<Result<List<ClientVM>>>();
+            var response = await _httpClient.GetAsync("Client/GetClients");
+            return await response.Content.ReadFromJsonAsync<Result<List<ClientVM>>>();
         }
 
         internal async Task<Result> UpdateClient(ClientVM vm)
         {
             JsonContent body = JsonContent.Create(vm);
-            var clients = await _httpClient.PutAsync("Client/UpdateClient", body);
-            return await clients.Content.ReadFromJsonAsync<Result>();
+            var response = await _httpClient.PutAsync("Client/UpdateClient", body);
+            return await response.Content.ReadFromJsonAsync<Result>();
         }
 
         internal async Task<Result> InsertClient(ClientVM vm)
         {
-            var clients = await _httpClient.PostAsJsonAsync($"Client/InsertClient", vm);
-            return await clients.Content.ReadFromJsonAsync<Result>();
+            var response = await _httpClient.PostAsJsonAsync($"Client/InsertClient", vm);
+            return await response.Content.ReadFromJsonAsync<Result>();
         }
     }
 }

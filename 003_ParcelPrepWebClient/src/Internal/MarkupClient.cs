@@ -60,15 +60,13 @@ namespace ParcelPrep.Web.Client.Internal
             var response = await httpClient.PostAsJsonAsync($"Markup/NextBetweenPrice", request);
             // A null body is turned into a failed Result with a message, so callers never receive
             // null here.
-            var nextBetweenPrice = await response.Content.ReadFromJsonAsync<Result<decimal>>() ?? Result<decimal>.Fail("Could not retrieve next between price");
-            return nextBetweenPrice;
+            return await response.Content.ReadFromJsonAsync<Result<decimal>>() ?? Result<decimal>.Fail("Could not retrieve next between price");
         }
 
         public async Task<IResult<ValidateMarkupResponse>> ValidateMarkup(MarkupVM markup)
         {
             var response = await httpClient.PostAsJsonAsync($"Markup/ValidateMarkup", markup);
-            var validationResponse = await response.Content.ReadFromJsonAsync<Result<ValidateMarkupResponse>>() ?? Result<ValidateMarkupResponse>.Fail("Could not validate markup rule");
-            return validationResponse;
+            return await response.Content.ReadFromJsonAsync<Result<ValidateMarkupResponse>>() ?? Result<ValidateMarkupResponse>.Fail("Could not validate markup rule");
         }
     }
 }

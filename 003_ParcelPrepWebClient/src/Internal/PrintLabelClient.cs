@@ -62,14 +62,14 @@ namespace ParcelPrep.Web.Client.Internal
         /// </summary>
         public async Task<Result<Stream>> GetLabelStreamFirstClass(int packageId)
         {
-            var request = await httpClient.GetAsync($"package/DownloadFirstClassPdf?sqlid={packageId}");
+            var response = await httpClient.GetAsync($"package/DownloadFirstClassPdf?sqlid={packageId}");
 
-            if (!request.IsSuccessStatusCode)
+            if (!response.IsSuccessStatusCode)
             {
                 return Result<Stream>.Fail("Label generation failed.");
             }
 
-            var result = await request.Content.ReadFromJsonAsync<Result<BaseDownloadResponse>>();
+            var result = await response.Content.ReadFromJsonAsync<Result<BaseDownloadResponse>>();
 
             if (result != null && !result.Succeeded)
             {

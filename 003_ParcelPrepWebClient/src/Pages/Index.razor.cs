@@ -54,8 +54,7 @@ namespace ParcelPrep.Web.Client.Pages
             {
                 // Asks the server whether the current user holds the read:PII claim; the answer
                 // arrives as a bare JSON boolean.
-                var result = await Http.GetFromJsonAsync<bool>("user/DoesUserHaveClaim?value=read:PII");
-                CanViewPII = result;
+                CanViewPII = await Http.GetFromJsonAsync<bool>("user/DoesUserHaveClaim?value=read:PII");
             }
             catch (Exception)
             {

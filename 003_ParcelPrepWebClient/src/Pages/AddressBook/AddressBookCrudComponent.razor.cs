@@ -114,7 +114,7 @@ namespace ParcelPrep.Web.Client.Pages.AddressBook
         {
             // The insert result is cast to Result. The cast throws if the client returns some
             // other type.
-            Result result = (Result)await _shippingAddressClient.InsertShippingAddress(shippingAddress);
+            Result result = await _shippingAddressClient.InsertShippingAddress(shippingAddress);
             if (result.Succeeded)
                 _toastService.ShowSuccess("Shipping Address saved");
             else
@@ -217,8 +217,8 @@ namespace ParcelPrep.Web.Client.Pages.AddressBook
                     // Create is the only place the address is tied to a client. The signed-in
                     // user's client name claim is turned into a client id. Update keeps the
                     // FkClientId carried over from the earlier model.
-                    var authState = await _authenticationManager.CurrentUser();
-                    var clientName = authState.Claims.GetCurrentUserClientName();
+                    var user = await _authenticationManager.CurrentUser();
+                    var clientName = user.Claims.GetCurrentUserClientName();
                     var clientId = await _clientClient.GetClientIdFromClientName(clientName);
                     _shippingAddressVM.FkClientId = clientId;
                     result = await Create(_shippingAddressVM);
@@ -286,8 +286,8 @@ namespace ParcelPrep.Web.Client.Pages.AddressBook
                 {
                     // The client id is resolved from the current user's claims only for new
                     // addresses.
-                    var authState = await _authenticationManager.CurrentUser();
-                    var clientName = authState.Claims.GetCurrentUserClientName();
+                    var user = await _authenticationManager.CurrentUser();
+                    var clientName = user.Claims.GetCurrentUserClientName();
                     var clientId = await _clientClient.GetClientIdFromClientName(clientName);
                     _shippingAddressVM.FkClientId = clientId;
                     result = await Create(_shippingAddressVM);
@@ -338,7 +338,7 @@ namespace ParcelPrep.Web.Client.Pages.AddressBook
             builder.AddAttribute(9, "ShowCloseButton", true);
             builder.AddAttribute(10, "AllowDrag", true);
             builder.AddAttribute(11, "MinWidth", "600px");
-            builder.AddAttribute(12, "SizeMode", (SizeMode?)SizeMode.Medium);
+            builder.AddAttribute(12, "SizeMode", SizeMode.Medium);
             // The template ignores the popup context and always renders the validation component
             // for the current model.
             builder.AddAttribute(13, "BodyContentTemplate", (RenderFragment<IPopupElementInfo>)(context => BuildAddressValidation));

@@ -108,7 +108,7 @@ public class CarrierMarkupHistory : ComponentBase
         builder.AddAttribute(18, "PageSizeSelectorVisible", true);
         // The page size selector offers 10, 20 and 100 rows, and the initial PageSize of 10
         // matches the first entry.
-        builder.AddAttribute(19, "PageSizeSelectorItems", (IReadOnlyList<int>)new int[] { 10, 20, 100 });
+        builder.AddAttribute(19, "PageSizeSelectorItems", new int[] { 10, 20, 100 });
         builder.AddAttribute(20, "Data", Data);
         builder.AddAttribute(21, "PagerSwitchToInputBoxButtonCount", 10);
         builder.AddAttribute(22, "PagerVisibleNumericButtonCount", 10);

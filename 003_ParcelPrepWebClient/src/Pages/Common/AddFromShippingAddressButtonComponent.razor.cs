@@ -80,7 +80,7 @@ namespace ParcelPrep.Web.Client.Pages.Common
             builder.AddAttribute(10, "AllowDrag", true);
             builder.AddAttribute(11, "MinWidth", "600px");
             // The value is boxed as a nullable SizeMode to match the popup's parameter type.
-            builder.AddAttribute(12, "SizeMode", (object)(SizeMode?)SizeMode.Medium);
+            builder.AddAttribute(12, "SizeMode", SizeMode.Medium);
             // The template takes the popup element info and returns a fragment. The context is not
             // used.
             builder.AddAttribute(13, "BodyContentTemplate", (RenderFragment<IPopupElementInfo>)(context => bodyBuilder =>

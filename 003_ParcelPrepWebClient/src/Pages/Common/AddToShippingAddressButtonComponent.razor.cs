@@ -181,7 +181,7 @@ namespace ParcelPrep.Web.Client.Pages.Common
             builder.AddAttribute(9, "ShowCloseButton", true);
             builder.AddAttribute(10, "AllowDrag", true);
             builder.AddAttribute(11, "MinWidth", "600px");
-            builder.AddAttribute(12, "SizeMode", (SizeMode?)SizeMode.Medium);
+            builder.AddAttribute(12, "SizeMode", SizeMode.Medium);
             builder.AddAttribute(13, "BodyContentTemplate", (RenderFragment<IPopupElementInfo>)(context => bodyBuilder =>
             {
                 bodyBuilder.OpenComponent<AddressValidationComponent>(14);

@@ -136,14 +136,12 @@ namespace ParcelPrep.Web.Client.Pages.Core
 
         private async Task<List<SelectItemVM>> SubClientDisplaySelections()
         {
-            var response = await coreClient.GetSubClientDisplaySelections(SubClients);
-            return response;
+            return await coreClient.GetSubClientDisplaySelections(SubClients);
         }
 
         private async Task<List<SelectItemVM>> SiteDisplaySelections()
         {
-            var response = await coreClient.GetSiteDisplaySelections(Sites);
-            return response;
+            return await coreClient.GetSiteDisplaySelections(Sites);
         }
 
         /// <summary>
@@ -281,7 +279,7 @@ namespace ParcelPrep.Web.Client.Pages.Core
             builder.AddAttribute(19, "ClearButtonDisplayMode", DataEditorClearButtonDisplayMode.Auto);
             builder.AddAttribute(20, "NullText", GetNullTextDisplay());
             builder.AddAttribute(21, "InputId", "selectionLookup");
-            builder.AddAttribute(22, "SizeMode", (SizeMode?)SizeMode.Medium);
+            builder.AddAttribute(22, "SizeMode", SizeMode.Medium);
             builder.AddAttribute(23, "CssClass", "fs-6");
             builder.AddAttribute(24, "Value", Value);
             builder.AddAttribute(25, "ValueChanged", EventCallback.Factory.Create<object>(this, new Action<object>(value => Value = value)));

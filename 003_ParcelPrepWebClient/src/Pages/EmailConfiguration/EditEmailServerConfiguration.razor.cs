@@ -75,8 +75,8 @@ public class EditEmailServerConfiguration : ComponentBase
 
         // The client name is always taken from the signed-in user's claims and never from the
         // form. Any client name carried in by a loaded configuration is replaced.
-        var claims = await _authenticationManager.CurrentUser();
-        configuration.ClientName = claims.Claims.GetCurrentUserClientName();
+        var user = await _authenticationManager.CurrentUser();
+        configuration.ClientName = user.Claims.GetCurrentUserClientName();
 
         // The site and subclient selections live in the separate multi-select component, not in
         // the form. They are copied into the model only at submit time, and copied as new lists so

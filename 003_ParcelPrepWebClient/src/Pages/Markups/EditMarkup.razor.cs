@@ -765,7 +765,7 @@ namespace ParcelPrep.Web.Client.Pages.Markups
             builder.AddAttribute(3, "ClearButtonDisplayMode", DataEditorClearButtonDisplayMode.Auto);
             builder.AddAttribute(4, "NullText", "Select an account...");
             builder.AddAttribute(5, "InputId", "ddbAccountNameSearchLookup");
-            builder.AddAttribute(6, "SizeMode", (SizeMode?)SizeMode.Medium);
+            builder.AddAttribute(6, "SizeMode", SizeMode.Medium);
             builder.AddAttribute(7, "Value", this.AccountNameValue);
             builder.AddAttribute(8, "ValueChanged", EventCallback.Factory.Create<object>(this, (object value) => { this.AccountNameValue = value; }));
             builder.AddAttribute(9, "ValueExpression", (Expression<Func<object>>)(() => this.AccountNameValue));

@@ -514,7 +514,7 @@ namespace ParcelPrep.Web.Client.Pages.Markups
             builder.AddAttribute(35, "PagerSwitchToInputBoxButtonCount", 10);
             builder.AddAttribute(36, "PagerVisibleNumericButtonCount", 10);
             builder.AddAttribute(37, "PageSizeSelectorVisible", true);
-            builder.AddAttribute(38, "PageSizeSelectorItems", (IReadOnlyList<int>)new[] { 10, 20, 100 });
+            builder.AddAttribute(38, "PageSizeSelectorItems", new[] { 10, 20, 100 });
             builder.AddAttribute(39, "TextWrapEnabled", false);
             builder.AddAttribute(40, "Columns", (RenderFragment)BuildColumns);
             builder.AddComponentReferenceCapture(41, value => Grid = (DxGrid)value);

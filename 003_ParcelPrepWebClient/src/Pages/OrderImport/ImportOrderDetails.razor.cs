@@ -30,7 +30,7 @@ namespace ParcelPrep.Web.Client.Pages.OrderImport
             builder.OpenComponent<DxGrid>(0);
             // The list is passed by reference; a null Data shows an empty grid, and the grid does
             // its own paging over the whole list.
-            builder.AddAttribute(1, "Data", (object)Data);
+            builder.AddAttribute(1, "Data", Data);
             builder.AddAttribute(2, "PagerPosition", GridPagerPosition.Bottom);
             // Once there are more than 10 pages, the numeric buttons are replaced by an input box
             // for the page number.
@@ -38,7 +38,7 @@ namespace ParcelPrep.Web.Client.Pages.OrderImport
             builder.AddAttribute(4, "PagerVisibleNumericButtonCount", 10);
             builder.AddAttribute(5, "PageSizeSelectorVisible", true);
             // The user can choose 10, 20 or 100 rows per page.
-            builder.AddAttribute(6, "PageSizeSelectorItems", (IReadOnlyList<int>)new[] { 10, 20, 100 });
+            builder.AddAttribute(6, "PageSizeSelectorItems", new[] { 10, 20, 100 });
             builder.AddAttribute(7, "TextWrapEnabled", false);
             builder.AddAttribute(8, "Columns", (RenderFragment)(columns =>
             {

@@ -257,8 +257,7 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
             if (order is not null)
             {
                 Order = order;
-                var fromShippingAddress = mapper.Map<FromShippingAddress>(order);
-                FromShippingAddress = fromShippingAddress;
+                FromShippingAddress = mapper.Map<FromShippingAddress>(order);
                 PopUp = orderDxPopup;
                 await PopUp.ShowAsync();
                 refreshExpandedNode = false;

@@ -60,7 +60,7 @@ public class OrderSearchComponent : ComponentBase
         __builder.AddAttribute(9, "ClearButtonDisplayMode", DataEditorClearButtonDisplayMode.Auto);
         // With user input off, the value can only be an item from OrderData or null.
         __builder.AddAttribute(10, "AllowUserInput", false);
-        __builder.AddAttribute(11, "SizeMode", (SizeMode?)SizeMode.Large);
+        __builder.AddAttribute(11, "SizeMode", SizeMode.Large);
         __builder.AddAttribute(12, "CssClass", CssClass);
         __builder.AddAttribute(13, "DropDownWidthMode", DropDownWidthMode.EditorWidth);
         __builder.AddAttribute(14, "Columns", (RenderFragment)(columnsBuilder =>

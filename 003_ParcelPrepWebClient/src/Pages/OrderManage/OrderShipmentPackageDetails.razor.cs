@@ -237,8 +237,7 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
             // en-US formatting because N2 follows the current culture.
             if (PackageContainerTypeConstants.IsPackageContainerTypeFlatRate(orderShipmentPackage.PackageContainerType))
             {
-                decimal zeroDecimal = 0;
-                return zeroDecimal.ToString("N2");
+                return 0m.ToString("N2");
             }
             else
             {
@@ -250,8 +249,7 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
         {
             if (PackageContainerTypeConstants.IsPackageContainerTypeFlatRate(orderShipmentPackage.PackageContainerType))
             {
-                decimal zeroDecimal = 0;
-                return zeroDecimal.ToString("N2");
+                return 0m.ToString("N2");
             }
             else
             {
@@ -265,8 +263,7 @@ namespace ParcelPrep.Web.Client.Pages.OrderManage
             if (PackageContainerTypeConstants.IsPackageContainerTypeFlatRate(orderShipmentPackage.PackageContainerType) ||
                 orderShipmentPackage.PackageContainerType == "SOFT_PACK")
             {
-                decimal zeroDecimal = 0;
-                return zeroDecimal.ToString("N2");
+                return 0m.ToString("N2");
             }
             else
             {

@@ -277,8 +277,7 @@ public partial class CreateShipmentPackage
         var results = new List<ValidationResult>();
         _orderShipmentPackageAttributes = _shipmentPackageAttributes.GetCurrentModel();
         var context = new ValidationContext(_orderShipmentPackageAttributes);
-        var isValid = Validator.TryValidateObject(_orderShipmentPackageAttributes, context, results, true);
-        return isValid;
+        return Validator.TryValidateObject(_orderShipmentPackageAttributes, context, results, true);
     }
 
     bool SyncCreatePackageRequestSucceeded()

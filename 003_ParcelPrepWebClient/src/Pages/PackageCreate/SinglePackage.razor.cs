@@ -55,8 +55,7 @@ namespace ParcelPrep.Web.Client.Pages.PackageCreate
                 var ppRequestSerialized = StringUtility.ConvertFromFromBase64(Text);
                 // The deserialized result replaces the default request outright, so whatever it
                 // returns, including null, is what the form receives.
-                var uploadPPRequestObject = JsonUtility<CreatePackageRequest>.Deserialize(ppRequestSerialized, (JsonSerializerOptions)null);
-                createPackageRequest = uploadPPRequestObject;
+                createPackageRequest = JsonUtility<CreatePackageRequest>.Deserialize(ppRequestSerialized, (JsonSerializerOptions)null);
             }
         }
 

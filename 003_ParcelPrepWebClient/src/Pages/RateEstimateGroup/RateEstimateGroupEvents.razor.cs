@@ -62,7 +62,7 @@ namespace ParcelPrep.Web.Client.Pages.RateEstimateGroup
             };
 
             __builder.OpenComponent<DxGrid>(0);
-            __builder.AddAttribute(1, "Data", (object)events);
+            __builder.AddAttribute(1, "Data", events);
             __builder.AddAttribute(2, "Columns", columns);
             __builder.CloseComponent();
         }

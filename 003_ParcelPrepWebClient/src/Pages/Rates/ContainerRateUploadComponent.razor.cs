@@ -180,7 +180,7 @@ namespace ParcelPrep.Web.Client.Pages.Rates
             builder.AddMarkupContent(0, "<h3>File Upload</h3>\r\n\r\n");
 
             builder.OpenComponent<EditForm>(1);
-            builder.AddAttribute(2, "Model", (object)containerRateForm);
+            builder.AddAttribute(2, "Model", containerRateForm);
             builder.AddAttribute(3, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, OnValidSubmit));
             builder.AddAttribute(4, "ChildContent", (RenderFragment<EditContext>)(context => formBuilder =>
             {

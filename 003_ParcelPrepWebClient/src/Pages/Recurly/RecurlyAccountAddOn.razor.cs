@@ -117,9 +117,7 @@ namespace ParcelPrep.Web.Client.Pages.Recurly
                     {
                         if (recurlyAccount.Succeeded)
                         {
-                            var res = recurlyAccount.Data;
-
-                            RecurlyAddOns = res;
+                            RecurlyAddOns = recurlyAccount.Data;
 
                             var service = form.AddOns.FirstOrDefault(x => x.Type == response.Data[i].Type);
                             var index = form.AddOns.IndexOf(service);

@@ -73,7 +73,7 @@ namespace ParcelPrep.Web.Client.Pages.Reports
             builder.AddAttribute(3, "PagerSwitchToInputBoxButtonCount", 10);
             builder.AddAttribute(4, "PagerVisibleNumericButtonCount", 10);
             builder.AddAttribute(5, "PageSizeSelectorVisible", true);
-            builder.AddAttribute(6, "PageSizeSelectorItems", (IReadOnlyList<int>)new int[] { 10, 20, 100 });
+            builder.AddAttribute(6, "PageSizeSelectorItems", new int[] { 10, 20, 100 });
             builder.AddAttribute(7, "TextWrapEnabled", false);
             builder.AddAttribute(8, "Columns", (RenderFragment)(columns =>
             {

@@ -80,7 +80,7 @@ namespace ParcelPrep.Web.Client.Pages.Reports
             builder.AddAttribute(5, "PageSizeSelectorVisible", true);
             // The page sizes are passed as IReadOnlyList<int> so the attribute matches the
             // parameter's declared type.
-            builder.AddAttribute(6, "PageSizeSelectorItems", (IReadOnlyList<int>)new[] { 10, 20, 100 });
+            builder.AddAttribute(6, "PageSizeSelectorItems", new[] { 10, 20, 100 });
             builder.AddAttribute(7, "TextWrapEnabled", false);
             builder.AddAttribute(8, "Columns", (RenderFragment)(columns => AddColumns(columns, showTotalCost)));
             // Replaces the initial DxGrid with the rendered instance; with two grids emitted, the
@@ -141,7 +141,7 @@ namespace ParcelPrep.Web.Client.Pages.Reports
             {
                 // Boxed explicitly so the nullable bool goes through the object overload of
                 // AddAttribute.
-                builder.AddAttribute(5, "AllowSort", (object)allowSort);
+                builder.AddAttribute(5, "AllowSort", allowSort);
             }
             builder.AddAttribute(6, "MinWidth", minWidth);
             if (width != null)

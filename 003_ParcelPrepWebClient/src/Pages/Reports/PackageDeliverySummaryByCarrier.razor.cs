@@ -87,7 +87,7 @@ public class PackageDeliverySummaryByCarrier : ComponentBase
             return;
 
         builder.OpenComponent<DxGrid>(0);
-        builder.AddAttribute(1, "Data", (object)Data);
+        builder.AddAttribute(1, "Data", Data);
         builder.AddAttribute(2, "TextWrapEnabled", false);
         builder.AddAttribute(3, "Columns", (RenderFragment)RenderColumns);
         builder.AddAttribute(4, "DetailRowTemplate", (RenderFragment<GridDetailRowTemplateContext>)RenderDetailRow);

@@ -483,8 +483,7 @@ public class SubClientIntegrationConfiguration : ComponentBase
     private string CustomerNamesQueryText(DropDownBoxQueryDisplayTextContext arg) {
         IEnumerable<string>? values = arg.Value as IEnumerable<string>;
         IEnumerable<string>? values_str = values?.Select(x => x);
-        var txt = values_str ?? null;
-        return txt == null ? string.Empty : string.Join(",", txt);
+        return values_str == null ? string.Empty : string.Join(",", values_str);
     }
 
     /// <summary>
@@ -532,8 +531,7 @@ public class SubClientIntegrationConfiguration : ComponentBase
     private string JobMethodQueryText(DropDownBoxQueryDisplayTextContext arg) {
         IEnumerable<string>? values = arg.Value as IEnumerable<string>;
         IEnumerable<string>? values_str = values?.Select(x => x);
-        var txt = values_str ?? null;
-        return txt == null ? string.Empty : string.Join(",", txt);
+        return values_str == null ? string.Empty : string.Join(",", values_str);
     }
 
     /// <summary>
@@ -558,8 +556,7 @@ public class SubClientIntegrationConfiguration : ComponentBase
     private string ProductionLocationQueryText(DropDownBoxQueryDisplayTextContext arg) {
         IEnumerable<string>? values = arg.Value as IEnumerable<string>;
         IEnumerable<string>? values_str = values?.Select(x => x);
-        var txt = values_str ?? null;
-        return txt == null ? string.Empty : string.Join(",", txt);
+        return values_str == null ? string.Empty : string.Join(",", values_str);
     }
 
     /// <summary>

@@ -261,7 +261,7 @@ public class SubClientManagement : ComponentBase
         // Subclient table
         builder.OpenComponent<Table<SubClientVM>>(60);
         // This may be null before the load finishes. The table receives it as it is.
-        builder.AddAttribute(61, "Items", (IEnumerable<SubClientVM>)_subclients);
+        builder.AddAttribute(61, "Items", _subclients);
         builder.AddAttribute(62, "ChildContent", (RenderFragment)(table =>
         {
             table.OpenComponent<Column<SubClientVM>>(63);

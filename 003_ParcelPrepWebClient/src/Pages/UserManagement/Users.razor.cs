@@ -126,9 +126,9 @@ namespace ParcelPrep.Web.Client.Pages.UserManagement
             //Reloads the current page
             await LoadPage(paginatedResult.CurrentPage);
 
-            var authState = await _authenticationManager.CurrentUser();
+            var user = await _authenticationManager.CurrentUser();
             // The signed-in user's id decides whether the edited account is their own.
-            var userId = authState.Claims.GetCurrentUserId();
+            var userId = user.Claims.GetCurrentUserId();
 
             //Forces authentication state to refresh with new user data
             if (currentUser != null && userId == currentUser.UserId)
@@ -223,7 +223,7 @@ namespace ParcelPrep.Web.Client.Pages.UserManagement
             }
 
             builder.OpenComponent<DxGrid>(17);
-            builder.AddAttribute(18, "Data", (object)users);
+            builder.AddAttribute(18, "Data", users);
             builder.AddAttribute(19, "PageIndexChanged", EventCallback.Factory.Create<int>(this, OnPageIndexChanged));
             builder.AddAttribute(20, "Columns", (RenderFragment)BuildColumns);
             // Sequence numbers 21 to 94 belong to the column and cell fragments, so the outer
