@@ -46,7 +46,7 @@ namespace ParcelPrep.Web.Server
             services.AddSingleton<IFedExIntegrationShippingProcessor, FedExIntegrationShippingProcessor>();
             services.AddSingleton<IRecurlyService, RecurlyService>();
             services.AddSingleton<IManagementApiClient, ManagementApiClient>();
-            // Stand-ins for the maker's background jobs: the order system's invoice sync, a shipped shipment's labels and rate-estimate pricing.
+            // Stand-ins for the maker's background jobs: the order system's invoice sync, a shipped shipment's labels, rate-estimate pricing, an imported group's labels and the EVS manifest.
             services.AddHostedService<BackgroundJobs.PsvSyncJob>();
             services.AddHostedService<BackgroundJobs.OrderShipmentLabelsJob>();
             services.AddHostedService<BackgroundJobs.RateEstimatePricingJob>();
