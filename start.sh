@@ -11,6 +11,6 @@ if [ -f stubs/StandInServices/StandInServices.csproj ]; then
     (cd stubs/StandInServices && exec dotnet run --no-build --no-launch-profile) &
     pids+=($!)
 fi
-(cd 005_ParcelPrepWebServer && exec dotnet run --no-build --no-launch-profile) &
+(cd ParcelPrep.Web.Server && exec dotnet run --no-build --no-launch-profile) &
 pids+=($!)
 wait

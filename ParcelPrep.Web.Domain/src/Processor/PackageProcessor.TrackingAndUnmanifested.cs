@@ -104,7 +104,7 @@ namespace ParcelPrep.Web.Domain.Processor
             }
         }
 
-        // Left out of the build: written against a data model 002 does not have (Package.ScanDate,
+        // Left out of the build: written against a data model the data layer does not have (Package.ScanDate,
         // FkPackageBatch, FkManifestGroup, address and delivery columns, ImportPackageGroup.Site and
         // .Client). GetPackageDetailReport (PackageProcessor.Search.cs) is the package detail report.
 #if PACKAGE_BATCH_MODEL

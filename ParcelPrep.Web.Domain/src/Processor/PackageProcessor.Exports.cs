@@ -159,7 +159,7 @@ namespace ParcelPrep.Web.Domain.Processor
     }
 
     // Left out of the build: PackageProcessor.TrackingAndUnmanifested.cs defines the same member over the carrier
-    // tracking records of 002's model; this one needs Package.IsUsps and repository queries that
+    // tracking records of the data layer's model; this one needs Package.IsUsps and repository queries that
     // nothing else uses.
 #if OLDER_PACKAGE_DETAIL_EVENTS
     public async Task<IResult<List<PackageDetailEventsVM>>> GetTrackingEventsForPackageDetail(int fkPackageId)
@@ -192,7 +192,7 @@ namespace ParcelPrep.Web.Domain.Processor
     }
 #endif
 
-    // Left out of the build: written against a data model 002 does not have (PackageGroupingRules,
+    // Left out of the build: written against a data model the data layer does not have (PackageGroupingRules,
     // SubClient.IsActive/AccountId, postage statement columns, Database.ExecuteReader).
     // PackageProcessor.Fields.cs answers this member from the import groups (PackageProcessor.ImportPackageGroupData.cs).
 #if PACKAGE_GROUPING_RULES
@@ -371,7 +371,7 @@ and [Package].FkPackagePostageStatementId IS NULL
       return Result<BaseDownloadResponse>.Fail();
     }
 
-    // Left out of the build: written against a data model 002 does not have (CarrierServiceTypes,
+    // Left out of the build: written against a data model the data layer does not have (CarrierServiceTypes,
     // Package.FkLatestPackageEvent) and summary members PackageDeliverySummaryVM no longer has.
     // PackageProcessor.Fields.cs forwards these members to PackageProcessor.DeliverySummary.cs,
     // .DeliverySummaryByCarrier.cs and .DeliverySummaryDetailsByServiceType.cs.

@@ -243,7 +243,7 @@ namespace ParcelPrep.Web.Domain.Processor
             }
         }
 
-        // Left out of the build: written against ReportsDbContext query methods that 002 does not
+        // Left out of the build: written against ReportsDbContext query methods that it does not
         // have. PackageProcessor.Fields.cs forwards these members to the overloads that take the
         // context last.
 #if REPORTS_CONTEXT_QUERY_METHODS
@@ -280,7 +280,7 @@ namespace ParcelPrep.Web.Domain.Processor
             }
         }
 
-        // Left out of the build: written against ReportsDbContext query methods that 002 does not
+        // Left out of the build: written against ReportsDbContext query methods that it does not
         // have. PackageProcessor.Fields.cs forwards these members to the overloads that take the
         // context last.
 #if REPORTS_CONTEXT_QUERY_METHODS
