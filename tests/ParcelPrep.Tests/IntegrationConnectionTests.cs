@@ -3,9 +3,11 @@ using System.Security.Cryptography;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using ParcelPrep.Reports.Data.Interfaces;
 using ParcelPrep.Reports.Data.Models;
+using ParcelPrep.Web.Domain.Interfaces;
 using ParcelPrep.Web.Domain.Models;
 using DaldeZoCore.Common.Models;
 
@@ -52,6 +54,23 @@ namespace ParcelPrep.Tests
             Assert.True(tested.Succeeded && tested.Data);
             Assert.True(removed.Succeeded && removed.Data);
             Assert.Empty(after.Data);
+        }
+
+        [Fact]
+        public async Task UspsSignInTokensAreSavedForTheSubClient()
+        {
+            using var scope = this.factory.Services.CreateScope();
+            var client = await this.factory.Get<IClientRepository>(scope).InsertAsync(new Client { Name = "UspsCo", IsPublished = true });
+            var site = await this.factory.Get<ISiteRepository>(scope).InsertAsync(new Site { FkClientId = client.Id, Name = "UspsSite", IsPublished = true, TimeZone = "Eastern Standard Time" });
+            await this.factory.Get<ISubClientRepository>(scope).InsertAsync(new SubClient { FkSiteId = site.Id, Name = "UspsSub", IsPublished = true, TimeZone = "Eastern Standard Time" });
+
+            var connected = await this.factory.Get<IIntegrationConnectionProcessor>(scope).ConnectIntegrationWithAccessTokenUsps(new IntegrationConnectionVM { SubClientName = "UspsSub", Type = "USPS" },
+                new GetTokenResponse { AccessToken = "usps-access", ExpiresAt = DateTime.UtcNow.AddHours(8), RefreshToken = "usps-refresh", RefreshTokenExpiresAt = DateTime.UtcNow.AddDays(7) });
+
+            // The USPS connection test refreshes the token saved under the sub-client's name.
+            Assert.True(connected.Succeeded && connected.Data);
+            var saved = await File.ReadAllTextAsync(Path.Combine(this.factory.Get<IConfiguration>(scope)["DataFolder"], "carrier-tokens", "usps", "UspsSub.json"));
+            Assert.Contains("usps-refresh", saved);
         }
 
         public void Dispose()

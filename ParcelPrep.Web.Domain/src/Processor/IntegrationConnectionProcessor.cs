@@ -305,6 +305,7 @@ namespace ParcelPrep.Web.Domain.Processor
 				saved.RefreshToken = getTokenResponse.RefreshToken;
 				saved.RefreshTokenExpiresAt = getTokenResponse.RefreshTokenExpiresAt;
 				saved.TokenUri = "https://apis.usps.com";
+				await upsSharedTokenProcessor.SaveToken(saved);
 				return Result<bool>.Success(true);
 			}
 			catch (Exception ex)

@@ -37,7 +37,8 @@ namespace DaldeZoCore.Services
     /// <summary>
     /// UPS tokens of sub clients: the saved token while it lasts, else one refreshed with the saved
     /// refresh token, else one by client credentials (the integration's, else UpsApis:ClientId and
-    /// UpsApis:ClientSecret). None of these gives a response without an access token.
+    /// UpsApis:ClientSecret). None of these gives a response without an access token. SaveToken keeps
+    /// a signed-in token under the integration's type, so a USPS token is read by UspsTokenProcessor.
     /// </summary>
     public class UpsSharedTokenProcessor : IUpsSharedTokenProcessor
     {
@@ -83,7 +84,7 @@ namespace DaldeZoCore.Services
 
         public async Task SaveToken(SubClientIntegrationJson integration)
         {
-            await OAuthTokens.WriteAsync(this.configuration, "ups", integration.SubClientName, OAuthTokens.Response(integration), integration.TokenUri ?? this.configuration["UpsApis:GetTokenUri"]);
+            await OAuthTokens.WriteAsync(this.configuration, integration.Type?.ToLowerInvariant() ?? "ups", integration.SubClientName, OAuthTokens.Response(integration), integration.TokenUri ?? this.configuration["UpsApis:GetTokenUri"]);
         }
     }
 
