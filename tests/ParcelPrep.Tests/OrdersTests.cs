@@ -42,6 +42,7 @@ namespace ParcelPrep.Tests
                 OrderShipment = new OrderShipmentVM { OrderId = orderId, ClientName = "OrdersCo", SiteName = "OrdersSite", SubClientName = "OrdersSub", OrderShipmentNumber = "PO-1001-1", ToName = "Ann Lee", Quantity = 1 },
             });
             var shipmentId = (await api.GetFromJsonAsync<Result<List<OrderShipmentVM>>>($"ordershipments/GetAllByOrderIdAsync?orderId={orderId}")).Data.Single().Id.Value;
+            var bySubClient = await Read<OrderShipmentResponse>(await api.PostAsJsonAsync("ordershipments/GetAllBySubClientNameAsync", new OrderShipmentRequest { SubClientName = "OrdersSub", OrderShipments = new() }));
             var package = await Read<int>(await api.PostAsJsonAsync("OrderShipmentPackage/CreateOrderShipmentPackage", new OrderShipmentPackageVM
             {
                 OrderShipmentId = shipmentId, ClientName = "OrdersCo", SiteName = "OrdersSite", SubClientName = "OrdersSub", Carrier = "USPS",
@@ -52,6 +53,7 @@ namespace ParcelPrep.Tests
             var shipments = await api.GetFromJsonAsync<Result<List<OrderShipmentVM>>>($"ordershipments/GetAllByOrderIdAsync?orderId={orderId}");
 
             Assert.True(created.Succeeded && created.Data.IsSuccessful);
+            Assert.Equal(shipmentId, bySubClient.Data.OrderShipment.Id);
             Assert.True(package.Succeeded && package.Data > 0);
             Assert.True(shipped.Succeeded && shipped.Data);
             // A shipped shipment is handed on for its labels; its order is then in progress.

@@ -181,8 +181,7 @@ namespace ParcelPrep.Web.Domain.Processor
             OrderShipmentResponse response = new();
             try
             {
-                // This filters by SiteName exactly as GetAllBySiteNameAsync does.
-                var o = await orderShipmentRepository.QueryAsync(x => x.SiteName == request.SiteName && x.OrderShipmentStatus != "DELETED");
+                var o = await orderShipmentRepository.QueryAsync(x => x.SubClientName == request.SubClientName && x.OrderShipmentStatus != "DELETED");
                 if (o != null)
                 {
                     o.ForEach(o => request.OrderShipments.Add(mapper.Map<OrderShipmentVM>(o)));
