@@ -1,4 +1,5 @@
 using System.Net.Http.Json;
+using System.Text.Json;
 using DaldeZoCore.Common.Models;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -40,6 +41,8 @@ namespace ParcelPrep.Tests
             var created = await (await api.PostAsJsonAsync("package/CreatePackage", create)).Content.ReadFromJsonAsync<Result<CreatePackageResponse>>();
             var report = await api.GetFromJsonAsync<Result<List<NestedInvoiceExpenseSummaryByCarrierVM>>>(
                 $"package/GetNestedInvoiceExpenseSummaryByCarrier?sites=REPSITE&subClients=REPSUB&startDate={DateTime.Today.AddDays(-1)}&endDate={DateTime.Today.AddDays(1)}");
+            var hidden = await (await this.factory.SignInAsync("No Financial Info", "REPCO", "REPSITE", "REPSUB")).GetFromJsonAsync<JsonElement>(
+                $"package/GetPackageInvoiceExpenseSummary?sites=REPSITE&subClients=REPSUB&startDate={DateTime.Today.AddDays(-1)}&endDate={DateTime.Today.AddDays(1)}&carrier=USPS");
             var evsCount = await api.GetFromJsonAsync<int>("package/GetPackageCountForEvs?siteName=REPSITE");
             var jobExists = await api.GetFromJsonAsync<bool>("webjob/WebJobExistsForSite?siteName=REPSITE&jobType=EVS");
             var queued = await api.PostAsJsonAsync("webjob/QueueManifestGeneration", new EvsMessageRequest { SiteName = "REPSITE", UserName = "tester", TargetDate = DateTime.Today });
@@ -47,6 +50,8 @@ namespace ParcelPrep.Tests
             Assert.True(created.Data.IsSuccessful, created.Data.Message);
             var usps = Assert.Single(report.Data);
             Assert.Equal(("USPS", 1, created.Data.Cost), (usps.Carrier, usps.Count, usps.Charge));
+            // A user who may not see financial information gets the package without its cost.
+            Assert.Equal((created.Data.Cost, 0m), (hidden.GetProperty("data")[0].GetProperty("charge").GetDecimal(), hidden.GetProperty("data")[0].GetProperty("cost").GetDecimal()));
             Assert.Equal((1, true), (evsCount, jobExists));
             Assert.True(queued.IsSuccessStatusCode);
             // Nothing takes the message up here, so it stays in the queue's folder.

@@ -85,7 +85,7 @@ namespace ParcelPrep.Web.Domain.Processor
 
         public async Task<IQueryable<PackageInvoiceExpenseSummaryVM>> GetPackageInvoiceExpenseSummary(ReportsDbContext context, string siteNames, string subClientNames, DateTime startDate, DateTime endDate, string carrier, bool hideCosts)
         {
-            return await GetPackageInvoiceExpenseSummary(carrier, startDate, endDate, siteNames, subClientNames, context);
+            return await GetPackageInvoiceExpenseSummary(carrier, startDate, endDate, hideCosts, siteNames, subClientNames, context);
         }
 
         public async Task<IResult<List<NestedInvoiceExpenseSummaryVM>>> GetNestedInvoiceExpenseSummary(ReportsDbContext context, string siteNames, string subClientNames, DateTime startDate, DateTime endDate, bool hideCosts)

@@ -20,7 +20,7 @@ namespace ParcelPrep.Web.Domain.Processor
     public partial class PackageProcessor : IPackageProcessor
     {
         public async Task<IQueryable<PackageInvoiceExpenseSummaryVM>> GetPackageInvoiceExpenseSummary(string carrier,
-                    DateTime startDate, DateTime endDate, string siteNames, string subClientNames, ReportsDbContext context)
+                    DateTime startDate, DateTime endDate, bool hideCosts, string siteNames, string subClientNames, ReportsDbContext context)
         {
             try
             {
@@ -58,7 +58,7 @@ namespace ParcelPrep.Web.Domain.Processor
                         TrackingNumber = p.TrackingNumber,
                         CustomerReferenceNumber1 = p.CustomerReferenceNumber,
                         CustomerReferenceNumber2 = p.CustomerReferenceNumber2,
-                        Cost = p.Cost,
+                        Cost = hideCosts ? 0 : p.Cost,
                         Charge = p.Charge,
                         ExtraServiceFee = p.FkExtraServiceCodes.Sum(esc => esc.Fee),
                         Carrier=p.Carrier,
