@@ -235,11 +235,12 @@ namespace ParcelPrep.Web.Client.Pages.Common
 
         private void Expand()
         {
+            // Focus goes to the first field when the card opens, not on each parameter update
+            // while it is open.
+            _shouldSetFocus |= !_showCardBody;
             _showCardHeader = true;
             _showCardBody = true;
             _showCardFooter = true;
-
-            _shouldSetFocus = true;
         }
 
         private void Collapse()
@@ -402,7 +403,7 @@ namespace ParcelPrep.Web.Client.Pages.Common
             return Validator.TryValidateObject(ToShippingAddress, context, results, true);
         }
 
-        private void UseParentToAddressCheckBoxChanged(bool value)
+        private async Task UseParentToAddressCheckBoxChanged(bool value)
         {
             useParentToAddressCheckBox = value;
 
@@ -431,6 +432,8 @@ namespace ParcelPrep.Web.Client.Pages.Common
             _editContext = new EditContext(ToShippingAddress);
 
             _editContext.OnFieldChanged += EditContextOnFieldChanged;
+
+            _addAddressButtonDisabled = !await ValidateAsync();
         }
 
         private bool ToShippingAddressesAreEqual(ToShippingAddress left, ToShippingAddress right)

@@ -326,11 +326,12 @@ public class ShipmentPackageAttributes : ComponentBase
     /// </summary>
     private async void Expand()
     {
+        // Focus goes to the first field when the card opens, not on each parameter update while
+        // it is open.
+        _shouldSetFocus |= !_showCardBody;
         _showCardHeader = true;
         _showCardBody = true;
         _showCardFooter = true;
-
-        _shouldSetFocus = true;
 
         _footerDisplay = await GetFooterDisplay();
     }
