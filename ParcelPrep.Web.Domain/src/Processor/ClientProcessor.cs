@@ -107,11 +107,6 @@ namespace ParcelPrep.Web.Domain.Processor
                 // 08:00 yesterday fails. The fields set above are kept only on this path.
                 if (client.StartDateUtc > DateTime.UtcNow.AddDays(-1))
                 {
-                    // The published state is saved before jobs are queued and the file is
-                    // uploaded. If a later step throws, the catch reports failure, but the client
-                    // stays published and a retry is refused at the check above.
-                    await _clientRepository.UpdateAsync(client);
-
                     // Each request flag adds its own job independently; both, either or neither
                     // may be queued.
                     if (request.EnablePackageImports)
@@ -154,6 +149,10 @@ namespace ParcelPrep.Web.Domain.Processor
                     // ACMECO_yyyyMMddHHmm.
                     await _fileHelper.UploadListOfStringsToBlobAsync(sources, clientBlob,
                         $"{client.Name}_{DateTime.Now:yyyyMMddHHmm}");
+
+                    // The published state is saved after the jobs are queued and the file is
+                    // uploaded, so a step that throws leaves the client unpublished for a retry.
+                    await _clientRepository.UpdateAsync(client);
                     return Result.Success("Client has been published");
                 }
 

@@ -164,7 +164,6 @@ namespace ParcelPrep.Web.Domain.Processor
                 if (site.StartDateUtc > DateTime.UtcNow.AddDays(-1))
                 {
                     //Add start time to site file 
-                    await siteRepository.UpdateAsync(site);
                     // The client name is not part of the site mapping, so it is copied onto the
                     // file DTO here.
                     var siteJson = mapper.Map<SiteFileJson>(site);
@@ -231,6 +230,8 @@ namespace ParcelPrep.Web.Domain.Processor
                         await webJobRepository.GetOrAddWebJob(scanFormWeb);
                     }
 
+                    // Saved last, so a step that throws leaves the site unpublished for a retry.
+                    await siteRepository.UpdateAsync(site);
                     return Result.Success("Site has been published");
                 }
                 return Result.Fail("Please select a date in the future");

@@ -257,10 +257,6 @@ namespace ParcelPrep.Web.Domain.Processor
                 if (subclient.StartDateUtc > DateTime.UtcNow.AddDays(-1)) // Setting a date in the past not really valid.
                 {
                     
-                    // The published flag is saved before any upload, sequence or job step. If a
-                    // later step throws, the catch returns a failure but the row stays published,
-                    // and a retry stops at the guard above.
-                    await subClientRepository.UpdateAsync(subclient);
                     var subclientFileJson = mapper.Map<SubClientFileJson>(subclient);
                     subclientFileJson.SiteName = siteName;
                     // Assumes the client projection found a row. This holds once the subclient
@@ -332,6 +328,9 @@ namespace ParcelPrep.Web.Domain.Processor
                     };
                     await webJobRepository.GetOrAddWebJob(webjob);
 
+                    // The published flag is saved after every upload, sequence and job step, so a
+                    // step that throws leaves the row unpublished and a retry gets past the guard.
+                    await subClientRepository.UpdateAsync(subclient);
                     return Result.Success("Subclient has been published");
                 }
                 else
